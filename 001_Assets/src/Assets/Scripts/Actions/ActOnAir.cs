@@ -1,0 +1,30 @@
+using UnityEngine;
+
+public class ActOnAir : IAction
+{
+    public ActOnAir(Avatar avatar)
+        : base(avatar, ActionCode.OnAir)
+    { }
+
+    public override bool CanGetIn()
+    {
+        return true;
+    }
+
+    public override void GetIn(params object[] list)
+    {
+    }
+
+    public override void GetOut()
+    {
+        if (stateMahcine.GetNextActionState() == ActionCode.None ||
+            stateMahcine.GetNextActionState() == ActionCode.Sprinting)
+        {
+        }
+    }
+
+    public override void Update(float dt)
+    {
+        physics.MoveAvatarOnAir(dt);
+    }
+}

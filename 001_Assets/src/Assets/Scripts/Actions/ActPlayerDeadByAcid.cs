@@ -1,0 +1,6 @@
+public class ActPlayerDeadByAcid : ActPlayerDead
+{
+    public ActPlayerDeadByAcid(Avatar avatar)
+        : base(avatar, ActionCode.DeadByAcid)
+    { }
+}

@@ -1,0 +1,6 @@
+public class TrackPointGeneratorFactory {
+
+	public static TrackPointGenerator GetGenerator(TrackPointGeneratorType type) {
+		return new TrackPointGeneratorDefault();
+	}
+}

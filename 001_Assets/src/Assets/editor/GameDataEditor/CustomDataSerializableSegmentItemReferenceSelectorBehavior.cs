@@ -1,0 +1,9 @@
+using UnityEngine;
+using GameDataEditor;
+
+public class CustomDataSerializableSegmentItemReferenceSelectorBehavior : CustomDataSerializableBehavior {
+	
+	public override bool UseTransformPosition() {
+		return true;
+	}
+}

@@ -1,0 +1,8 @@
+public class TrackMeshGeneratorEmpty : TrackMeshGenerator {
+	public TrackMeshGeneratorEmpty() : base(TrackMeshGeneratorType.Empty) {	
+		hasFloor = false;
+	}
+	
+	protected override void GenerateMesh(MeshBuilder builder, TrackPoint[] trackPoints, TrackMaterial trackMaterial, TrackChunk chunk) {
+	}
+}

@@ -1,0 +1,4 @@
+using UnityEngine;
+
+public class TrackChunkFactory : DefaultDataSerializableFactory<TrackChunk> {
+}

@@ -1,0 +1,32 @@
+using UnityEngine;
+
+public class Startup : MonoBehaviour {
+
+    public float invokeTime = 5;
+
+    void Awake() {
+        HowinInstanceEasy<AppUtil>.instance.Init();
+        InitData();
+        InitEquip();
+        InitSDK();
+        Invoke("LoaderMenu", invokeTime);
+    }
+
+    private void InitData() {
+        DataCenter.Init();
+        GameDataManager.Initialize();
+        DataItemCenter.Init();
+    }
+    private void InitEquip() {
+        AutoSelectEquipUtil.instance.SelectPlayer(true);
+        AutoSelectEquipUtil.instance.SelectSnowboard(true);
+        AutoSelectEquipUtil.instance.SelectWeapon(true);
+    }
+
+    private void InitSDK() {
+    }
+
+    private void LoaderMenu() {
+        Loader.LoaderStartup();
+    }
+}

@@ -1,0 +1,15 @@
+using UnityEngine;
+
+public class MainMenuCamera : MonoBehaviour
+{
+    public Camera grimmyCamera;
+
+    public void Start()
+    { 
+    }
+
+
+    void Update()
+    {
+    }
+}

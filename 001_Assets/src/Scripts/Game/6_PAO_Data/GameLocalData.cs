@@ -1,0 +1,5 @@
+using UnityEngine;
+
+public class GameLocalData {
+    public static bool firstMenuView = true;
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class ItemShowTreasureCaveCoins : ItemActivable
+{
+	protected override void OnItemActivated()
+	{
+		
+	}
+}

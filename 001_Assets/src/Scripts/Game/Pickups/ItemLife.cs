@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class ItemLife : ItemPickup
+{
+    protected override void OnPickedUp(Avatar avatar)
+    {
+		if(avatar.IsPlayer)
+		{
+		}
+    }
+}

@@ -1,0 +1,70 @@
+using UnityEngine;
+
+public class ItemTrapGrinder : ItemActivable
+{
+    // ////////////////////////////////////////////////////////////////////////
+    // PUBLIC VARIABLES
+    // ////////////////////////////////////////////////////////////////////////
+
+    public Transform grinder;
+    public float grinderMaxDistance = 13f;
+
+
+    // ////////////////////////////////////////////////////////////////////////
+    // DATA SERIALIZABLE
+    // ////////////////////////////////////////////////////////////////////////
+
+    [DataSerializable]
+    private float grinderSpeed = 30f;
+    [DataSerializable]
+    private float grinderRotationSpeed = 720f;
+
+    // ////////////////////////////////////////////////////////////////////////
+    // PRIVATE VARIABLES
+    // ////////////////////////////////////////////////////////////////////////
+
+    private float speed;
+
+    // ////////////////////////////////////////////////////////////////////////
+    public override void Awake()
+    {
+        base.Awake();
+    }
+
+    // ////////////////////////////////////////////////////////////////////////
+    protected override void OnInit()
+    {
+        base.OnInit();
+        speed = grinderSpeed;
+    }
+
+    // ////////////////////////////////////////////////////////////////////////
+    protected override void OnItemActivableUpdate()
+    {
+        if (PauseManager.Pause)
+            return;
+
+        grinder.localRotation = Quaternion.AngleAxis(Time.deltaTime * grinderRotationSpeed * -Mathf.Sign(speed), Vector3.right) * grinder.localRotation;
+    }
+
+    // ////////////////////////////////////////////////////////////////////////
+    public override void LoadDefaultParameters()
+    {
+        grinderSpeed = 30f;
+        grinderRotationSpeed = 720f;
+    }
+
+    // ////////////////////////////////////////////////////////////////////////
+    public override void Serialize(DataSerializer dataSerializer)
+    {
+        dataSerializer.Serialize("sawSpeed", ref grinderSpeed);
+        dataSerializer.Serialize("sawRotationSpeed", ref grinderRotationSpeed);
+    }
+
+
+
+    // ////////////////////////////////////////////////////////////////////////
+    protected override void OnHitByAvatar(Avatar avatar, Collider collider)
+    {
+    }
+}

@@ -1,0 +1,4 @@
+public class NpcAvatarAttackNpc : NpcAvatar 
+{
+	
+}

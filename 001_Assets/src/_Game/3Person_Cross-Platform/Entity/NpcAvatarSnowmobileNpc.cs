@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class NpcAvatarSnowmobileNpc : NpcAvatar 
+{
+	//Use this for initialization
+	public override void Initialize()
+	{
+		base.Initialize();
+	}
+}

@@ -1,0 +1,23 @@
+using Howin;
+using UnityEngine.SA.Data;
+
+public class TutorialCollider : BaseItem
+{
+	[DataSerializable]
+	private string tutorialColliderId;
+	public string TutorialColliderId{get{return tutorialColliderId;}}
+
+	public override void Serialize(DataSerializer dataSerializer)
+	{
+		base.Serialize(dataSerializer);
+		
+		dataSerializer.Serialize("tutorialColliderId", ref tutorialColliderId);
+	}
+	
+	public override void LoadDefaultParameters()
+	{
+		base.LoadDefaultParameters();
+		
+		tutorialColliderId = "";
+	}
+}

@@ -1,0 +1,12 @@
+using System;
+using System.Security.Cryptography;
+using UnityEngine;
+
+public class DataSerializableBehaviorEditor
+{
+
+    public void UpdateEncodedDataThroughSerializedObject(UnityEngine.Object obj, string str)
+    {
+    }
+
+}

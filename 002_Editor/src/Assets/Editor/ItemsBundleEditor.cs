@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class ItemsBundleEditor
+{
+    public void DrawSolidRectangleWithOutline(Vector3[] verts, Color faceColor, Color outlineColor)
+    {
+    }
+
+}

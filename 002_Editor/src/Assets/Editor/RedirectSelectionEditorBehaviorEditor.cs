@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class RedirectSelectionEditorBehaviorEditor
+{
+
+    public void CustRedirectSelection(Transform transform)
+    {
+        
+    }
+
+}

@@ -1,0 +1,20 @@
+using UnityEngine;
+using System.Xml.Serialization;
+
+public class DataPropBuyVO
+{
+    [XmlAttribute("id")]
+	public int id = 0;
+	
+	[XmlAttribute("itemId")]
+	public int itemId = 0;
+	
+	[XmlAttribute("price")]
+	public int price = 0;
+	
+	[XmlAttribute("count")]
+	public int count = 0;
+	
+	[XmlAttribute("desc")]
+	public string desc = "";
+}

@@ -1,0 +1,17 @@
+using UnityEngine;
+
+public class UIBigWheelGetStar : BaseTweenView {
+
+
+     void CallShakeScreen()
+    {
+        if(UIBigWheelMainPanel.instance!=null)
+        {
+            UIBigWheelMainPanel.SharedBigWheelMain().ShakeScreen();
+           
+        }
+        
+    }
+
+   
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class UIModelAnimator : MonoBehaviour
+{
+	public Animator ani;
+	public Animator GetAni(){
+		return ani ;	
+	}
+
+}

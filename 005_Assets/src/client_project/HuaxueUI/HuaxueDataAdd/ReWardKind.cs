@@ -1,0 +1,9 @@
+using UnityEngine;
+
+[System.Serializable]
+public class ReWardKind  
+{
+	public RewardKindType kind;
+	public int count;
+
+}

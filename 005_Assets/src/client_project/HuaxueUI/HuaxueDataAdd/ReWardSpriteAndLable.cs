@@ -1,0 +1,7 @@
+using UnityEngine;
+[System.Serializable]
+public class ReWardSpriteAndLable  
+{
+	public UISprite sprite;
+	public UILabel lable;
+}

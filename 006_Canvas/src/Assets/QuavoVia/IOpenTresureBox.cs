@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public interface IOpenTresureBox
+{
+    void SendCardToServer();
+    void GetItems(Item[] itemArr);
+}
