@@ -371,10 +371,10 @@ public class DataItemCenter {
 
 	public static float soundVolume {
 		get {
-			return HowinPlayerPrefs.GetData("soundVolume", 1f, false);
+			return DortanorPlayerPrefs.GetData("soundVolume", 1f, false);
 		}
 		set {
-			HowinPlayerPrefs.SetData("soundVolume", value, false);
+			DortanorPlayerPrefs.SetData("soundVolume", value, false);
 		}
 	}
 

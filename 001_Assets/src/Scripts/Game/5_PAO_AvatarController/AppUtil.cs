@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public class AppUtil : HowinInstanceEasy<AppUtil> {
+public class AppUtil : DortanorInstanceEasy<AppUtil> {
     private bool m_isLow = false;
     public static bool isLow {
         get { return instance.m_isLow; }

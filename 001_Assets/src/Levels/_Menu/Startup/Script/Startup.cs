@@ -5,7 +5,7 @@ public class Startup : MonoBehaviour {
     public float invokeTime = 5;
 
     void Awake() {
-        HowinInstanceEasy<AppUtil>.instance.Init();
+        DortanorInstanceEasy<AppUtil>.instance.Init();
         InitData();
         InitEquip();
         InitSDK();

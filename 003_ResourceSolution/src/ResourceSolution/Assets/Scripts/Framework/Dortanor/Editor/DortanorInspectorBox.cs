@@ -1,0 +1,6 @@
+/// <summary>
+/// 检视面板框样式
+/// </summary>
+public enum DortanorInspectorBox{
+	None
+}

@@ -1,0 +1,73 @@
+using UnityEngine;
+
+/// <summary>
+/// 游戏数据: 以 G_DataType 为键, 保存在 PlayerPrefs
+/// </summary>
+public static class GameDataManager
+{
+	const string keyHead = "G_DataType_";
+
+	/// <summary>
+	/// 本局数据, 每局开始时清零
+	/// </summary>
+	static readonly G_DataType[] inGameTypes = {
+		G_DataType.RUNSCORE, G_DataType.ADD_STAR_COUNT, G_DataType.COLLECT_COUNT_SUM,
+		G_DataType.REVIEVE_INFO_2, G_DataType.DEADROADNAME, G_DataType.INTELLIGENT_TEXT_INDEX,
+	};
+
+	static string GetKey(G_DataType type)
+	{
+		return keyHead + (int)type;
+	}
+
+	public static void Initialize()
+	{
+		Debug.Log("GameDataManager Initialize role:" + getVali(G_DataType.SELECT_PLAYER)
+			+ " snowboard:" + getVali(G_DataType.SELECT_SNOWBOARD) + " weapon:" + getVali(G_DataType.SELECT_WEAPON));
+	}
+
+	/// <summary>
+	/// isSave: 调用方的写法 (保存的数据与内存一致, 两种取法得到同一个值)
+	/// </summary>
+	public static int getVali(G_DataType type, bool isSave = true)
+	{
+		return Mathf.RoundToInt(getValf(type, isSave));
+	}
+
+	public static float getValf(G_DataType type, bool isSave = true)
+	{
+		float val;
+		float.TryParse(getValstr(type, isSave), System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out val);
+		return val;
+	}
+
+	public static string getValstr(G_DataType type, bool isSave = true)
+	{
+		return PlayerPrefs.GetString(GetKey(type), "");
+	}
+
+	public static void setVal(G_DataType type, float val)
+	{
+		setVal(type, val.ToString(System.Globalization.CultureInfo.InvariantCulture));
+	}
+
+	static void setVal(G_DataType type, string val)
+	{
+		PlayerPrefs.SetString(GetKey(type), val);
+	}
+
+	public static void addVal(G_DataType type, float val)
+	{
+		setVal(type, getValf(type) + val);
+	}
+
+	/// <summary>
+	/// 每局开始时清零本局数据
+	/// </summary>
+	public static void ResetInGame()
+	{
+		for (int i = 0; i < inGameTypes.Length; i++) {
+			PlayerPrefs.DeleteKey(GetKey(inGameTypes[i]));
+		}
+	}
+}

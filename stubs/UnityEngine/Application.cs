@@ -1,0 +1,47 @@
+// Stand-in for UnityEngine.Application (the Unity engine is not to be had here). The platform is Android, the
+// game's target (never an editor platform); scene loads happen at the end of the frame (Engine.cs).
+using System;
+using System.IO;
+
+namespace UnityEngine
+{
+    public enum RuntimePlatform { OSXEditor = 0, WindowsEditor = 7, IPhonePlayer = 8, Android = 11 }
+
+    public static class Application
+    {
+        public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
+        public static bool isPlaying { get { return true; } }
+        public static bool isEditor { get { return false; } }
+        public static int targetFrameRate = -1;
+        public static string loadedLevelName { get; internal set; } = "";
+
+        /// <summary>Where PlayerPrefs are saved; the host may point it elsewhere (EngineHost.Reset).</summary>
+        public static string persistentDataPath { get; internal set; } = Path.Combine(AppContext.BaseDirectory, "PersistentData");
+
+        public static void LoadLevel(string name)
+        {
+            Engine.pendingScene = name;
+            Engine.pendingLoad = null;
+        }
+
+        public static AsyncOperation LoadLevelAsync(string name)
+        {
+            AsyncOperation op = new AsyncOperation();
+            Engine.pendingScene = name;
+            Engine.pendingLoad = op;
+            return op;
+        }
+    }
+
+    public class AsyncOperation : YieldInstruction
+    {
+        public bool isDone { get; private set; }
+        public float progress { get; private set; }
+
+        internal void Finish()
+        {
+            isDone = true;
+            progress = 1f;
+        }
+    }
+}
