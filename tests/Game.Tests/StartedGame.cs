@@ -12,6 +12,7 @@ public static class StartedGame
     static bool started;
     public static string DataPath { get; private set; }
     public static bool ReachedMenu { get; private set; }
+    public static float MenuTime { get; private set; }
 
     public static void Ensure()
     {
@@ -23,5 +24,6 @@ public static class StartedGame
         new GameObject("UI").AddComponent<PortUI>();
         new GameObject("Startup").AddComponent<Startup>();
         ReachedMenu = EngineHost.RunUntil(() => Application.loadedLevelName == Loader.menuScene, 2000);
+        MenuTime = Time.time;
     }
 }

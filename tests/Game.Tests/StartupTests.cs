@@ -9,7 +9,7 @@ public class StartupTests
         StartedGame.Ensure();
 
         Assert.True(StartedGame.ReachedMenu);
-        Assert.InRange(Time.time, 5f, 6f);
+        Assert.InRange(StartedGame.MenuTime, 5f, 6f);
         Assert.Equal(5, DataCenter.dataRoleList.Count);
         Assert.Equal(5, DataCenter.dataLevelList.Count);
         // a first game: 100 stamina, the first role and board owned and selected, no weapon owned
