@@ -18,6 +18,9 @@ namespace UnityEngine
         /// <summary>Where PlayerPrefs are saved; the host may point it elsewhere (EngineHost.Reset).</summary>
         public static string persistentDataPath { get; internal set; } = Path.Combine(AppContext.BaseDirectory, "PersistentData");
 
+        /// <summary>Quitting saves PlayerPrefs, as Unity does.</summary>
+        public static void Quit() { PlayerPrefs.Save(); }
+
         public static void LoadLevel(string name)
         {
             Engine.pendingScene = name;

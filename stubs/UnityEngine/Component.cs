@@ -48,6 +48,7 @@ namespace UnityEngine
     {
         internal bool awoken;
         internal bool started;
+        internal bool dying;
 
         public void Invoke(string methodName, float time) { Engine.AddInvoke(this, methodName, time, -1f); }
 

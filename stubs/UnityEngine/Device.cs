@@ -18,5 +18,7 @@ namespace UnityEngine
     public static class SystemInfo
     {
         public static int systemMemorySize = 2048;
+        public static string deviceModel = "Android phone";
+        public static string deviceUniqueIdentifier = "0000-stand-in-device";
     }
 }

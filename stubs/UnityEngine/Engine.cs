@@ -158,6 +158,7 @@ namespace UnityEngine
             if (w is WaitForSeconds ws) return Time.timeAsDouble >= co.wakeTime;
             if (w is Coroutine other) return other.done;
             if (w is AsyncOperation op) return op.isDone;
+            if (w is WWW www) return www.isDone;
             return true;
         }
 
@@ -208,7 +209,9 @@ namespace UnityEngine
             {
                 foreach (Transform child in go.transform) DestroyNow(child.gameObject);
                 bool active = go.activeInHierarchy;
+                // every script hears OnDisable/OnDestroy while its siblings still stand, as in Unity
                 foreach (Component c in go.components.ToArray()) DestroyComponent(c, active);
+                foreach (Component c in go.components) c.destroyed = true;
                 go.destroyed = true;
                 if (go.transform.parent != null) go.transform.SetParent(null, false);
                 objects.Remove(go);
@@ -216,6 +219,7 @@ namespace UnityEngine
             else if (obj is Component c)
             {
                 DestroyComponent(c, c.gameObject.activeInHierarchy);
+                c.destroyed = true;
                 c.gameObject.components.Remove(c);
             }
             else obj.destroyed = true;
@@ -223,7 +227,8 @@ namespace UnityEngine
 
         static void DestroyComponent(Component c, bool active)
         {
-            if (c.destroyed) return;
+            if (c.destroyed || (c is MonoBehaviour m && m.dying)) return;
+            if (c is MonoBehaviour dying) dying.dying = true;
             if (c is MonoBehaviour mb)
             {
                 if (active && mb.awoken && mb.enabled) Call(mb, "OnDisable");
@@ -231,7 +236,6 @@ namespace UnityEngine
                 StopCoroutines(mb, co => true);
                 CancelInvoke(mb, null);
             }
-            c.destroyed = true;
         }
 
         // ---- the frame ------------------------------------------------------------------------------------
@@ -343,14 +347,15 @@ namespace UnityEngine
             return condition();
         }
 
-        /// <summary>Empties the scene and restarts time; PlayerPrefs are read again from the given folder.</summary>
+        /// <summary>Empties the scene and restarts time; given a folder, PlayerPrefs are read again from it.</summary>
         public static void Reset(string persistentDataPath = null)
         {
             Engine.Clear();
             SceneLoaded = null;
             Time.Reset();
             Application.loadedLevelName = "";
-            if (persistentDataPath != null) Application.persistentDataPath = persistentDataPath;
+            if (persistentDataPath == null) return;
+            Application.persistentDataPath = persistentDataPath;
             PlayerPrefs.Reload();
         }
     }

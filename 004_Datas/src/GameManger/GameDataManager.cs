@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Collections.Generic;
 
 /// <summary>
 /// 游戏数据: 以 G_DataType 为键, 保存在 PlayerPrefs
@@ -15,6 +16,11 @@ public static class GameDataManager
 		G_DataType.REVIEVE_INFO_2, G_DataType.DEADROADNAME, G_DataType.INTELLIGENT_TEXT_INDEX,
 	};
 
+	/// <summary>
+	/// 本局消耗的物品, 每局开始时清空
+	/// </summary>
+	static Dictionary<int, Item> costItems = new Dictionary<int, Item>();
+
 	static string GetKey(G_DataType type)
 	{
 		return keyHead + (int)type;
@@ -22,6 +28,7 @@ public static class GameDataManager
 
 	public static void Initialize()
 	{
+		GameEventDispatcher.addListener("ItemCountChangeEvent", OnItemCountChange);
 		Debug.Log("GameDataManager Initialize role:" + getVali(G_DataType.SELECT_PLAYER)
 			+ " snowboard:" + getVali(G_DataType.SELECT_SNOWBOARD) + " weapon:" + getVali(G_DataType.SELECT_WEAPON));
 	}
@@ -69,5 +76,54 @@ public static class GameDataManager
 		for (int i = 0; i < inGameTypes.Length; i++) {
 			PlayerPrefs.DeleteKey(GetKey(inGameTypes[i]));
 		}
+		costItems.Clear();
+	}
+
+	static void OnItemCountChange(object sender, GameEvent evt)
+	{
+		ItemCountChangeEvent e = (ItemCountChangeEvent)evt;
+		if (!e.isConsume) {
+			return;
+		}
+		Item item;
+		if (!costItems.TryGetValue((int)e.itemId, out item)) {
+			item = ItemManager.instance.CloneItem((int)e.itemId, 0);
+			costItems.Add(item.itemId, item);
+		}
+		item.Count -= e.nums;
+	}
+
+	public static int getCurrentRoleId()
+	{
+		return getVali(G_DataType.SELECT_PLAYER);
+	}
+
+	public static int getCurrentSnowboardId()
+	{
+		return getVali(G_DataType.SELECT_SNOWBOARD);
+	}
+
+	/// <summary>
+	/// 宠物: 这个游戏没有宠物 (-1)
+	/// </summary>
+	public static int getCurrentPetId()
+	{
+		return -1;
+	}
+
+	/// <summary>
+	/// 坐骑: 这个游戏没有坐骑 (-1)
+	/// </summary>
+	public static int getCurrentRiderId()
+	{
+		return -1;
+	}
+
+	/// <summary>
+	/// 本局消耗的物品
+	/// </summary>
+	public static Dictionary<int, Item> getCostItems()
+	{
+		return costItems;
 	}
 }

@@ -55,6 +55,7 @@ public class ItemManager
 		Item item = GetItem(itemId);
 		item.Count += count;
 		PlayerPrefs.SetInt(CountKey(itemId), item.Count);
+		GameEventDispatcher.dispatchEvent(this, new ItemCountChangeEvent(itemId, count));
 	}
 
 	/// <summary>

@@ -25,7 +25,7 @@ public interface IOSInf
 }
 public delegate void OnLoadResult();
 public delegate void OnPayResult(int requestCode,int resultCode,int chargeId,bool alreadyAddToUserData);
-public delegate void OnPayHandleResult(int resultCode, int charId, int price);
+// public delegate void OnPayHandleResult(int resultCode, int charId, int price); (one declaration: JavaInterface.cs)
 public delegate void OnPayEvent(bool isReq);
 //计费对象类型
 public enum ChargeType
