@@ -7,18 +7,8 @@ using System.Xml.Serialization;
 /// <summary>
 /// 背包: 物品定义读 Resources 的 item 表, 数量与等级存 PlayerPrefs
 /// </summary>
-public class ItemManager
+public class ItemManager : DortanorInstanceEasy<ItemManager>
 {
-	private static ItemManager _instance;
-	public static ItemManager instance
-	{
-		get
-		{
-			if (_instance == null) _instance = new ItemManager();
-			return _instance;
-		}
-	}
-
 	private Dictionary<int, Item> itemDict = new Dictionary<int, Item>();
 	private List<Item> itemList;
 

@@ -1,17 +1,7 @@
 /// <summary>
 /// 渠道 SDK 管理
 /// </summary>
-public class SDKManager
+public class SDKManager : DortanorInstanceEasy<SDKManager>
 {
-	private static SDKManager _instance;
-	public static SDKManager instance
-	{
-		get
-		{
-			if (_instance == null) _instance = new SDKManager();
-			return _instance;
-		}
-	}
-
 	public ChannelSDK.SdkInstance sdkInstance = new ChannelSDK.SdkInstance();
 }
