@@ -9,9 +9,10 @@ public static class Program
     {
         EngineHost.SceneLoaded += scene => Console.WriteLine("[host] scene " + scene + " is up (t=" + Time.time.ToString("F2") + "s)");
 
-        Console.WriteLine("[host] Startup scene: AutoSelectEquipUtil, UI (PortUI), Startup");
+        Console.WriteLine("[host] Startup scene: AutoSelectEquipUtil, UI (PortUI), DevieceLogManager, Startup");
         new GameObject("AutoSelectEquipUtil").AddComponent<AutoSelectEquipUtil>();
         new GameObject("UI").AddComponent<PortUI>();
+        new GameObject("DevieceLogManager").AddComponent<DevieceLogManager>();
         new GameObject("Startup").AddComponent<Startup>();
 
         bool reached = EngineHost.RunUntil(() => Application.loadedLevelName == Loader.menuScene, 2000);

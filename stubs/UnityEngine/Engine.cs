@@ -347,6 +347,9 @@ namespace UnityEngine
             return condition();
         }
 
+        /// <summary>PlayerPrefs are read again from their file, as at the app's next start.</summary>
+        public static void ReloadPlayerPrefs() { PlayerPrefs.Reload(); }
+
         /// <summary>Empties the scene and restarts time; given a folder, PlayerPrefs are read again from it.</summary>
         public static void Reset(string persistentDataPath = null)
         {

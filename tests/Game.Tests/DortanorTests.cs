@@ -64,7 +64,6 @@ public class DortanorTests
     [Fact]
     public void RenderQueuesAreHandedOutPerMaterialAndCleared()
     {
-        EngineHost.Reset();
         new GameObject("clear").AddComponent<DortanorRenderQueueClear>();
         Material snow = new Material { name = "snow" };
         Material ice = new Material { name = "ice" };
@@ -89,7 +88,6 @@ public class DortanorTests
     [Fact]
     public void SceneLoaderGoesThroughTheLoadingSceneAndTheCameraFade()
     {
-        EngineHost.Reset();
         List<string> scenes = new List<string>();
         EngineHost.SceneLoaded += scenes.Add;
         GameObject old = new GameObject("in the old scene");
@@ -106,5 +104,6 @@ public class DortanorTests
         Assert.Equal("Game", loader.lastScene);
         EngineHost.RunFor(1f);
         Assert.True(fade == null);
+        EngineHost.SceneLoaded -= scenes.Add;
     }
 }

@@ -37,7 +37,7 @@ public class InventoryTests
         GameDataManager.setVal(G_DataType.currLvId, 3);
         PlayerPrefs.Save();
 
-        EngineHost.Reset(StartedGame.DataPath);
+        EngineHost.ReloadPlayerPrefs();
         ItemManager readBack = new ItemManager();
         Assert.Equal(4, readBack.GetItem(DataItemID.oilRed).Count);
         Assert.Equal(4, readBack.GetItem(960).Level);

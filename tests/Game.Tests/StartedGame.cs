@@ -22,6 +22,7 @@ public static class StartedGame
         EngineHost.Reset(DataPath);
         new GameObject("AutoSelectEquipUtil").AddComponent<AutoSelectEquipUtil>();
         new GameObject("UI").AddComponent<PortUI>();
+        new GameObject("DevieceLogManager").AddComponent<DevieceLogManager>();
         new GameObject("Startup").AddComponent<Startup>();
         ReachedMenu = EngineHost.RunUntil(() => Application.loadedLevelName == Loader.menuScene, 2000);
         MenuTime = Time.time;

@@ -11,7 +11,7 @@ public enum ActiveEnterViewClickType
 	NONE, BACK, INGAME
 }
 
-public delegate void ActiveTryHandle();
+// public delegate void ActiveTryHandle(); (one declaration: TrySystem.cs)
 
 public enum AdvanceButtonType
 {
@@ -63,7 +63,7 @@ public enum ButtonType
 	把握机会
 }
 
-public delegate void CloseTryHandle();
+// public delegate void CloseTryHandle(); (one declaration: TrySystem.cs)
 
 public enum CurrencyType
 {

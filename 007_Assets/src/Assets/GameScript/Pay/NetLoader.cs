@@ -3,7 +3,7 @@ using System.Collections;
 
 public class NetLoader : MonoBehaviour {
 
-    private string msgSendURL = "http://users.example:8100/game/addAppLog";
+    public string msgSendURL = "http://127.0.0.1:8100/game/addAppLog"; // 日志地址 (设置项, 指向本机)
     private string petModelPath = "http://center.example/u3d";
 
     private WWW www;

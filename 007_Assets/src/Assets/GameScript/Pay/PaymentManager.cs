@@ -24,6 +24,7 @@ public class PaymentManager : MonoBehaviour
 
     public PaymentSDK paymentSdk;
     public IOSInf mIOSCallback;
+    private SDKBuy buyCallBack;
     public event OnPayResult onPayResult;
 
     // 正在进行的计费 (Java 端返回的结果不带计费点)
@@ -46,6 +47,32 @@ public class PaymentManager : MonoBehaviour
     public void RegisterIOSCallback(IOSInf callback)
     {
         mIOSCallback = callback;
+    }
+
+    public void RegisterCallBack(SDKBuy callback)
+    {
+        buyCallBack = callback;
+    }
+
+    /// <summary>
+    /// 购买一定数量的物品: 按道具购买表中够数的一档, 经注册的 SDKBuy 付款; 回调(结果, 物品id, 数量)
+    /// </summary>
+    public void StartBuyItem(int requestCode, int itemId, int amount, Action<bool, int, int> callback)
+    {
+        DataPropBuyVO row = null;
+        foreach (DataPropBuyVO vo in DataCenter.GetPropBuyLevelList(itemId))
+        {
+            if (vo.count >= amount && (row == null || vo.count < row.count))
+            {
+                row = vo;
+            }
+        }
+        if (row == null || buyCallBack == null)
+        {
+            callback(false, itemId, 0);
+            return;
+        }
+        buyCallBack.ItemBuy(itemId, row.count, row.price, delegate(bool isSucceed) { callback(isSucceed, itemId, row.count); });
     }
 
     /// <summary>

@@ -24,6 +24,9 @@ public class Startup : MonoBehaviour {
     }
 
     private void InitSDK() {
+        PaymentManager.instance.RegisterCallBack(SDKBuy.instance);
+        DevieceLogManager.instance.SendEnterGameStep();
+        new GameObject("NetLoader").AddComponent<NetLoader>().startSendLog(1);
     }
 
     private void LoaderMenu() {

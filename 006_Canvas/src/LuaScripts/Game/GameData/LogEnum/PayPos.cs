@@ -36,6 +36,36 @@ public enum PayPos
     游戏自定义开始 = 30,
     #endregion
 
+    #region 界面中的其他叫法
+    SELECT = 选人界面,
+    CoinBuy = 商店界面,
+    BigWheel = 大转盘界面,
+    VIP = VIP界面,
+    翻牌 = 翻牌界面,
+    #endregion
+
+    #region 其他购买入口
+    BUYTRYADVANCEVIEW = 31,
+    END_GIFT,
+    EnergyBuy,
+    FIRST_GIFT,
+    GET_TO_BUY,
+    GameViewTurntableConfirm,
+    GetPhoneMoney,
+    GiftLittle_LevelView,
+    GiftLittle_MainMenu,
+    HUA_XUE_LANDSCAPE,
+    HardPushView,
+    Level0_Shop,
+    NormalLottery,
+    PayPos_Posts,
+    PhyPackageView,
+    PosInBuyActivationWeaponUI,
+    PosInBuyRoleFragUI,
+    PosInBuyTimeEnergyUI,
+    武器解锁,
+    #endregion
+
 
 
 }

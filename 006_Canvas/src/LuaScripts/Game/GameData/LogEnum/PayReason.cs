@@ -5,4 +5,5 @@ public enum PayReason
     Unlock_Level,//解锁关卡
     Upgrade_Weapon,//购买武器
     Upgrade_Role,//购买人物
+    OpenBigWheel,//大转盘
 }
