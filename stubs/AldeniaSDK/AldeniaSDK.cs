@@ -13,6 +13,9 @@ namespace Aldenia
 
         public bool IsHaveInternet { get { return true; } }
 
+        /// <summary>The user's id: not signed in, the SDK knows the user by the device.</summary>
+        public string getUid() { return SystemInfo.deviceUniqueIdentifier; }
+
         public AndroidJavaClass GetSDKJavaClass() { return new AndroidJavaClass("com.aldenia.sdk.AldeniaLog"); }
 
         /// <summary>Asks the log server which logs are on; it answers with its switches.</summary>

@@ -40,6 +40,6 @@ namespace Java
         public static void startMoreGame(object activity) { }
         public static bool isMusicon() { return true; }
         public static string getaboutstr() { return ""; }
-        public static string gethelpstr() { return ""; }
+        public static string gethelpstr() { return "帮助 (计费服务替身)"; }
     }
 }

@@ -261,6 +261,7 @@ namespace UnityEngine
         internal static void Frame()
         {
             Time.Advance();
+            Input.NextFrame();
             List<MonoBehaviour> live = Live();
             foreach (MonoBehaviour mb in live)
             {
@@ -346,6 +347,20 @@ namespace UnityEngine
             }
             return condition();
         }
+
+        /// <summary>A prefab: an object outside the scene that never wakes; its clones (Instantiate) live in the scene.</summary>
+        public static GameObject NewPrefab(string name)
+        {
+            GameObject go = new GameObject(name);
+            go.prefab = true;
+            go.keptOnLoad = true;
+            return go;
+        }
+
+        /// <summary>The key is down during the next frame (and held while hold is true, until ReleaseKey).</summary>
+        public static void PressKey(KeyCode key, bool hold = false) { Input.Press(key, hold); }
+
+        public static void ReleaseKey(KeyCode key) { Input.Release(key); }
 
         /// <summary>PlayerPrefs are read again from their file, as at the app's next start.</summary>
         public static void ReloadPlayerPrefs() { PlayerPrefs.Reload(); }

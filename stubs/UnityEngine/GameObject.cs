@@ -9,6 +9,7 @@ namespace UnityEngine
     {
         internal readonly List<Component> components = new List<Component>();
         internal bool keptOnLoad;
+        internal bool prefab;
         bool m_active = true;
 
         public string tag = "Untagged";
@@ -34,7 +35,7 @@ namespace UnityEngine
 
         public bool activeInHierarchy
         {
-            get { return m_active && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); }
+            get { return m_active && !prefab && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); }
         }
 
         public void SetActive(bool value)

@@ -42,6 +42,37 @@ namespace UnityEngine
 
         public static Quaternion Euler(Vector3 e) { return Euler(e.x, e.y, e.z); }
 
+        /// <summary>The Euler angles (degrees, each in [0, 360)) that Euler turns back into this rotation.</summary>
+        public Vector3 eulerAngles
+        {
+            get
+            {
+                // the rotation matrix of Ry * Rx * Rz: m12 = -sin x, m02/m22 give y, m10/m11 give z
+                double m12 = 2.0 * (y * z - w * x);
+                double ex, ey, ez;
+                if (Math.Abs(m12) < 0.999999)
+                {
+                    ex = Math.Asin(-m12);
+                    ey = Math.Atan2(2.0 * (x * z + w * y), 1.0 - 2.0 * (x * x + y * y));
+                    ez = Math.Atan2(2.0 * (x * y + w * z), 1.0 - 2.0 * (x * x + z * z));
+                }
+                else
+                {
+                    ex = m12 < 0 ? Math.PI / 2 : -Math.PI / 2;
+                    ey = Math.Atan2(-2.0 * (x * z - w * y), 1.0 - 2.0 * (y * y + z * z));
+                    ez = 0.0;
+                }
+                return new Vector3(Degrees(ex), Degrees(ey), Degrees(ez));
+            }
+        }
+
+        static float Degrees(double radians)
+        {
+            double d = radians * 180.0 / Math.PI % 360.0;
+            if (d < 0) d += 360.0;
+            return d >= 359.9999 ? 0f : (float)d;
+        }
+
         public static Quaternion AngleAxis(float angle, Vector3 axis)
         {
             Vector3 n = axis.normalized;

@@ -5,7 +5,7 @@ using System;
 //--------------------------------------//
 // UI管理容器
 //--------------------------------------//
-public class UIManager : MonoBehaviour,UIInf, IHowinPoolCreat<AlertItem>
+public class UIManager : MonoBehaviour,UIInf, IDortanorPoolCreat<AlertItem>
 {
     private List<GameObject> openList = new List<GameObject>();
     public bool isInitView = true;
@@ -15,7 +15,7 @@ public class UIManager : MonoBehaviour,UIInf, IHowinPoolCreat<AlertItem>
     public string initView;                                 //初始时打开的物体
     public GameObject[] viewList;                           //载入的资源物体集合
     public static UIManager instance;
-    private HowinPoolEasy<AlertItem> alertPool = new HowinPoolEasy<AlertItem>();
+    private DortanorPoolEasy<AlertItem> alertPool = new DortanorPoolEasy<AlertItem>();
     public GameObject alertObj;
     public UIPanel alertPanel;
     void Awake()
@@ -39,7 +39,7 @@ public class UIManager : MonoBehaviour,UIInf, IHowinPoolCreat<AlertItem>
             GameObject firstView = GetFirstView();
             if (firstView != null)
             {
-                BaseUIView view = firstView.GetComponent<BaseUIView>();
+                BaseTweenView view = firstView.GetComponent<BaseTweenView>();
                 view.OnClickBack();
             }
         }
@@ -49,7 +49,7 @@ public class UIManager : MonoBehaviour,UIInf, IHowinPoolCreat<AlertItem>
         }
     }
     //打开视图方式2
-    public static GameObject OpenView(string nameStr, string fromView)
+    public static GameObject OpenView(string nameStr, string fromView = "None")
     {
         return instance.OpenViewSelf(nameStr, fromView);
     }
