@@ -48,4 +48,6 @@ public class UISpriteData
 /// <summary>A widget showing a whole texture.</summary>
 public class UITexture : UIWidget
 {
+    /// <summary>The texture shown.</summary>
+    public Texture mainTexture { get; set; }
 }

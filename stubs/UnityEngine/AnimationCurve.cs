@@ -6,6 +6,8 @@ namespace UnityEngine
     {
         public float time, value, inTangent, outTangent;
 
+        public Keyframe(float time, float value) : this(time, value, 0f, 0f) { }
+
         public Keyframe(float time, float value, float inTangent, float outTangent)
         {
             this.time = time;

@@ -15,6 +15,9 @@ namespace UnityEngine
         public static int targetFrameRate = -1;
         public static string loadedLevelName { get; internal set; } = "";
 
+        /// <summary>The stand-in's phone has no internet: every server the game names points at this machine.</summary>
+        public static NetworkReachability internetReachability { get { return NetworkReachability.NotReachable; } }
+
         /// <summary>Where PlayerPrefs are saved; the host may point it elsewhere (EngineHost.Reset).</summary>
         public static string persistentDataPath { get; internal set; } = Path.Combine(AppContext.BaseDirectory, "PersistentData");
 
@@ -34,6 +37,13 @@ namespace UnityEngine
             Engine.pendingLoad = op;
             return op;
         }
+    }
+
+    public enum NetworkReachability
+    {
+        NotReachable = 0,
+        ReachableViaCarrierDataNetwork = 1,
+        ReachableViaLocalAreaNetwork = 2,
     }
 
     public class AsyncOperation : YieldInstruction

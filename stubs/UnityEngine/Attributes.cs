@@ -18,4 +18,17 @@ namespace UnityEngine
     {
         public ContextMenu(string itemName) { }
     }
+
+    /// <summary>Runs the script's messages in the editor too (there is no editor here: a mark only).</summary>
+    [AttributeUsage(AttributeTargets.Class)]
+    public sealed class ExecuteInEditMode : Attribute { }
+
+    /// <summary>AddComponent adds the required component first when the object lacks it (GameObject.cs).</summary>
+    [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
+    public sealed class RequireComponent : Attribute
+    {
+        public readonly Type m_Type0;
+
+        public RequireComponent(Type requiredComponent) { m_Type0 = requiredComponent; }
+    }
 }

@@ -13,6 +13,15 @@ namespace UnityEngine
         public Transform transform { get { return m_gameObject.transform; } }
         public string tag { get { return m_gameObject.tag; } set { m_gameObject.tag = value; } }
 
+        // Unity 4's shortcuts to the object's components (null when it has none)
+        public Renderer renderer { get { return m_gameObject.renderer; } }
+        public Collider collider { get { return m_gameObject.collider; } }
+        public Rigidbody rigidbody { get { return m_gameObject.rigidbody; } }
+        public Camera camera { get { return m_gameObject.camera; } }
+        public AudioSource audio { get { return m_gameObject.audio; } }
+        public Animation animation { get { return m_gameObject.animation; } }
+        public ParticleSystem particleSystem { get { return m_gameObject.particleSystem; } }
+
         public T GetComponent<T>() { return m_gameObject.GetComponent<T>(); }
         public Component GetComponent(Type type) { return m_gameObject.GetComponent(type); }
         public T GetComponentInChildren<T>() { return m_gameObject.GetComponentInChildren<T>(); }

@@ -362,15 +362,35 @@ namespace UnityEngine
 
         public static void ReleaseKey(KeyCode key) { Input.Release(key); }
 
+        /// <summary>
+        /// A finger touches the screen at the position (pixels from the bottom left): Began during the next frame;
+        /// a tap has Ended by the frame after, a held touch stays (Stationary) until ReleaseTouch.
+        /// </summary>
+        public static void TouchScreen(Vector2 position, bool hold = false) { Input.TouchDown(position, hold); }
+
+        /// <summary>The held finger leaves the screen: Ended during the next frame.</summary>
+        public static void ReleaseTouch() { Input.TouchUp(); }
+
+        /// <summary>What Resources.Load gives for the path (a prefab the host built, a texture, ...), as the Resources folder held it.</summary>
+        public static void AddResource(string path, Object asset) { Resources.Provide(path, asset); }
+
+        /// <summary>An audio clip of the given length in seconds, as an asset holds it.</summary>
+        public static AudioClip NewAudioClip(string name, float length) { return new AudioClip { name = name, length = length }; }
+
+        /// <summary>An animation clip of the given length in seconds, as an asset holds it.</summary>
+        public static AnimationClip NewAnimationClip(string name, float length) { return new AnimationClip { name = name, length = length }; }
+
         /// <summary>PlayerPrefs are read again from their file, as at the app's next start.</summary>
         public static void ReloadPlayerPrefs() { PlayerPrefs.Reload(); }
 
-        /// <summary>Empties the scene and restarts time; given a folder, PlayerPrefs are read again from it.</summary>
+        /// <summary>Empties the scene (and the resources the host added), lets go of keys and touches, restarts time; given a folder, PlayerPrefs are read again from it.</summary>
         public static void Reset(string persistentDataPath = null)
         {
             Engine.Clear();
             SceneLoaded = null;
             Time.Reset();
+            Input.Clear();
+            Resources.Clear();
             Application.loadedLevelName = "";
             if (persistentDataPath == null) return;
             Application.persistentDataPath = persistentDataPath;

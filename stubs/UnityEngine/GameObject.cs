@@ -31,6 +31,15 @@ namespace UnityEngine
 
         public GameObject gameObject { get { return this; } }
 
+        // Unity 4's shortcuts to the object's components (null when it has none)
+        public Renderer renderer { get { return GetComponent<Renderer>(); } }
+        public Collider collider { get { return GetComponent<Collider>(); } }
+        public Rigidbody rigidbody { get { return GetComponent<Rigidbody>(); } }
+        public Camera camera { get { return GetComponent<Camera>(); } }
+        public AudioSource audio { get { return GetComponent<AudioSource>(); } }
+        public Animation animation { get { return GetComponent<Animation>(); } }
+        public ParticleSystem particleSystem { get { return GetComponent<ParticleSystem>(); } }
+
         public bool activeSelf { get { return m_active; } }
 
         public bool activeInHierarchy
@@ -49,6 +58,14 @@ namespace UnityEngine
         public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
 
         public Component AddComponent(Type type)
+        {
+            foreach (RequireComponent r in type.GetCustomAttributes(typeof(RequireComponent), true))
+                if (GetComponent(r.m_Type0) == null) AddComponent(r.m_Type0);
+            return AddOnly(type);
+        }
+
+        /// <summary>Adds the component without the ones it requires (Instantiate copies those itself).</summary>
+        internal Component AddOnly(Type type)
         {
             Component c = (Component)Activator.CreateInstance(type, true);
             c.m_gameObject = this;

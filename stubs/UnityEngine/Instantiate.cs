@@ -48,7 +48,7 @@ namespace UnityEngine
             clone.transform.localRotation = source.transform.localRotation;
             clone.transform.localScale = source.transform.localScale;
             foreach (Component c in source.components)
-                if (!(c is Transform) && !c.destroyed) map[c] = clone.AddComponent(c.GetType());
+                if (!(c is Transform) && !c.destroyed) map[c] = clone.AddOnly(c.GetType());
             foreach (Transform child in source.transform)
             {
                 GameObject childClone = CloneObject(child.gameObject, map);

@@ -13,6 +13,9 @@ namespace UnityEngine
 
         public string name { get; set; }
 
+        /// <summary>How the editor shows and saves the object; kept as set (there is no editor here).</summary>
+        public HideFlags hideFlags { get; set; }
+
         public int GetInstanceID() { return instanceId; }
 
         static bool IsNull(Object o) { return ReferenceEquals(o, null) || o.destroyed; }
@@ -41,6 +44,9 @@ namespace UnityEngine
             Engine.QueueDestroy(obj, t);
         }
 
+        /// <summary>Unity 4's other name for Destroy.</summary>
+        public static void DestroyObject(Object obj, float t = 0f) { Destroy(obj, t); }
+
         public static void DestroyImmediate(Object obj)
         {
             if (IsNull(obj)) return;
@@ -65,11 +71,22 @@ namespace UnityEngine
             return null;
         }
 
+        public static Object[] FindObjectsOfType(Type type) { return new List<Object>(Engine.FindObjects(type)).ToArray(); }
+
         public static T[] FindObjectsOfType<T>() where T : Object
         {
             List<T> list = new List<T>();
             foreach (Object o in Engine.FindObjects(typeof(T))) list.Add((T)o);
             return list.ToArray();
         }
+    }
+
+    /// <summary>Editor flags of an object (values as Unity numbers them).</summary>
+    [Flags]
+    public enum HideFlags
+    {
+        HideInInspector = 2,
+        NotEditable = 8,
+        HideAndDontSave = 61,
     }
 }

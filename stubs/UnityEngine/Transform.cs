@@ -44,7 +44,14 @@ namespace UnityEngine
 
         public IEnumerator GetEnumerator() { return children.ToArray().GetEnumerator(); }
 
-        internal void DetachChildren() { children.Clear(); }
+        /// <summary>Unparents every child (each keeps its place in the world).</summary>
+        public void DetachChildren()
+        {
+            foreach (Transform child in children.ToArray()) child.SetParent(null, true);
+        }
+
+        /// <summary>Unity 4's other name for Find.</summary>
+        public Transform FindChild(string path) { return Find(path); }
 
         /// <summary>Finds a child by name, or by a path of names separated by '/'.</summary>
         public Transform Find(string path)
@@ -85,5 +92,78 @@ namespace UnityEngine
             Vector3 s = lossyScale;
             return new Vector3(s.x == 0 ? 0 : local.x / s.x, s.y == 0 ? 0 : local.y / s.y, s.z == 0 ? 0 : local.z / s.z);
         }
+    
+        public Vector3 eulerAngles
+        {
+            get { return rotation.eulerAngles; }
+            set { rotation = Quaternion.Euler(value); }
+        }
+
+        public Vector3 localEulerAngles
+        {
+            get { return localRotation.eulerAngles; }
+            set { localRotation = Quaternion.Euler(value); }
+        }
+
+        /// <summary>The object's blue axis (z) in the world.</summary>
+        public Vector3 forward
+        {
+            get { return rotation * Vector3.forward; }
+            set { rotation = Quaternion.LookRotation(value); }
+        }
+
+        /// <summary>The object's red axis (x) in the world.</summary>
+        public Vector3 right
+        {
+            get { return rotation * Vector3.right; }
+            set { rotation = Quaternion.FromToRotation(Vector3.right, value); }
+        }
+
+        /// <summary>The object's green axis (y) in the world.</summary>
+        public Vector3 up
+        {
+            get { return rotation * Vector3.up; }
+            set { rotation = Quaternion.FromToRotation(Vector3.up, value); }
+        }
+
+        /// <summary>The local-to-world matrix: the parent's, times this transform's own move, turn and scale.</summary>
+        public Matrix4x4 localToWorldMatrix
+        {
+            get
+            {
+                Matrix4x4 local = Matrix4x4.TRS(localPosition, localRotation, localScale);
+                return m_parent == null ? local : m_parent.localToWorldMatrix * local;
+            }
+        }
+
+        /// <summary>Turns the object so that its forward points at the target (its up leaning to the world's up).</summary>
+        public void LookAt(Transform target) { LookAt(target.position, Vector3.up); }
+
+        public void LookAt(Vector3 worldPosition) { LookAt(worldPosition, Vector3.up); }
+
+        public void LookAt(Vector3 worldPosition, Vector3 worldUp)
+        {
+            Vector3 dir = worldPosition - position;
+            if (dir.sqrMagnitude < 1e-12f) return;
+            rotation = Quaternion.LookRotation(dir, worldUp);
+        }
+
+        /// <summary>Turns by the Euler angles (degrees) about the object's own axes.</summary>
+        public void Rotate(Vector3 eulerAngles) { localRotation = localRotation * Quaternion.Euler(eulerAngles); }
+
+        /// <summary>Turns by the angle (degrees) about the axis, given in the object's own space.</summary>
+        public void Rotate(Vector3 axis, float angle) { localRotation = localRotation * Quaternion.AngleAxis(angle, axis); }
+
+        /// <summary>Moves by the translation, given in the object's own axes (Space.Self) or the world's.</summary>
+        public void Translate(Vector3 translation, Space relativeTo)
+        {
+            position = position + (relativeTo == Space.World ? translation : rotation * translation);
+        }
+    }
+
+    public enum Space
+    {
+        World = 0,
+        Self = 1,
     }
 }

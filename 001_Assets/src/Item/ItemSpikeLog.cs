@@ -67,7 +67,7 @@ public class ItemSpikeLog : ItemActivable
 		dataSerializer.Serialize("randomizeStart", ref this.randomizeStart);
 	}
 	
-	protected override void OnRandomizeAttributes(RandomGenerator rnd)
+	protected override void OnRandomizeAttributes(DortanorRandom rnd)
 	{
 		rotationSpeed = rnd.Range(120, 240);
 	}

@@ -1,7 +1,20 @@
 public enum SpeedUpType{
 	NONE,
+	None = NONE,
 	SPEEDUP,//加速模式
+	SPRINTING = SPEEDUP,
 	VERSUS_START,
-	SHIFT//炫酷加速模式
+	SPEED_VERSUS_START = VERSUS_START,
+	VERSUS_START_END_SPEED_ADD = VERSUS_START,
+	SHIFT,//炫酷加速模式
+	SPEED_SHIFT = SHIFT,
+	SPEED_ITEM_START,//道具起步加速
+	SPEED_SKILL_START,//技能加速
+	Normal = SPEED_SKILL_START,
+	SPRING,
+	DASH,
+	COMBO_DASH,
+	ALL,//界面/特效的 "尚未设置" 初值, 不是一种加速
+	Value5 = ALL
 
 }

@@ -16,7 +16,7 @@ public class ItemGenerator : IDataSerializable
 		this.type = type;
 	}
 	
-	protected RandomGenerator rnd = new RandomGenerator();
+	protected DortanorRandom rnd = new DortanorRandom();
 	
 	public ItemReference[] GenerateItems(TrackChunk trackChunk, int randomSeed)
 	{

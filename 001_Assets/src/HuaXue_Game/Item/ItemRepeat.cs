@@ -4,29 +4,29 @@ public class ItemRepeat : BaseItem
 {
 
 	//旋转速度
-	[HowinInspector(label = "旋转速度")]
+	[DortanorInspector(label = "旋转速度")]
 	public	float				rotationSpeed = 360;
 	//节点
 	public	Transform			model;
 	//类型
-	[HowinInspector(label = "类型")]
+	[DortanorInspector(label = "类型")]
 	public	ItemRepeatType			repeatType = ItemRepeatType.normal;
 	//显示间隔
-	[HowinInspector(label = "显示间隔")]
+	[DortanorInspector(label = "显示间隔")]
 	public float showTimeGap = 1f;
 	private  float showTimeCurr = 0f;
 
 	//有图标动画（默认有）
-	[HowinInspector(label = "是否显示图标动画")]
+	[DortanorInspector(label = "是否显示图标动画")]
 	public bool hasUIMove = true;
 	//图标偏移（&人物）
-	[HowinInspector(label = "图标与人物偏移")]
+	[DortanorInspector(label = "图标与人物偏移")]
 	public float UIMoveAvatarGap = 1.6f;
 	//是否允许NPC收集
-	[HowinInspector(label = "是否允许NPC碰撞")]
+	[DortanorInspector(label = "是否允许NPC碰撞")]
 	public bool allowGhostHit = true;
 	//收集距离
-	[HowinInspector(label = "收集碰撞距离")]
+	[DortanorInspector(label = "收集碰撞距离")]
 	public float colliderDistance = 4f;
 	//是否隐藏隐藏
 	public Transform[] hideTrList;

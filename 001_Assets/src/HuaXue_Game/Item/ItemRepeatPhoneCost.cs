@@ -3,7 +3,7 @@ using UnityEngine;
 public class ItemPhoneCost : ItemRepeat
 {
 	//话费面额
-	[HowinInspector(label = "话费面额")]
+	[DortanorInspector(label = "话费面额")]
 	public int cost = 4;
 	protected override void OnHitPlayer(Avatar avatar)
 	{

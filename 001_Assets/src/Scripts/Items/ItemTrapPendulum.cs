@@ -95,7 +95,7 @@ public class ItemTrapPendulum : BaseItem
     }
 
     // ////////////////////////////////////////////////////////////////////////
-    protected override void OnRandomizeAttributes(RandomGenerator rnd)
+    protected override void OnRandomizeAttributes(DortanorRandom rnd)
     {
         startingPosition = rnd.value;
     }

@@ -199,7 +199,8 @@ public enum NpcIALevel{
 	EASY,
 	NORMAL,
 	HIGH,
-	BEST
+	BEST,
+	Default = NORMAL	// 没有单独配置的NPC用普通难度 (值也是 NpcManager.npcAILevel 的下标)
 }
 public enum PathCurve {
 NONE = 0,

@@ -196,6 +196,13 @@ public class ItemFactory : MonoBehaviour
         return CreateItem(itemId, position, rotation, scale, disableColliders, null, null, true, null);
     }
     /// <summary>
+    /// 创建一个碰撞体打开的Item (生成器、NPC携带的物品)
+    /// </summary>
+    public BaseItem CreateItem(string itemId, Vector3 position, Quaternion rotation, Vector3 scale)
+    {
+        return CreateItem(itemId, position, rotation, scale, false);
+    }
+    /// <summary>
     /// 真实地创建一个Item
     /// </summary>
     /// <param name="itemId"></param>
@@ -210,7 +217,7 @@ public class ItemFactory : MonoBehaviour
     /// <returns></returns>
     public BaseItem CreateItem(string itemId, Vector3 position, Quaternion rotation, Vector3 scale,
         bool disableColliders, string parameters, ItemReferenceEditableTransform[] editableTransforms, bool createNewIfPoolEmpty = true,
-        RandomGenerator rndAttributes = null)
+        DortanorRandom rndAttributes = null)
     {
         //在ItemPool中获取
         BaseItem instance = ItemPool.Instance.GetInstance(itemId, position, rotation, createNewIfPoolEmpty);

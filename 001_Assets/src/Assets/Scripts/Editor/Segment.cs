@@ -6,7 +6,7 @@ public class Segment : IDataSerializable {
 	public string id;	
 	public int roadInd;
 
-	protected RandomGenerator rnd = new RandomGenerator();
+	protected DortanorRandom rnd = new DortanorRandom();
 
 	public Segment(SegmentType type) {
 		this.type = type;

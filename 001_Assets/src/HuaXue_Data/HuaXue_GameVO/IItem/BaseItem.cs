@@ -154,11 +154,11 @@ public class BaseItem : MonoBehaviour, IDataSerializable {
 
 	}
 
-	public void RandomizeAttributes(RandomGenerator rnd) {
+	public void RandomizeAttributes(DortanorRandom rnd) {
 		OnRandomizeAttributes(rnd);
 	}
 
-	protected virtual void OnRandomizeAttributes(RandomGenerator rnd) {
+	protected virtual void OnRandomizeAttributes(DortanorRandom rnd) {
 
 	}
 
@@ -339,7 +339,7 @@ public class BaseItem : MonoBehaviour, IDataSerializable {
 		}
 	}
 
-	[HowinInspector(label = "性能逻辑（程序用）", method = "LoopModel")]
+	[DortanorInspector(label = "性能逻辑（程序用）", method = "LoopModel")]
 	public bool loopModelBln;
 	public void LoopModel(){
 		itemVOList.Clear ();

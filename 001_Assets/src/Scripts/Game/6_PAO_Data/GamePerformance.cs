@@ -3,7 +3,7 @@ using UnityEngine;
 public class GamePerformance : MonoBehaviour {
     Rect labRec;
     GUIStyle sty;
-    [HowinInspector(label = "测试低端机")]
+    [DortanorInspector(label = "测试低端机")]
     public bool isTestLow = false;
     void Awake() {
         DontDestroyOnLoad(gameObject);
@@ -13,7 +13,7 @@ public class GamePerformance : MonoBehaviour {
         sty.normal.textColor = Color.red;
         sty.fontSize = Mathf.FloorToInt(Screen.height * 0.07f);
         if (isTestLow) {
-            HowinInstanceEasy<AppUtil>.instance.TestFrame();
+            DortanorInstanceEasy<AppUtil>.instance.TestFrame();
         }
     }
 

@@ -4,7 +4,6 @@ using ItemManger;
 using GameData;
 using HuaXue_Common;
 using Howin;
-using GameEvent;
 
 public class MenuView : BaseTweenView {
 	public static MenuView instance;

@@ -2,9 +2,9 @@ using UnityEngine;
 using System;
 [Serializable]
 public class SprintParticlesActiveVO{
-	[HowinInspector(label="加速效果对象")]
+	[DortanorInspector(label="加速效果对象")]
 	public GameObject obj;
-	[HowinInspector(label="可见的加速类型")]
+	[DortanorInspector(label="可见的加速类型")]
 	public SpeedUpType[] typeList;
 	
 }

@@ -133,7 +133,7 @@ public class DecorationManager : MonoBehaviour
 		SortPool();
 	}
 	
-	public int GetAmountDecorationsToCreate(RandomGenerator rnd, TrackChunkBehavior chunkBehavior)
+	public int GetAmountDecorationsToCreate(DortanorRandom rnd, TrackChunkBehavior chunkBehavior)
 	{
 		if (!GameModeManager.AllowAutomaticDecorations() || !QualityManager.HasDecorations()) 
 		{
@@ -160,7 +160,7 @@ public class DecorationManager : MonoBehaviour
 		}
 	}
 	
-	public bool AddDecoration(TrackChunkBehavior chunkBehavior, RandomGenerator rnd)
+	public bool AddDecoration(TrackChunkBehavior chunkBehavior, DortanorRandom rnd)
 	{
 		TrackChunk chunk = chunkBehavior.chunk;
 		
@@ -200,7 +200,7 @@ public class DecorationManager : MonoBehaviour
 		return false;
 	}
 	
-	private bool GetDecorationPositionOnWall(RandomGenerator rnd, Decoration decoration, TrackChunk chunk, out Vector3 position, out Vector3 normal)
+	private bool GetDecorationPositionOnWall(DortanorRandom rnd, Decoration decoration, TrackChunk chunk, out Vector3 position, out Vector3 normal)
 	{
 		position = Vector3.zero;
 		normal = Vector3.up;
@@ -231,7 +231,7 @@ public class DecorationManager : MonoBehaviour
 		return false;
 	}
 	
-	private bool GetDecorationPositionOnHill(RandomGenerator rnd, Decoration decoration, TrackChunk chunk, out Vector3 position, out Vector3 normal)
+	private bool GetDecorationPositionOnHill(DortanorRandom rnd, Decoration decoration, TrackChunk chunk, out Vector3 position, out Vector3 normal)
 	{
 		position = Vector3.zero;
 		normal = Vector3.up;
@@ -260,7 +260,7 @@ public class DecorationManager : MonoBehaviour
 		return false;
 	}
 	
-	private bool GetDecorationPositionOnTrack(RandomGenerator rnd, Decoration decoration, TrackChunk chunk, out Vector3 position, out Vector3 normal)
+	private bool GetDecorationPositionOnTrack(DortanorRandom rnd, Decoration decoration, TrackChunk chunk, out Vector3 position, out Vector3 normal)
 	{
 		position = Vector3.zero;
 		normal = Vector3.up;
@@ -286,7 +286,7 @@ public class DecorationManager : MonoBehaviour
 		return false;
 	}
 	
-	private bool GetDecorationPositionOnCeil(RandomGenerator rnd, Decoration decoration, TrackChunk chunk, out Vector3 position, out Vector3 normal)
+	private bool GetDecorationPositionOnCeil(DortanorRandom rnd, Decoration decoration, TrackChunk chunk, out Vector3 position, out Vector3 normal)
 	{
 		position = Vector3.zero;
 		normal = Vector3.up;
@@ -314,7 +314,7 @@ public class DecorationManager : MonoBehaviour
 		return false;
 	}
 	
-	private DecorationTarget SelectDecorationTarget(RandomGenerator rnd, TrackChunk chunk)
+	private DecorationTarget SelectDecorationTarget(DortanorRandom rnd, TrackChunk chunk)
 	{
 		bool hasFloor		= chunk.trackMeshGenerator.hasFloor;
 		bool hasCeiling		= chunk.sidewallMeshGenerator.hasCeiling;
@@ -345,7 +345,7 @@ public class DecorationManager : MonoBehaviour
 		else return DecorationTarget.None;
 	}
 	
-	private Decoration GetRandomDecorationForTarget(RandomGenerator rnd, DecorationTarget target)
+	private Decoration GetRandomDecorationForTarget(DortanorRandom rnd, DecorationTarget target)
 	{
 		if (decorations.Count > 0)
 		{

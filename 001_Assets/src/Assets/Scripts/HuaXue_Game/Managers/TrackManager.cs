@@ -28,7 +28,7 @@ public class TrackChunkBehavior : MonoBehaviour {
 	static private MeshBuilder meshBuilder = new MeshBuilder();
 	static private MeshBuilder extraSidewallMeshBuilder = new MeshBuilder();
 	
-	private RandomGenerator rndExtraItems = new RandomGenerator();
+	private DortanorRandom rndExtraItems = new DortanorRandom();
 	
 	private TrackChunkItemsQueue itemsCreationQueue = new TrackChunkItemsQueue();
 	

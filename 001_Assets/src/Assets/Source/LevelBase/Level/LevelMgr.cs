@@ -4,9 +4,9 @@ public class LevelMgr : MonoBehaviour {
 	
 	public static LevelMgr instance;
 	
-	[HowinInspector(label="进入测试路段")]
+	[DortanorInspector(label="进入测试路段")]
 	public string testLevel = "";
-	[HowinInspector(label="打开的最大关卡", method="TestSetLevelMax")]
+	[DortanorInspector(label="打开的最大关卡", method="TestSetLevelMax")]
 	public int testLevelMax = -1;
 	
 	public DataLevelVO currLevelVO;
@@ -84,7 +84,7 @@ public class LevelMgr : MonoBehaviour {
 	
 	public void StartGame()
 	{
-		HowinLog.Log("LevelMgr StartGame");
+		DortanorLog.Log("LevelMgr StartGame");
 		
 		isGamePlay = true;
 		isGameEnd = false;

@@ -125,7 +125,7 @@ public class PlayerAvatar : Avatar
 
     private void CopyAvatar()
     {
-        int id = HuaXue_GameData.GameDataManager.getVali(G_DataType.ROLE_DATA, false);
+        int id = GameDataManager.getVali(G_DataType.ROLE_DATA, false);
         DataRoleVO datarole = DataCenter.GetDataRole(id);
         int itemLevel = DataItemCenter.GetItemLevel(id);
         int[] levels = new int[] { datarole.level1Id, datarole.level2Id, datarole.level3Id, datarole.level4Id, datarole.level5Id };
@@ -141,7 +141,7 @@ public class PlayerAvatar : Avatar
 
     private void CopySnowboard()
     {
-        int id = HuaXue_GameData.GameDataManager.getVali(G_DataType.SNOWBOARD_DATA, false);
+        int id = GameDataManager.getVali(G_DataType.SNOWBOARD_DATA, false);
         DataSnowboardVO datasnowboard = DataCenter.GetDataSnowboard(id);
         int itemLevel = DataItemCenter.GetItemLevel(id);
         int[] levels = new int[] { datasnowboard.level1Id, datasnowboard.level2Id, datasnowboard.level3Id, datasnowboard.level4Id, datasnowboard.level5Id };
@@ -170,7 +170,7 @@ public class PlayerAvatar : Avatar
 
     private void CopyWeapon()
     {
-        int id = HuaXue_GameData.GameDataManager.getVali(G_DataType.EQUIP_WEAPON_DATA, false);
+        int id = GameDataManager.getVali(G_DataType.EQUIP_WEAPON_DATA, false);
         if (id <= 0)
             return;
         int itemLevel = DataItemCenter.GetItemLevel(id);
@@ -373,7 +373,7 @@ public class PlayerAvatar : Avatar
 
         if(otherAvatar is NpcAvatar){
             NpcAvatar npc = otherAvatar as NpcAvatar;
-            if(npc.npcType == NpcAvatar.NpcType.NpcDiamond){
+            if(npc.npcType == NpcType.NpcDiamond){
                 SoundManager.Instance.PlayFx(SndIdInGame.NPC_PICK_DIAMOND);
                 
                 NpcOnCamera.instance.GetItem(otherAvatar.trans.position);
@@ -615,7 +615,7 @@ public class PlayerAvatar : Avatar
     /// </summary>
     public void InitWeapon()
     {
-        int id = HuaXue_GameData.GameDataManager.getVali(G_DataType.EQUIP_WEAPON_DATA, false);
+        int id = GameDataManager.getVali(G_DataType.EQUIP_WEAPON_DATA, false);
         if (id == 0)
             return;
 
@@ -633,7 +633,7 @@ public class PlayerAvatar : Avatar
     /// </summary>
     public void InitAttackAction()
     {
-        int id = HuaXue_GameData.GameDataManager.getVali(G_DataType.EQUIP_WEAPON_DATA, false);
+        int id = GameDataManager.getVali(G_DataType.EQUIP_WEAPON_DATA, false);
 
         if (id == 0)
             return;
@@ -666,7 +666,7 @@ public class PlayerAvatar : Avatar
     //获取攻击方式
     private AttackType GetAttackType()
     {
-        int id = HuaXue_GameData.GameDataManager.getVali(G_DataType.EQUIP_WEAPON_DATA, false);
+        int id = GameDataManager.getVali(G_DataType.EQUIP_WEAPON_DATA, false);
         if (id == 1112 || id == 1113)
             return AttackType.AttackShield;
         return AttackType.AttackStick;
@@ -831,7 +831,7 @@ public class PlayerAvatar : Avatar
     /// <param name="weaponId"></param>
     public void CallPushTryWeapon(int weaponId)
     {
-        HuaXue_GameData.GameDataManager.setVal(G_DataType.EQUIP_WEAPON_DATA, weaponId);
+        GameDataManager.setVal(G_DataType.EQUIP_WEAPON_DATA, weaponId);
         InitWeaponEquip();
     }
     #endregion

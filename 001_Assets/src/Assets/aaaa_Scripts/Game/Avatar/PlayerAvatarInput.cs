@@ -18,10 +18,10 @@ public class PlayerAvatarInput : AvatarInput
 	/// </summary>
 	public bool railJump = false;
 
-	[HowinInspector(label="方向按键屏幕宽度比例")]
+	[DortanorInspector(label="方向按键屏幕宽度比例")]
 	public float dirWidthScale = 0.2f;
 
-	[HowinInspector(label="方向按键屏幕高度比例")]
+	[DortanorInspector(label="方向按键屏幕高度比例")]
 	public float dirHeightScale = 0.2f;
 
 	private Vector2 touchDownVec = Vector2.zero;

@@ -27,17 +27,17 @@ public class PlayerStateMachine : AvatarStateMachine {
 		//Normal Running State Events
 		
 		AddDeadTransitions();
-		AddEventTransition(ActionCode.Walking, ActionCode.Sliding, new EvnAttack());
+		AddEventTransition(ActionCode.Walking, ActionCode.Attack, new EvnAttack());
 		AddEventTransition(ActionCode.Walking, ActionCode.Sprinting, new EvnSprint());
 		AddEventTransition(ActionCode.Walking, ActionCode.JumpingUp, new EvnJump());
 		AddEventTransition(ActionCode.Walking, ActionCode.Grinding, new EvnTouchRail());
 
 		//Slide states events
 		AddEventTransition(ActionCode.Walking, ActionCode.HitWall, new EvnHitWall());
-		AddEventTransition(ActionCode.Sliding, ActionCode.Walking, new EvnAttackEnd());
-		AddEventTransition(ActionCode.Sliding, ActionCode.HitWall, new EvnHitWall());
-		AddEventTransition(ActionCode.Sliding, ActionCode.Sprinting, new EvnSprint());
-		AddEventTransition(ActionCode.Sliding, ActionCode.Grinding, new EvnTouchRail());
+		AddEventTransition(ActionCode.Attack, ActionCode.Walking, new EvnAttackEnd());
+		AddEventTransition(ActionCode.Attack, ActionCode.HitWall, new EvnHitWall());
+		AddEventTransition(ActionCode.Attack, ActionCode.Sprinting, new EvnSprint());
+		AddEventTransition(ActionCode.Attack, ActionCode.Grinding, new EvnTouchRail());
 		
 		//Sprint
 		AddEventTransition(ActionCode.Sprinting, ActionCode.Walking, new EvnStopSprint());

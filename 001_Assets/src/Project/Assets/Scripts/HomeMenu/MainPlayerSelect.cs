@@ -3,20 +3,20 @@ using GameData;
 
 public class MainPlayerSelect : MonoBehaviour {
     static public MainPlayerSelect instance;
-    [HowinInspector(label = "地形",tag="地形")]
+    [DortanorInspector(label = "地形",tag="地形")]
     public LoopTerrain loopTerrain;
-    [HowinInspector(label = "角色动画",tag="动画")]
+    [DortanorInspector(label = "角色动画",tag="动画")]
     public Animator playerMovie;
-    [HowinInspector(label = "相机动画")]
+    [DortanorInspector(label = "相机动画")]
     public Animator cameraMovie;
-    [HowinInspector(label = "死神动画")]
+    [DortanorInspector(label = "死神动画")]
     public Animator repaperMovie;
 
-    [HowinInspector(label = "角色控制",tag="控制")]
+    [DortanorInspector(label = "角色控制",tag="控制")]
     public MovieEndHandler playerHandler;
-    [HowinInspector(label = "相机控制")]
+    [DortanorInspector(label = "相机控制")]
     public MovieEndHandler cameraHandler;
-    [HowinInspector(label = "死神控制")]
+    [DortanorInspector(label = "死神控制")]
     public MovieEndHandler repaperHandler;
 
 

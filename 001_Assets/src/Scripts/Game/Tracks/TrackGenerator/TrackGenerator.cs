@@ -15,11 +15,11 @@ public class TrackGenerator : MonoBehaviour
 
 	public int DistanceCounter { get { return distanceCounter; } }
 
-	protected RandomGenerator rndSegmentSelector = new RandomGenerator();
-	RandomGenerator rndItems = new RandomGenerator();
-	RandomGenerator rndItemsProbability = new RandomGenerator();
-	protected RandomGenerator rndMisc = new RandomGenerator();
-    RandomGenerator rndTrackDecoration = new RandomGenerator();
+	protected DortanorRandom rndSegmentSelector = new DortanorRandom();
+	DortanorRandom rndItems = new DortanorRandom();
+	DortanorRandom rndItemsProbability = new DortanorRandom();
+	protected DortanorRandom rndMisc = new DortanorRandom();
+    DortanorRandom rndTrackDecoration = new DortanorRandom();
 
 	List<BaseItem> bigItemsAlive = new List<BaseItem>();
 

@@ -103,7 +103,7 @@ public class ItemTrapSaw : BaseItem
         dataSerializer.Serialize("sawRotationSpeed", ref sawRotationSpeed);
     }
 
-	protected override void OnRandomizeAttributes(RandomGenerator rnd)
+	protected override void OnRandomizeAttributes(DortanorRandom rnd)
 	{
 		sawSpeed = rnd.Range(20.0f, 40.0f);
 	}

@@ -70,7 +70,7 @@ public class ItemTrapWreckBall : BaseItem
 		}
 	}
 
-	protected override void OnRandomizeAttributes(RandomGenerator rnd)
+	protected override void OnRandomizeAttributes(DortanorRandom rnd)
 	{
 		rotationSpeed = rnd.Range(400.0f, 600.0f);
 	}

@@ -38,7 +38,7 @@ public class SegmentItemReferenceSelector : SegmentItemReference
 		}
 	}
 
-	public ItemReference SelectItem( RandomGenerator rnd )
+	public ItemReference SelectItem( DortanorRandom rnd )
 	{
 		if ( this.items != null && this.items.Length > 0 )
 			return this.items[ rnd.Range( 0, this.items.Length ) ];

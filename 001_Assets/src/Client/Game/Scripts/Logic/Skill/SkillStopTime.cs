@@ -25,7 +25,7 @@ public class SkillStopTime : BaseAvatarSkill
 
     private void SetCD(bool val)
     {
-		HowinLog.Log ("Skill SetCD");
+		DortanorLog.Log ("Skill SetCD");
         isCD = val;
         if (isCD)
         {

@@ -4,16 +4,16 @@ using GameData;
 public class MovieEndCameraHandler : MovieEndHandler
 {
 
-    [HowinInspector(label = "相机")]
+    [DortanorInspector(label = "相机")]
     public Camera moveCamera;
 
-    [HowinInspector(label = "停止后相机位置")]
+    [DortanorInspector(label = "停止后相机位置")]
     public Vector3 stopPos = new Vector3(-6.953886f, 3.218001f, -8.015914f);
 
-    [HowinInspector(label = "停止后相机旋转")]
+    [DortanorInspector(label = "停止后相机旋转")]
     public Vector3 stopRot = new Vector3(1.573f, 76.73f, 12f);
 
-    [HowinInspector(label = "停止后相机焦距")]
+    [DortanorInspector(label = "停止后相机焦距")]
     public float stopField = 40.0769f;
 
     public override void GotoStop()

@@ -3,19 +3,19 @@ using UnityEngine;
 
 public class MovieEndPlayerHandler : MovieEndHandler
 {
-    [HowinInspector(label = "停止后角色位置", tag = "角色")]
+    [DortanorInspector(label = "停止后角色位置", tag = "角色")]
     public Vector3 playerStopPos = new Vector3(7, 1.213622f, -6.949387f);
-    [HowinInspector(label = "停止后角色旋转")]
+    [DortanorInspector(label = "停止后角色旋转")]
     public Vector3 playerStopRot = new Vector3(12.3503f, 0);
 
-    [HowinInspector(label = "停止后滑板位置", tag = "滑板")]
+    [DortanorInspector(label = "停止后滑板位置", tag = "滑板")]
     public Vector3 snowboardStopPos = new Vector3(0.3714524f, 0.8223118f, -0.8784395f);
-    [HowinInspector(label = "停止后滑板旋转")]
+    [DortanorInspector(label = "停止后滑板旋转")]
     public Vector3 snowboardStopRot = new Vector3(-79.02548f, 118.6458f, 132.4628f);
-    [HowinInspector(label = "停止后滑板缩放")]
+    [DortanorInspector(label = "停止后滑板缩放")]
     public Vector3 snowboardStopScale = new Vector3(1, 1, 1);
 
-    [HowinInspector(label = "下落时间间隔")]
+    [DortanorInspector(label = "下落时间间隔")]
     public float timeGap = 0.8f;
     private float timeTotal;
 

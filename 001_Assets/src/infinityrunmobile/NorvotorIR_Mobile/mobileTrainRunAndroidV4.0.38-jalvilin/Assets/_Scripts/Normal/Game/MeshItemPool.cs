@@ -4,14 +4,14 @@ using UnityEngine;
 /// <summary>
 /// 轨道上的建筑，obstacle，道具，合并的mesh，用于 DrawCall的优化
 /// </summary>
-public class MeshItemPool : MonoBehaviour,IHowinPoolCreat<MeshItem> {
+public class MeshItemPool : MonoBehaviour,IDortanorPoolCreat<MeshItem> {
     static public MeshItemPool self;
     Dictionary<string, Dictionary<string, MeshItem>> meshData = new Dictionary<string, Dictionary<string, MeshItem>>();
     string currDictName = "";
     string currItemName = "";
     Dictionary<string, MeshItem> currDict;  
     MeshItem currItem;
-    HowinPoolEasy<MeshItem> meshItemPool = new HowinPoolEasy<MeshItem>();
+    DortanorPoolEasy<MeshItem> meshItemPool = new DortanorPoolEasy<MeshItem>();
 
     private void Awake() {
         self = this;
@@ -20,6 +20,13 @@ public class MeshItemPool : MonoBehaviour,IHowinPoolCreat<MeshItem> {
 
     public void HideItem(MeshItem item) {
         meshItemPool.HideItem(item);
+    }
+
+    /// <summary>
+    /// 会动的模型 (MeshItemModel) 关闭或销毁时调用. 这个池只合并轨道上静止物体的 mesh (按赛道段和材质),
+    /// 会动的模型不并进来, 自己的 MeshRenderer 自己画, 所以池里没有它的东西要释放.
+    /// </summary>
+    public void RemoveItem(MeshItemModel item) {
     }
 
     public void Clear(int trackCount) {
