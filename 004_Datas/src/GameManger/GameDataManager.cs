@@ -120,6 +120,14 @@ public static class GameDataManager
 	}
 
 	/// <summary>
+	/// 当前发行渠道: G_DataType.PayChannel 存的渠道号
+	/// </summary>
+	public static GameChannel getCurrentChannel()
+	{
+		return (GameChannel)getVali(G_DataType.PayChannel, false);
+	}
+
+	/// <summary>
 	/// 本局消耗的物品
 	/// </summary>
 	public static Dictionary<int, Item> getCostItems()

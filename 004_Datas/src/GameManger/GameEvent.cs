@@ -42,3 +42,16 @@ public class G_StartGameEvent : GameEvent
 		curLevelId = levelId;
 	}
 }
+
+/// <summary>
+/// 未读邮件数量变化
+/// </summary>
+public class OnMailCountChangeEvent : GameEvent
+{
+	public int curCount;
+
+	public OnMailCountChangeEvent(int count) : base("OnMailCountChangeEvent")
+	{
+		curCount = count;
+	}
+}

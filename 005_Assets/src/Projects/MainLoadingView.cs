@@ -11,9 +11,9 @@ public class MainLoadingView : MonoBehaviour {
 	public string[] tipList;
 
 	float proCount= 0f;
-	[HowinInspector(label="进度条速度")]
+	[DortanorInspector(label="进度条速度")]
 	public float proSpeed = 0.3f;
-    [HowinInspector(label = "初始化进度条速度")]
+    [DortanorInspector(label = "初始化进度条速度")]
     public float startupProSpeed = 0.2f;
 	void Awake() {
 		tipLab.text = tipList [Random.Range (0, tipList.Length)];

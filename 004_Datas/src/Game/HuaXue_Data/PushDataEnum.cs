@@ -99,6 +99,32 @@ public enum DataPushActionType
     暂停界面按钮事件,			//和服务器定义的事件枚举保持一致
     选人界面开始游戏按钮显示小手, //枚举 1. 显示小手 2.开启NPC 3.允许点击NPC 0.关闭小手
 
+    //对话框 (TalkSystem) 另一版的名字, 表里没有对应的中文项
+    upKey,                      //把界面上的按钮 (左按钮/右按钮/攻击按钮/加速按钮/暂停按钮/暂停界面继续游戏按钮/暂停界面自动转弯按钮) 提到对话框上
+    stop,                       //对话框不自动关闭, 点击也不关闭, 只能由按钮或推送关闭
+    pcButtonLength,             //对话框按钮宽
+
+    //对话框 (TalkSystem) 另一版的名字, 同一项
+    direction = 对话框位置,
+    text = 对话框文字,
+    image = 对话框头像图片,
+    name = 对话框对方名字,
+    button = 对话框附件图片,
+    particle = 对话框附件特效,
+    hand = 对话框显示小手,
+    over = 对话框关闭操作,
+    pcButtonText = 对话框按钮文字,
+    pcButtonPos = 对话框按钮坐标,
+    pcButtonHeight = 对话框按钮大小,
+    pcButtonFunction = 对话框按钮事件,
+    twpDuation = 对话框图片移动时间,
+    twpStart = 对话框图片移动开始位置,
+    twpEnd = 对话框图片移动结束位置,
+    twpAnimationCurve = 对话框图片移动曲率选择,
+    bubbleDirection = 文字气泡方向,
+    bubbleText = 文字气泡文字,
+    addBubble = 文字气泡坐标,
+    bubbleLength = 文字气泡大小,
 }
 
 public enum DataPushDialogSite
@@ -137,11 +163,31 @@ public enum DataPushGameSite
     结算界面后胜利 = 8,
     结算界面后1星 = 9,
     结算界面后3星 = 10,
+
+    //界面里的另一版名字, 同一环节
+    greatLevel = 选人界面中,
+    levelview = 关卡界面前,
+    关卡信息界面显示 = 关卡详情界面中,
+    关卡信息界面开始按钮 = 关卡详情界面后,
+    endView_lost = 结算界面后失败,
+    THREESTAR = 结算界面后1星,      //1~2星通过
+    FIVESTAR = 结算界面后3星,       //3星通过
 }
 
 public enum DataPushPlayTimesType
 {
     不检测		= 0,
     首次		= 1,
-    再次		= 2
+    再次		= 2,
+
+    //界面里的另一版名字, 同一类型
+    none		= 不检测,
+    ALL			= 不检测,
+    普通关卡	= 不检测,
+    guide		= 首次,
+    firstIn		= 首次,
+    最新进度关卡	= 首次,		//正在推进的最新一关
+    normal		= 再次,
+    everyIn		= 再次,
+    历史经典关卡	= 再次,		//已经通过的关卡
 }

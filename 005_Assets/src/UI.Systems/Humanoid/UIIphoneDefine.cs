@@ -102,21 +102,6 @@ public enum GameViewClickType
 	None, Pause
 }
 
-public enum GetPhoneMoneyEndClickType
-{
-	NONE, GO_TO_MENU, ZHUAN_PAN, SHENG_JI
-}
-
-public enum GetPhoneMoneyStartClickType
-{
-	NONE, BACK, ZHUAN_PAN, SHENG_JI, INGAME
-}
-
-public enum GiftType
-{
-	NONE, OIL, SPEED, TIME
-}
-
 public enum LevelInfoViewClickType
 {
 	None, Start, Back
@@ -125,11 +110,6 @@ public enum LevelInfoViewClickType
 public enum LevelItemClickType
 {
 	NONE, HUA_FEI, LOTTERY, VIP
-}
-
-public enum LevelViewClickType
-{
-	None, InActive, Level, Start, Back, Push
 }
 
 public enum MenuViewClickType
@@ -234,48 +214,10 @@ public enum ViewID
 }
 
 [System.Serializable]
-public class RewardInfo
-{
-	public GameObject RewardItem;
-	public UILabel RewardName;
-	public UILabel NumLabel;
-	public GameObject Effects;
-}
-
-[System.Serializable]
-public class CostInfo
-{
-	public UILabel daibi_num;
-	public UISprite daibi_sprite;
-	public UILabel FreeLabel;
-}
-
-[System.Serializable]
-public class TopInfo
-{
-	public DaiBiInfo daibiInfo_1;
-	public DaiBiInfo daibiInfo_2;
-}
-
-[System.Serializable]
 public class DaiBiInfo
 {
 	public UILabel daibi_num;
 	public UISprite daibi_sprite;
-}
-
-[System.Serializable]
-public class PlayerInfo
-{
-	public GameObject PlayInfoObj;
-	public UILabel playerId;
-}
-
-[System.Serializable]
-public class RefreshLine
-{
-	public GameObject RefreshLineObj;
-	public UILabel refreshNum;
 }
 
 [System.Serializable]

@@ -198,7 +198,7 @@ public class PauseView : BaseTweenView
     private void SetSDKPause()
     {
         object[] args = new object[] { "SetSDKPause" };
-        HowinLog.Log(args);
+        DortanorLog.Log(args);
         SDKManager.instance.sdkInstance.OnGamePause();
     }
 

@@ -159,7 +159,7 @@ public class BuyTryPanelView : BaseTweenView
 	///---------点击购买道具的方法
 	private void BuyItem(int _ItemId)
 	{
-			SDKBuy.instance.ItemBuy(itemId, 1, GetItemPrice(itemId), OnBuy, FightMenu.PayPos.BUYTRYADVANCEVIEW);
+			SDKBuy.instance.ItemBuy(itemId, 1, GetItemPrice(itemId), OnBuy, PayPos.BUYTRYADVANCEVIEW);
 	}
 	///购买成功回调方法
 	public void OnBuy(bool _isSucceed)

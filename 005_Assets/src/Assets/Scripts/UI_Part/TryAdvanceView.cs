@@ -236,7 +236,7 @@ public class TryAdvanceView : BaseTweenView
 	
 	public void BuyItem () {
 		int _itemId = itemId ;
-		SDKBuy.instance.ItemBuy(_itemId,1,CheckItem(_itemId),OnBuy,FightMenu.PayPos.BUYTRYADVANCEVIEW);
+		SDKBuy.instance.ItemBuy(_itemId,1,CheckItem(_itemId),OnBuy,PayPos.BUYTRYADVANCEVIEW);
 	}
 	
 	private int CheckItem (int _itemId) {

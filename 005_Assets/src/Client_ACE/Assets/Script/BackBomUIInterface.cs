@@ -112,6 +112,16 @@ public class BackBomUIInterface : MonoBehaviour
         }
     }
 
+    //关卡详情里的推荐位: 显示推荐的物品 (type 为 0 时不推荐)
+    public void ShowSuggestPanel(int type, int itemId)
+    {
+        Debug.Log("show suggest panel type " + type + " itemId " + itemId);
+        if (LevelInfoView.instance != null)
+        {
+            LevelInfoView.instance.RefreshSuggestBtn(type, itemId);
+        }
+    }
+
     public float GetCoinAdd()
     {
         return 1;

@@ -1238,8 +1238,8 @@ public class PlayerInfo
 
 public class TopInfo
 {
-	public CoinInfo daibiInfo_1;
-	public CoinInfo daibiInfo_2;
+	public DaiBiInfo daibiInfo_1;
+	public DaiBiInfo daibiInfo_2;
 }
 
 public class RefreshLine

@@ -472,7 +472,7 @@ public class upgradeItem : MonoBehaviour
 
         if (weapon1.viewHasSkill)
         {
-            m_skillCD.text = weapon1.viewSkillCD;
+            m_skillCD.text = weapon1.viewSkillCD + "";
             m_skillIcon.spriteName = weapon1.viewSkillIcon;
             m_skillName.text = weapon1.viewSkillName;
         }
@@ -536,7 +536,7 @@ public class upgradeItem : MonoBehaviour
         {
             weaponLvLablePre.SetActive(true);
             weaponLvLablePre.transform.localPosition = new Vector3(-25, -38, 0);
-            m_skillCD.text = weapon1.viewSkillCD;
+            m_skillCD.text = weapon1.viewSkillCD + "";
             m_skillCD.transform.localPosition = new Vector3(-8, 6);
             m_skillIcon.spriteName = weapon1.viewSkillIcon;
             m_skillIcon.gameObject.SetActive(false);
@@ -590,7 +590,7 @@ public class upgradeItem : MonoBehaviour
             {
                 weaponLvLableNext.SetActive(true);
                 weaponLvLableNext.transform.localPosition = new Vector3(-25, -38, 0);
-                m_skillCDNext.text = weapon2.viewSkillCD;
+                m_skillCDNext.text = weapon2.viewSkillCD + "";
                 m_skillCDNext.transform.localPosition = new Vector3(-8, 6);
                 m_skillIconNext.spriteName = weapon2.viewSkillIcon;
                 m_skillIconNext.gameObject.SetActive(false);

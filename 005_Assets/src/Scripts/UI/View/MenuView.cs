@@ -7,6 +7,7 @@ using Howin;
 
 public class MenuView : BaseTweenView {
 	public static MenuView instance;
+	public const string MenuViewName = "MenuView";
 	private MenuViewClickType clickType = MenuViewClickType.None;
 	public bool quickGame = false;
 	public bool isGravity = false;
@@ -31,31 +32,31 @@ public class MenuView : BaseTweenView {
 	public GameObject numObj;
 	public GameObject redPoint;
 	//sdk
-	[HowinInspector(label = "更多游戏", tag = "运营渠道界面")]
+	[DortanorInspector(label = "更多游戏", tag = "运营渠道界面")]
 	public GameObject sdkMoreGame;
-	[HowinInspector(label = "客服")]
+	[DortanorInspector(label = "客服")]
 	public GameObject sdkService;
-	[HowinInspector(label = "活动中心")]
+	[DortanorInspector(label = "活动中心")]
 	public GameObject sdkActivity;
-	[HowinInspector(label = "腾讯登录")]
+	[DortanorInspector(label = "腾讯登录")]
 	public GameObject sdkLoginTencent;
-	[HowinInspector(label = "360登录")]
+	[DortanorInspector(label = "360登录")]
 	public GameObject sdkLogin360;
-	[HowinInspector(label = "话费活动")]
+	[DortanorInspector(label = "话费活动")]
 	public GameObject sdkPhone;
-	[HowinInspector(label = "Q币活动")]
+	[DortanorInspector(label = "Q币活动")]
 	public GameObject sdkQB;
-    [HowinInspector(label = "Q币活动按钮")]
+    [DortanorInspector(label = "Q币活动按钮")]
     public UIButton sdkQBBtn;
-    [HowinInspector(label = "Q币活动图片")]
+    [DortanorInspector(label = "Q币活动图片")]
     public UISprite sdkQBSpr;
-    [HowinInspector(label = "Q币活动图片pps名称")]
+    [DortanorInspector(label = "Q币活动图片pps名称")]
     public string sdkQBSprPPS;
-    [HowinInspector(label = "Q币活动图片4399名称")]
+    [DortanorInspector(label = "Q币活动图片4399名称")]
     public string sdkQBSpr4399;
-	[HowinInspector(label = "邮箱角标")]
+	[DortanorInspector(label = "邮箱角标")]
 	public GameObject sdkMailLogo;
-	[HowinInspector(label = "邮箱数字")]
+	[DortanorInspector(label = "邮箱数字")]
 	public UILabel sdkMailNum;
 
     void Awake(){
@@ -335,14 +336,14 @@ public class MenuView : BaseTweenView {
 
 	private void ShowTencentAD () {
 		if (UILocalData.initTencentAD) {
-			HowinLog.Log("ShowTencentAD");
+			DortanorLog.Log("ShowTencentAD");
 			UILocalData.initTencentAD = false;
             SDKManager.instance.sdkInstance.ShowAD();
 		}
 	}
 
 	private void ShowNotice (bool isShow) {
-		HowinLog.Log("ShowNotice");
+		DortanorLog.Log("ShowNotice");
         SDKManager.instance.sdkInstance.ShowInitBanner(isShow);
 	}
 
@@ -427,7 +428,7 @@ public class MenuView : BaseTweenView {
 	private void OnEmailChanged (object sender, GameEvent evt) {
 		if (sdkMailLogo != null) {
 			var ev = (OnMailCountChangeEvent)evt;
-			HowinLog.Log("EmailCount", ev.curCount);
+			DortanorLog.Log("EmailCount", ev.curCount);
 			if (ev.curCount > 0) {
 				sdkMailLogo.SetActive(true);
 				sdkMailNum.text = ev.curCount.ToString();
@@ -439,7 +440,7 @@ public class MenuView : BaseTweenView {
 	}
 
 	public void OnSDKEmailClick () {
-		HowinLog.Log("OnSDKEmailClick");
+		DortanorLog.Log("OnSDKEmailClick");
 		AldeniaManager.instance.aldeniaSDK.showMailDialogT ("normal");
 	}
 
@@ -452,37 +453,37 @@ public class MenuView : BaseTweenView {
 	}
 
 	public void OnSDKTencentLogin () {
-		HowinLog.Log("OnSDKTencentLogin");
+		DortanorLog.Log("OnSDKTencentLogin");
         SDKManager.instance.sdkInstance.Login();
 	}
 
 	public void OnSDK360Login () {
-		HowinLog.Log("OnSDK360Login");
+		DortanorLog.Log("OnSDK360Login");
         SDKManager.instance.sdkInstance.Login();
 	}
 
 	public void OnSDKQBClick () {
-		HowinLog.Log("OnSDKQBClick");
+		DortanorLog.Log("OnSDKQBClick");
 		AldeniaManager.instance.aldeniaSDK.openOldRank ("", "role");
 	}
 
 	public void OnSDKActivityClick () {
-		HowinLog.Log("OnSDKActivityClick");
+		DortanorLog.Log("OnSDKActivityClick");
 		AldeniaManager.instance.aldeniaSDK.openOldRank ("", "normal");
 	}
 	
 	public void OnSDKPhoneClick () {
-		HowinLog.Log("OnSDKPhoneClick");
+		DortanorLog.Log("OnSDKPhoneClick");
 		AldeniaManager.instance.aldeniaSDK.openOldRank ("", "phoneFare");
 	}
 
 	public void OnSDKKefu () {
-		HowinLog.Log("OnSDKKefu");
+		DortanorLog.Log("OnSDKKefu");
 		AldeniaManager.instance.aldeniaSDK.openKefu ();
 	}
 
 	public void OnSDKMoreGame () {
-		HowinLog.Log("OnSDKMoreGame");
+		DortanorLog.Log("OnSDKMoreGame");
 		PaymentManager.instance.paymentSdk.startMoreGame ();
 	}
 }

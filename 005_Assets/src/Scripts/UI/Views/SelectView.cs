@@ -111,7 +111,7 @@ public class SelectView : BaseTweenView {
     }
     public SpringPanel m_springPanel;
 
-    private UpgradeItem curUpgradeItem;
+    private upgradeItem curUpgradeItem;
 
     public GameObject separateLinePrefab;
 

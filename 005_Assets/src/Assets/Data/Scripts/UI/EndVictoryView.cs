@@ -804,7 +804,7 @@ public class EndVictoryView : BaseTweenView
 		}
 		else
 		{
-			UIManager.OpenView(OneKeyOverView.OneKeyOverViewName,"None");
+			UIManager.OpenView(OneKeyOverView.keyView,"None");
 			
 			OneKeyOverView.instance.initView(pushId, 0);
 			

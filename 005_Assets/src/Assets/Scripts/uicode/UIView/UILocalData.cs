@@ -3,19 +3,6 @@ using UnityEngine;
 using System.Collections.Generic;
 using GameData;
 
-public enum ButtonType {
-	购买,
-	立即领取,
-	已满级,
-	升级,
-	一键满级,
-	进阶,
-	永久获得,
-	享受特权,
-	已领取,
-	全部领取,
-	把握机会,
-}
 
 public class UILocalData : MonoBehaviour {
 	public static bool menuViewFromStupup = true;

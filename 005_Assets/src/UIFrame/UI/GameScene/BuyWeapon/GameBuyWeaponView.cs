@@ -1,3 +1,4 @@
+using UnityEngine;
 public class GameBuyWeaponView : BaseTweenView 
 {
     public GameObject weaponIcon;

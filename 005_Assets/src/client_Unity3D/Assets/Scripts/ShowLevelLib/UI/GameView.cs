@@ -12,6 +12,7 @@ public class GameView : BaseTweenView
 	/// GameView实例
 	/// </summary>
 	public static GameView instance;
+	public const string GameViewName = "GameView";
 
 	/// <summary>
 	/// 暂停
@@ -367,7 +368,7 @@ public class GameView : BaseTweenView
 	/// <summary>
 	/// 加速道具动画
 	/// </summary>
-	[HowinInspector(label = "加速道具呼吸动画")]
+	[DortanorInspector(label = "加速道具呼吸动画")]
 	public TweenScale speedupItemTween;
 
 	/// <summary>
@@ -430,7 +431,7 @@ public class GameView : BaseTweenView
     /// <summary>
     /// 购买武器ID
     /// </summary>
-    [HowinInspector(label = "购买武器ID")]
+    [DortanorInspector(label = "购买武器ID")]
     public int[] weaponBuyIdList = new int[] { 1100, 1103, 1106, 1109 };
     /// <summary>
     /// 体验物品是否已购买

@@ -85,4 +85,22 @@ public interface IPortGame
     void CharHelperFlagsSpeedupItem();
 
     bool CheckAttackButtonIsOpen();
+
+    // ---------- 推送引导 ----------
+
+    void MenuSetRandomPlayerTab(string tabIndName);
+
+    void PlayerCallPushSetTeach(bool isTeach);
+
+    void PlayerCallPushSetPause(bool isPause);
+
+    void PlayerCallPushSetLockGhost(int lockPushId);
+
+    void PlayerCallPushSetTeachAllowGhostLock(bool bln);
+
+    void PlayerCallPushSetHitPush(int hitPushId);
+
+    void PlayerCallPushSetAttack(int attackCount, int attackPushId);
+
+    void PlayerCallPushTryWeapon(int weaponId);
 }

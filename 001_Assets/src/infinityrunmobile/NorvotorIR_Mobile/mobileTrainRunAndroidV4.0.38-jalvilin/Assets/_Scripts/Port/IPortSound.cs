@@ -3,8 +3,6 @@
 /// </summary>
 public interface IPortSound
 {
-    float GetFxVolume();
-
     float GetMusicVolume();
 
     void SetFxVolume(float val);
@@ -12,10 +10,6 @@ public interface IPortSound
     void SetMusicVolume(float val);
 
     void PlayGui<T>(T sndId);
-
-    void StopGui<T>(T sndId);
-
-    bool IsPlayFx<T>(T sndId);
 
     void PlayFx<T>(T sndId);
 }

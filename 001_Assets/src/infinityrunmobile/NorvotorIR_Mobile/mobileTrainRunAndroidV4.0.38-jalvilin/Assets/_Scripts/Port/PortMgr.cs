@@ -3,5 +3,7 @@
 /// </summary>
 public static class PortMgr
 {
+    public static IPortGame portGame;
+    public static IPortSound portSound;
     public static IPortUI portUI;
 }
