@@ -9,6 +9,13 @@ namespace UnityEngine
     {
         internal GameObject m_gameObject;
 
+        /// <summary>A component is named after its game object, as in Unity.</summary>
+        public override string name
+        {
+            get { return m_gameObject != null ? m_gameObject.name : base.name; }
+            set { if (m_gameObject != null) m_gameObject.name = value; else base.name = value; }
+        }
+
         public GameObject gameObject { get { return m_gameObject; } }
         public Transform transform { get { return m_gameObject.transform; } }
         public string tag { get { return m_gameObject.tag; } set { m_gameObject.tag = value; } }

@@ -11,7 +11,7 @@ namespace UnityEngine
         readonly int instanceId = ++nextId;
         internal bool destroyed;
 
-        public string name { get; set; }
+        public virtual string name { get; set; }
 
         /// <summary>How the editor shows and saves the object; kept as set (there is no editor here).</summary>
         public HideFlags hideFlags { get; set; }

@@ -51,6 +51,7 @@ public class PayTests
         Assert.NotNull(AldeniaManager.instance.logSender);
         DataItemCenter.SetItemCount(DataItemID.diamond, 0);
         int vip = Count(ItemID.VIP), logs = Java.AldeniaLog.sent.Count, charges = Java.PaymentJoy.charges.Count;
+        float today = PaymentManager.instance.getChargePriceCountForToday();
         List<bool> answers = new List<bool>();
 
         SDKBuy.instance.ItemBuy(803, 1, 6, answers.Add, PayPos.VIP);       // 50 diamonds or 8 yuan: no diamonds
@@ -62,7 +63,7 @@ public class PayTests
         Assert.False(boughtCoins);
         Assert.Equal(new[] { 6, 29, 14 }, Java.PaymentJoy.charges.GetRange(charges, 3));
         Assert.Equal(vip, Count(ItemID.VIP));
-        Assert.Equal(0f, PaymentManager.instance.getChargePriceCountForToday());
+        Assert.Equal(today, PaymentManager.instance.getChargePriceCountForToday());
         Assert.Contains("\"logid\":4", Java.AldeniaLog.sent[logs]);
         Assert.Contains("\"chargeId\":6", Java.AldeniaLog.sent[logs]);
         Assert.Contains("\"path\":" + (int)PayPos.VIP界面, Java.AldeniaLog.sent[logs]);

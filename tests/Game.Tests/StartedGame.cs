@@ -13,6 +13,9 @@ public static class StartedGame
     public static string DataPath { get; private set; }
     public static bool ReachedMenu { get; private set; }
     public static float MenuTime { get; private set; }
+    /// <summary>What the start left, read before any test changes it.</summary>
+    public static int Stamina, Role, Board, Weapon, CurRole, EquipRole;
+    public static string Level;
 
     public static void Ensure()
     {
@@ -26,5 +29,12 @@ public static class StartedGame
         new GameObject("Startup").AddComponent<Startup>();
         ReachedMenu = EngineHost.RunUntil(() => Application.loadedLevelName == Loader.menuScene, 2000);
         MenuTime = Time.time;
+        Stamina = DataItemCenter.GetItemCount(DataItemID.physical);
+        Role = GameDataManager.getVali(G_DataType.SELECT_PLAYER);
+        Board = GameDataManager.getVali(G_DataType.SELECT_SNOWBOARD);
+        Weapon = GameDataManager.getVali(G_DataType.SELECT_WEAPON);
+        CurRole = GameDataManager.getVali(G_DataType.CUR_ROLE);
+        EquipRole = GameDataManager.getVali(G_DataType.EQUIP_ROLE, false);
+        Level = Loader.GetLevel();
     }
 }

@@ -13,14 +13,14 @@ public class StartupTests
         Assert.Equal(5, DataCenter.dataRoleList.Count);
         Assert.Equal(5, DataCenter.dataLevelList.Count);
         // a first game: 100 stamina, the first role and board owned and selected, no weapon owned
-        Assert.Equal(100, DataItemCenter.GetItemCount(DataItemID.physical));
-        Assert.Equal(100, GameDataManager.getVali(G_DataType.SELECT_PLAYER));
-        Assert.Equal(960, GameDataManager.getVali(G_DataType.SELECT_SNOWBOARD));
-        Assert.Equal(0, GameDataManager.getVali(G_DataType.SELECT_WEAPON));
+        Assert.Equal(100, StartedGame.Stamina);
+        Assert.Equal(100, StartedGame.Role);
+        Assert.Equal(960, StartedGame.Board);
+        Assert.Equal(0, StartedGame.Weapon);
         // the selected role read under the names the other screens use
-        Assert.Equal(100, GameDataManager.getVali(G_DataType.CUR_ROLE));
-        Assert.Equal(100, GameDataManager.getVali(G_DataType.EQUIP_ROLE, false));
+        Assert.Equal(100, StartedGame.CurRole);
+        Assert.Equal(100, StartedGame.EquipRole);
         // startup went to the menu without recording a level scene
-        Assert.Equal("", Loader.GetLevel());
+        Assert.Equal("", StartedGame.Level);
     }
 }

@@ -24,6 +24,7 @@ public class SegmentsLoader  {
 		}
 
 		Debug.Log("LoadGroup " + nameLog);
+		textAssets = Array.FindAll(textAssets, textAsset => textAsset != null);
 		Array.Sort(textAssets, SortByName);
 		result = new Segment[textAssets.Length];
 		for (int i = 0; i < textAssets.Length; i++) {

@@ -129,7 +129,7 @@ public class PlayerAvatar : Avatar
         DataRoleVO datarole = DataCenter.GetDataRole(id);
         int itemLevel = DataItemCenter.GetItemLevel(id);
         int[] levels = new int[] { datarole.level1Id, datarole.level2Id, datarole.level3Id, datarole.level4Id, datarole.level5Id };
-        itemLevel = Mathf.Clamp(itemLevel, 0, levels.Length - 1);
+        itemLevel = Mathf.Clamp(itemLevel - 1, 0, levels.Length - 1);
         itemLevel = levels[itemLevel];
         DataRoleLevelVO datarolelevel = DataCenter.GetDataRoleLevel(itemLevel);
 
@@ -145,7 +145,7 @@ public class PlayerAvatar : Avatar
         DataSnowboardVO datasnowboard = DataCenter.GetDataSnowboard(id);
         int itemLevel = DataItemCenter.GetItemLevel(id);
         int[] levels = new int[] { datasnowboard.level1Id, datasnowboard.level2Id, datasnowboard.level3Id, datasnowboard.level4Id, datasnowboard.level5Id };
-        itemLevel = Mathf.Clamp(itemLevel, 0, levels.Length - 1);
+        itemLevel = Mathf.Clamp(itemLevel - 1, 0, levels.Length - 1);
         itemLevel = levels[itemLevel];
         DataSnowboardLevelVO datasnowboardlevel = DataCenter.GetDataSnowboardLevel(itemLevel);
 

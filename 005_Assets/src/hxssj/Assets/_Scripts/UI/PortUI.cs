@@ -65,11 +65,8 @@ public class PortUI : MonoBehaviour, IPortUI
 
     public void VersusStartViewTimeStart()
     {
-        if (VersusStartView.instance)
-        {
-            VersusStartView.instance.ShowLevelTip();
-            VersusStartView.instance.ShowTime();
-        }
+        //目标提示结束后它自己开始倒计时
+        if (VersusStartView.instance) VersusStartView.instance.ShowLevelTip();
     }
 
     public void CameraVersusStartView_ShowAvatarPanel(int ind, string avatarName)

@@ -1,0 +1,282 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using Xunit;
+using Object = UnityEngine.Object;
+
+// The game scene's HUD: the scene's UI object (UIManager opening "GameView" first, PortUI) and the level set as the
+// level screen sets it before a run; the game's per-frame and event calls go through PortMgr.portUI.
+public class HudTests : IDisposable
+{
+    readonly GameObject root, levelMgr;
+    readonly IPortUI oldPortUI = PortMgr.portUI;
+    readonly IPortGame oldPortGame = PortMgr.portGame;
+    readonly LevelMgr oldLevelMgr = LevelMgr.instance;
+    readonly int oldLevel;
+
+    public HudTests()
+    {
+        StartedGame.Ensure();
+        oldLevel = GameDataManager.getVali(G_DataType.currLvId);
+        levelMgr = new GameObject("LevelMgr");
+        levelMgr.AddComponent<LevelMgr>();
+        levelMgr.AddComponent<PortGame>();
+        root = new GameObject("UI");
+        root.SetActive(false);
+        root.AddComponent<PortUI>();
+        UIManager manager = root.AddComponent<UIManager>();
+        manager.initView = GameView.GameViewName;
+        manager.viewList = new[] { GameViewPrefab() };
+    }
+
+    public void Dispose()
+    {
+        Object.DestroyImmediate(root);
+        Object.DestroyImmediate(levelMgr);
+        GameObject road = GameObject.Find("LevelRoad1(Clone)");
+        if (road) Object.DestroyImmediate(road);
+        GameDataManager.setVal(G_DataType.currLvId, oldLevel);
+        PortMgr.portUI = oldPortUI;
+        PortMgr.portGame = oldPortGame;
+        LevelMgr.instance = oldLevelMgr;
+    }
+
+    // the level screen's start button sets the level; the game scene's UI opens the HUD
+    GameView OpenHud(int levelId)
+    {
+        PortMgr.portGame.SetCurrLevel(LevelGameType.level, levelId);
+        root.SetActive(true);
+        EngineHost.Step(2);
+        return UIManager.FindOpenView(GameView.GameViewName).GetComponent<GameView>();
+    }
+
+    static GameObject Obj(GameObject parent, string name)
+    {
+        GameObject go = new GameObject(name);
+        go.transform.parent = parent.transform;
+        return go;
+    }
+
+    static T Child<T>(GameObject parent, string name) where T : Component { return Obj(parent, name).AddComponent<T>(); }
+
+    static UISprite Spr(GameObject parent, string name, string spriteName = "")
+    {
+        UISprite s = Child<UISprite>(parent, name);
+        s.spriteName = spriteName;
+        return s;
+    }
+
+    static UINum Num(GameObject parent, string name, string digit)
+    {
+        GameObject go = Obj(parent, name);
+        Spr(go, "n", digit);
+        return go.AddComponent<UINum>();
+    }
+
+    static UISprite[] Sprs(GameObject parent, string name, int count, string spriteName)
+    {
+        UISprite[] list = new UISprite[count];
+        for (int i = 0; i < count; i++) list[i] = Spr(parent, name + i, spriteName);
+        return list;
+    }
+
+    static HowinFloatingManager Floating(GameObject parent, string name, params Type[][] templates)
+    {
+        HowinFloatingManager m = Child<HowinFloatingManager>(parent, name);
+        m.itemTemplates = Array.ConvertAll(templates, widgets =>
+        {
+            GameObject t = Obj(m.gameObject, "tip");
+            for (int i = 0; i < widgets.Length; i++) Obj(t, "w" + i).AddComponent(widgets[i]);
+            t.SetActive(false);
+            return t;
+        });
+        return m;
+    }
+
+    static GameObject GameViewPrefab()
+    {
+        GameObject p = EngineHost.NewPrefab(GameView.GameViewName);
+        p.AddComponent<UIPanel>();
+        GameView v = p.AddComponent<GameView>();
+        v.speedSprArr = Sprs(p, "speed", 3, "speed-num-0");
+        v.speedSpr = Spr(p, "speedBar");
+        v.roundCurr = Spr(p, "roundCurr", "round-big-1");
+        v.roundTotal = Spr(p, "roundTotal", "round-small-1");
+        v.m_time = Obj(p, "time");
+        v.timeSprArr = Sprs(v.m_time, "t", 6, "time-white-num-0");
+        v.ColonLable = Sprs(v.m_time, "colon", 2, "time-white-num-M");
+        v.m_timeglass = Obj(p, "timeglass");
+        v.m_timeglassUI = Num(v.m_timeglass, "glassNum", "glass-0");
+        v.m_timeglassUI.gameObject.AddComponent<TweenAlpha>().enabled = false;
+        v.m_timeglassUI.gameObject.AddComponent<TweenScale>().enabled = false;
+        v.m_role = Spr(p, "role");
+        v.m_road = Obj(p, "road");
+        v.rankObj = Obj(p, "rankNum");
+        v.rankLabPlayer = Num(v.rankObj, "player", "rank-num-0");
+        v.rankLab = Num(v.rankObj, "total", "rank-num-0");
+        v.m_rankName = Obj(p, "rankName");
+        v.energy = Obj(p, "energy");
+        v.energySprite = Spr(v.energy, "energyBar");
+        v.m_slideSprite = Obj(v.energy, "slide");
+        v.gainThing = Obj(p, "gainThing");
+        v.m_starsProgress = Obj(p, "starsProgress");
+        v.m_meterGroup = Obj(p, "meter");
+        v.skill_skillIcon = Spr(p, "skillIcon");
+        v.skill_skillCD = Spr(v.skill_skillIcon.gameObject, "skillCD");
+        v.skill_hero = Child<UITexture>(p, "skillHero");
+        v.skill_hero.gameObject.SetActive(false);
+        v.skill_heroTexture = new List<Texture2D> { new Texture2D(), new Texture2D(), new Texture2D(), new Texture2D() };
+        v.skill_light = Obj(p, "skillLight");
+        v.skill_light.AddComponent<ParticleSystem>();
+        v.skill_EffectStopFuel = Obj(p, "stopFuel");
+        v.repeatSprintList = new[] { "banana", "apple", "peach", "shit", "coffin", "purify", "bomb", "hungry", "card" };
+        v.attackWeaponEmpty = "weapon-empty";
+        v.attackWeaponIcon = Spr(p, "weaponIcon");
+        v.attackTarget = Obj(p, "attackTarget").transform;
+        v.attackAllowTween = Child<TweenScale>(p, "attackButton");
+        v.speedupItemObj = Obj(p, "speedup");
+        v.speedupItemLab = Child<UILabel>(v.speedupItemObj, "count");
+        v.speedupItemTween = v.speedupItemObj.AddComponent<TweenScale>();
+        v.speedupActiveList = new GameViewSpeedupActiveVO[0];
+        v.lastRoundObj = Obj(p, "lastRound");
+        v.lastRoundObj.SetActive(false);
+        v.comboTag = new[] { "combo-gold", "combo-fruit" };
+        v.comboTween = Floating(p, "combo", new[] { typeof(UISprite), typeof(UILabel) },
+            new[] { typeof(UILabel), typeof(UISprite), typeof(UILabel) });
+        v.scoreTag = new[] { "gold10", "gold20", "gold30", "gold50", "fruit10", "fruit20", "fruit30", "fruit50", "glide", "npc1", "npc3", "npc5" };
+        v.scoreStartInd = new[] { 0, 4, 8, 9 };
+        v.scoreTween = Floating(p, "score", new[] { typeof(UISprite), typeof(UILabel) });
+        v.hurtTweenSrc = Floating(p, "hurt", new[] { typeof(UILabel) });
+        v.lifeGroupList = new[] { Obj(p, "life1"), Obj(p, "life2") };
+        v.lifeSprList = Array.ConvertAll(v.lifeGroupList, g => Spr(g, "bar"));
+        v.killTipTag = "击杀";
+        v.killIconNameList = new[] { "ghost0", "ghost1", "ghost2", "ghost3", "ghost4" };
+        v.killIocn = Spr(p, "killIcon");
+        v.killAlphaTween = v.killIocn.gameObject.AddComponent<TweenAlpha>();
+        v.killScaleTween = v.killIocn.gameObject.AddComponent<TweenScale>();
+        v.killAlphaTween.enabled = v.killScaleTween.enabled = false;
+        v.repeatTipSrc = Obj(p, "repeatTip");
+        v.repeatTipSrc.AddComponent<RepeatTipItem>().icon = Spr(v.repeatTipSrc, "icon");
+        v.repeatTipSrc.SetActive(false);
+        v.repeatCurve = new AnimationCurve(new Keyframe(0f, 0f, 1f, 1f), new Keyframe(1f, 1f, 1f, 1f));
+        v.repeatTime = 0.5f;
+        v.repeatEndPointList = new[] { new Vector3(-400f, 300f, 0f) };
+        v.repeatSizeList = new[] { new Vector2(60f, 60f) };
+        return p;
+    }
+
+    static string[] Names(IEnumerable<UISprite> sprites) { return new List<UISprite>(sprites).ConvertAll(s => s.spriteName).ToArray(); }
+
+    static string[] Digits(Component num) { return Names(num.GetComponentsInChildren<UISprite>()); }
+
+    // the texts and sprites of the floating tips shown now
+    static List<string> Tips(HowinFloatingManager tween)
+    {
+        List<string> shown = new List<string>();
+        foreach (UIWidget w in tween.GetComponentsInChildren<UIWidget>())
+            if (w.enabled) shown.Add(w is UILabel l ? l.text : ((UISprite)w).spriteName);
+        return shown;
+    }
+
+    [Fact]
+    public void TheEnergyLevelHudShowsSpeedTimeRoundEnergyAndPlaceFromTheGamesFrameCalls()
+    {
+        GameView view = OpenHud(3);                       // 冰湖: an energy level
+        Assert.Same(PortMgr.portUI, root.GetComponent<PortUI>());
+        Assert.True(view.energy.activeSelf && view.m_time.activeSelf && view.m_starsProgress.activeSelf);
+        Assert.False(view.m_road.activeSelf || view.m_rankName.activeSelf || view.m_timeglass.activeSelf);
+        Assert.Equal("nengliang", view.skill_skillIcon.spriteName);
+
+        AvatarLevelViewVO[] runners = { new AvatarLevelViewVO(100), new AvatarLevelViewVO(101), new AvatarLevelViewVO(103) };
+        runners[0].rank = 2; runners[1].rank = 1; runners[2].rank = 3;
+        for (int frame = 0; frame < 60; frame++)          // LevelGameLogic.UpdateView and the avatar's skill, once a frame
+        {
+            PortMgr.portUI.GameViewSetSpeed(42.7f, 60f, 1f);
+            PortMgr.portUI.GameViewSetRound(1, 1);
+            PortMgr.portUI.GameViewSetTime(75.5f);
+            PortMgr.portUI.GameViewSetAvatarData(runners);
+            PortMgr.portUI.GameViewSetEnergy(35f, 100f);
+            PortMgr.portUI.GameViewSkillStopFuel(true, 3f, 4f);
+            EngineHost.Step();
+        }
+
+        Assert.Equal(new[] { "speed-num-0", "speed-num-4", "speed-num-2" }, Names(view.speedSprArr));
+        Assert.Equal(42.7f / 60f, view.speedSpr.fillAmount, 4);
+        Assert.Equal(new[] { "round-big-1", "round-small-1" }, Names(new[] { view.roundCurr, view.roundTotal }));
+        Assert.Equal("011530", string.Concat(Array.ConvertAll(Names(view.timeSprArr), n => n.Replace("time-white-num-", ""))));
+        Assert.Equal(new[] { "time-white-num-M", "time-white-num-M" }, Names(view.ColonLable));
+        Assert.Equal(new[] { "rank-num-2" }, Digits(view.rankLabPlayer));
+        Assert.Equal(new[] { "rank-num-3" }, Digits(view.rankLab));
+        Assert.Equal(0.35f, view.energySprite.fillAmount, 3);
+        Assert.Equal(570f * 0.35f, view.m_slideSprite.transform.localPosition.x, 1);
+        Assert.True(view.skill_skillCD.gameObject.activeSelf && view.m_slideSprite.activeSelf);
+        Assert.Equal(0.75f, view.skill_skillCD.fillAmount, 3);
+
+        PortMgr.portUI.GameViewSkillStopFuel(false, 5f, 5f);   // the stop-fuel skill fires
+        Assert.False(view.skill_skillCD.gameObject.activeSelf || view.m_slideSprite.activeSelf);
+        Assert.True(view.skill_EffectStopFuel.activeSelf && view.skill_light.GetComponent<ParticleSystem>().isPlaying);
+    }
+
+    [Fact]
+    public void TheGamesEventsFloatTheirTipsAndShowTheLastRoundAndTheAttackTarget()
+    {
+        GameView view = OpenHud(3);
+
+        PortMgr.portUI.GameViewSetCombo(ComboType.Fruit, 4);              // LevelComboFlags.AddFruit, 5th fruit
+        PortMgr.portUI.GameViewAddScore(ScoreTipType.CollectFruit, 1, 2000);  // LevelScoreFlags, 20 fruits in a row
+        PortMgr.portUI.GameViewRemoveLife(2, 15, false);                 // Avatar.SetAvatarHurtNum of the second ghost
+        PortMgr.portUI.GameViewKillGhost(3, 2, "幽灵");                   // ActAttack: the second ghost killed
+        Assert.Equal(new List<string> { "combo-fruit", "x 4", "击杀", "ghost3", "幽灵" }, Tips(view.comboTween));
+        Assert.Equal(new List<string> { "fruit20", "+2000" }, Tips(view.scoreTween));
+        Assert.Equal(new List<string> { "-15" }, Tips(view.hurtTweenSrc));
+        Assert.Equal(2f / 7f, view.killIocn.fillAmount, 4);
+        Assert.True(view.killAlphaTween.enabled && view.killScaleTween.enabled);
+
+        AvatarLifeViewVO[] lives = { new AvatarLifeViewVO(), new AvatarLifeViewVO(), new AvatarLifeViewVO() };
+        lives[1].lifeShow = true; lives[1].lifeCurr = 60; lives[1].lifeMax = 100; lives[1].pos = new Vector3(100f, 50f, 0f); lives[1].distance = 15f;
+        PortMgr.portUI.GameViewSetAvatarLife(lives);                      // LevelGameLogic.UpdateLifeList: the ghost in reach
+        Assert.True(view.lifeGroupList[0].activeSelf);
+        Assert.False(view.lifeGroupList[1].activeSelf);
+        Assert.Equal(0.6f, view.lifeSprList[0].fillAmount, 4);
+        Assert.Equal(0.65f, view.lifeGroupList[0].transform.localScale.x, 4);
+
+        PortMgr.portUI.GameViewShowLastRound();                           // ItemRoadEnd: the last round begins
+        PortMgr.portUI.GameViewSetAttackTarget(true, new Vector3(120f, -40f, 0f));  // PlayerAvatar: a ghost in reach
+        Assert.True(view.lastRoundObj.activeSelf && view.attackTarget.gameObject.activeSelf && view.attackAllowTween.enabled);
+        Assert.Equal(new Vector3(120f, -40f, 0f), view.attackTarget.localPosition);
+        Assert.False(view.speedupItemTween.enabled);
+
+        PortMgr.portUI.GameViewGhostReset(3, "幽灵");                     // ActTripFly: the ghost is back
+        PortMgr.portUI.GameViewSetAttackTarget(false, Vector3.zero);
+        Assert.False(view.attackTarget.gameObject.activeSelf || view.attackAllowTween.enabled);
+        Assert.True(view.speedupItemTween.enabled);
+        Assert.Equal(new List<string> { "combo-fruit", "x 4", "击杀", "ghost3", "幽灵", "幽灵", "ghost3", "已复活" }, Tips(view.comboTween));
+
+        PortMgr.portUI.GameViewRepeatTip(ItemRepeatType.banana, 1, new Vector3(50f, -100f, 0f));  // ItemRepeat: a banana taken
+        RepeatTipItem banana = view.GetComponentInChildren<RepeatTipItem>();
+        Assert.Equal("banana", banana.icon.spriteName);
+
+        EngineHost.RunFor(1.1f);                                          // the tips float away, the banana flies to its count
+        Assert.Empty(Tips(view.comboTween));
+        Assert.Empty(Tips(view.scoreTween));
+        Assert.False(banana.gameObject.activeSelf);
+        Assert.Equal(new Vector3(-400f, 300f, 0f), banana.transform.localPosition);
+    }
+
+    [Fact]
+    public void TheTimeLimitLevelCountsTheSecondsLeftOnTheGlass()
+    {
+        GameView view = OpenHud(1);                       // 雪山: 30 seconds for the first star
+        Assert.True(view.m_timeglass.activeSelf);
+        Assert.False(view.m_time.activeSelf);
+        Assert.Equal("shijian", view.skill_skillIcon.spriteName);
+
+        PortMgr.portUI.GameViewSetTime(12.3f);
+        Assert.Equal(new[] { "glass-1", "glass-8" }, Digits(view.m_timeglassUI));
+        Assert.False(view.m_timeglassUI.GetComponent<TweenScale>().enabled);
+
+        PortMgr.portUI.GameViewSetTime(15.2f);            // half the time gone: the glass pulses
+        Assert.Equal(new[] { "glass-1", "glass-5" }, Digits(view.m_timeglassUI));
+        Assert.True(view.m_timeglassUI.GetComponent<TweenScale>().enabled && view.m_timeglassUI.GetComponent<TweenAlpha>().enabled);
+    }
+}
