@@ -272,7 +272,7 @@ public class EndOfRunOfferTests : System.IDisposable
         Assert.False(PauseManager.Pause);
         Assert.Equal("恭喜你获得:\n时间冻结×2\n", UIManager.instance.alertPanel.GetComponentInChildren<UILabel>().text);
 
-        // out of energy with no oils: the gift (2 yuan now) is closed and the countdown runs out
+        // out of energy with no oils: the gift (2 yuan now) is closed, the countdown goes on and runs out
         run = StartRun(3, 12f);
         SetCount(820, 0);
         SetCount(821, 0);
@@ -284,6 +284,7 @@ public class EndOfRunOfferTests : System.IDisposable
         gift = UIManager.FindOpenView("GiftView").GetComponent<GiftView>();
         Assert.Equal("gift_oil", gift.titleSprite.spriteName);
         Assert.Equal("2元", gift.priceLable.text);
+        EngineHost.Step(150);                                               // 3 s looking at the gift: the countdown waits
         gift.OnClickReturn();
         Assert.Null(UIManager.FindOpenView("GiftView"));
         Assert.True(oil.gameObject.activeSelf);

@@ -111,16 +111,36 @@ public class HudTests : IDisposable
         v.m_timeglassUI.gameObject.AddComponent<TweenScale>().enabled = false;
         v.m_role = Spr(p, "role");
         v.m_road = Obj(p, "road");
-        v.rankObj = Obj(p, "rankNum");
+        v.roadMapAvatarList = Array.ConvertAll(Sprs(v.m_road, "avatar", 5, ""), s => s.transform);
+        foreach (Transform t in v.roadMapAvatarList) t.gameObject.SetActive(false);
+        v.rank = Obj(p, "rank");
+        v.rankObj = Obj(v.rank, "rankNum");
         v.rankLabPlayer = Num(v.rankObj, "player", "rank-num-0");
         v.rankLab = Num(v.rankObj, "total", "rank-num-0");
         v.m_rankName = Obj(p, "rankName");
+        v.m_rankBackground = new List<UISprite>(Sprs(v.m_rankName, "bg", 5, "rank1"));
+        foreach (UISprite bg in v.m_rankBackground)
+        {
+            Spr(bg.gameObject, "Name");
+            bg.gameObject.SetActive(false);
+        }
         v.energy = Obj(p, "energy");
         v.energySprite = Spr(v.energy, "energyBar");
         v.m_slideSprite = Obj(v.energy, "slide");
         v.gainThing = Obj(p, "gainThing");
         v.m_starsProgress = Obj(p, "starsProgress");
         v.m_meterGroup = Obj(p, "meter");
+        v.m_stars = new List<GameObject> { Obj(v.m_starsProgress, "s0"), Obj(v.m_starsProgress, "s1"), Obj(v.m_starsProgress, "s2") };
+        v.m_starsNum = v.m_stars.ConvertAll(st => Num(st, "num", "meter-num-0"));
+        v.m_starsExplorsion = v.m_stars.ConvertAll(st => { GameObject e = Obj(st, "boom"); e.AddComponent<ParticleSystem>(); e.SetActive(false); return e; });
+        v.collectItemPrefab = Obj(v.m_starsProgress, "collectItem");
+        GameViewCollectItem ci = v.collectItemPrefab.AddComponent<GameViewCollectItem>();
+        ci.iconSpr = Spr(v.collectItemPrefab, "icon");
+        ci.countLab = Num(v.collectItemPrefab, "count", "meter-num-0");
+        v.m_meterNum = Num(v.m_meterGroup, "meterNum", "meter-num-0");
+        v.m_progressBar = Spr(v.m_starsProgress, "bar");
+        v.m_light = Obj(v.m_starsProgress, "light");
+        v.m_collectItem = Spr(v.m_starsProgress, "collectIcon");
         v.skill_skillIcon = Spr(p, "skillIcon");
         v.skill_skillCD = Spr(v.skill_skillIcon.gameObject, "skillCD");
         v.skill_hero = Child<UITexture>(p, "skillHero");
@@ -129,6 +149,13 @@ public class HudTests : IDisposable
         v.skill_light = Obj(p, "skillLight");
         v.skill_light.AddComponent<ParticleSystem>();
         v.skill_EffectStopFuel = Obj(p, "stopFuel");
+        v.m_skillPoint = Obj(p, "skillPoint");
+        v.m_skillPoint.transform.localPosition = new Vector3(8f, 9f, 0f);
+        v.m_skillPoint.SetActive(false);
+        v.skill_ice = Obj(p, "ice");
+        v.skill_ice.AddComponent<ParticleSystem>();
+        v.skill_disappear = Obj(p, "disappear");
+        v.skill_disappear.AddComponent<ParticleSystem>();
         v.repeatSprintList = new[] { "banana", "apple", "peach", "shit", "coffin", "purify", "bomb", "hungry", "card" };
         v.attackWeaponEmpty = "weapon-empty";
         v.attackWeaponIcon = Spr(p, "weaponIcon");
@@ -218,6 +245,31 @@ public class HudTests : IDisposable
     }
 
     [Fact]
+    public void TheRaceHudShowsTheRunnersOnTheTrackMapAndInTheirPlaces()
+    {
+        GameView view = OpenHud(2);                       // 森林: a race
+        Assert.True(view.m_road.activeSelf && view.m_rankName.activeSelf);
+        Assert.Equal("jingsu", view.skill_skillIcon.spriteName);
+
+        AvatarLevelViewVO[] runners = { new AvatarLevelViewVO(100), new AvatarLevelViewVO(101), new AvatarLevelViewVO(103) };
+        runners[0].roadScale = 0.5f; runners[1].roadScale = 0.8f; runners[2].roadScale = 0.2f;
+        runners[0].rank = 2; runners[1].rank = 1; runners[2].rank = 3;
+        for (int frame = 0; frame < 60; frame++)          // LevelGameLogic.UpdateView, once a frame
+        {
+            PortMgr.portUI.GameViewSetAvatarData(runners);
+            EngineHost.Step();
+        }
+
+        Assert.Equal(new[] { "hero0", "hero1", "hero3" }, Names(Array.ConvertAll(view.roadMapAvatarList[..3], t => t.GetComponent<UISprite>())));
+        Assert.False(view.roadMapAvatarList[3].gameObject.activeSelf);
+        Assert.Equal(0.8f * 250f - 485.1f, view.roadMapAvatarList[1].localPosition.x, 3);
+        Assert.Equal(new[] { "rank2", "rank1", "rank3" }, Names(view.m_rankBackground.GetRange(0, 3)));
+        Assert.Equal("xiong3", view.m_rankBackground[2].transform.FindChild("Name").GetComponent<UISprite>().spriteName);
+        Assert.InRange(view.m_rankBackground[2].transform.localPosition.y, -80f, -78f);   // eased down to the third row
+        Assert.Equal(14, view.m_rankBackground[1].depth);
+    }
+
+    [Fact]
     public void TheGamesEventsFloatTheirTipsAndShowTheLastRoundAndTheAttackTarget()
     {
         GameView view = OpenHud(3);
@@ -264,7 +316,7 @@ public class HudTests : IDisposable
     }
 
     [Fact]
-    public void TheTimeLimitLevelCountsTheSecondsLeftOnTheGlass()
+    public void TheTimeLimitLevelCountsTheSecondsLeftOnTheGlassAndTheTimeStopSkillFreezesIt()
     {
         GameView view = OpenHud(1);                       // 雪山: 30 seconds for the first star
         Assert.True(view.m_timeglass.activeSelf);
@@ -278,5 +330,33 @@ public class HudTests : IDisposable
         PortMgr.portUI.GameViewSetTime(15.2f);            // half the time gone: the glass pulses
         Assert.Equal(new[] { "glass-1", "glass-5" }, Digits(view.m_timeglassUI));
         Assert.True(view.m_timeglassUI.GetComponent<TweenScale>().enabled && view.m_timeglassUI.GetComponent<TweenAlpha>().enabled);
+
+        PortMgr.portUI.GameViewSkillStopTime(false, 5f, 5f);   // SkillStopTime fires: the clock stops
+        Assert.True(view.skill_ice.activeSelf && view.m_skillPoint.activeSelf && !view.skill_skillCD.gameObject.activeSelf);
+        EngineHost.RunFor(2f);                                  // its spark flies off and goes out
+        Assert.False(view.m_skillPoint.activeSelf);
+        PortMgr.portUI.GameViewSkillStopTime(true, 10f, 10f);  // cooling down: the ice goes
+        Assert.False(view.skill_ice.activeSelf);
+        Assert.True(view.skill_disappear.activeSelf && view.skill_disappear.GetComponent<ParticleSystem>().isPlaying);
+    }
+
+    [Fact]
+    public void TheEnergyLevelHudShowsTheMetresRunAgainstTheStars()
+    {
+        GameView view = OpenHud(3);                       // stars at 500, 1000, 1500 m
+        LevelCollectVO metres = new LevelCollectVO();
+        metres.type = LevelStarType.Dist; metres.total = 1500;
+        for (int frame = 0; frame < 60; frame++)          // LevelGameLogic.UpdateView
+        {
+            metres.curr = 600 + frame;
+            PortMgr.portUI.GameViewSetCollect(new[] { metres });
+            EngineHost.Step();
+        }
+        Assert.Equal(100f, view.m_stars[0].transform.localPosition.y, 3);
+        Assert.Equal(new[] { "meter-num-1", "meter-num-0", "meter-num-0", "meter-num-0" }, Digits(view.m_starsNum[1]));
+        Assert.Equal(new[] { "meter-num-6", "meter-num-5", "meter-num-9" }, Digits(view.m_meterNum));
+        Assert.Equal(659f / 1500f, view.m_progressBar.fillAmount, 2);
+        Assert.True(view.m_starsExplorsion[0].activeSelf);
+        Assert.False(view.m_starsExplorsion[1].activeSelf);
     }
 }

@@ -61,9 +61,14 @@ public class LevelRulesTests : System.IDisposable
         return go;
     }
 
-    void SetCount(int id, int count)
+    void Keep(int id)
     {
         if (!counts.ContainsKey(id)) counts[id] = DataItemCenter.GetItemCount(id);
+    }
+
+    void SetCount(int id, int count)
+    {
+        Keep(id);
         DataItemCenter.SetItemCount(id, count);
     }
 
@@ -325,9 +330,9 @@ public class LevelRulesTests : System.IDisposable
     {
         // level 1's drops: coins (always) and a fragment (30%); the VIP gifts of each tier
         SetCount(803, 0);
-        SetCount(1, DataItemCenter.GetItemCount(1));
-        SetCount(2, DataItemCenter.GetItemCount(2));
-        SetCount(1000, DataItemCenter.GetItemCount(1000));
+        Keep(1);
+        Keep(2);
+        Keep(1000);
 
         // before playing: every drop at three stars' counts, and the gold VIP's gift shown
         List<PropsDateVO> front = PortMgr.portGame.LevelPropsDate_GetLevelProps(1, true);

@@ -1,8 +1,8 @@
 using System;
+using System.Collections.Generic;
 using Object = UnityEngine.Object;
 using UnityEngine;
 using Xunit;
-using Xunit.Abstractions;
 
 // A run: the level picked on the menu side (LevelMgr, PortGame), then the game scene's objects as the scene holds
 // them, built by the host when the engine loads the scene; the prefabs the run loads are built as the prefabs hold
@@ -11,30 +11,30 @@ using Xunit.Abstractions;
 public class RunTests : IDisposable
 {
     const int Role = 100, Board = 960, Weapon = 1100;
-    readonly ITestOutputHelper output;
-    readonly int[] savedLevels;
-    readonly int savedWeapon;
+    static readonly G_DataType[] Selections = { G_DataType.SELECT_PLAYER, G_DataType.SELECT_SNOWBOARD, G_DataType.SELECT_WEAPON };
+    static readonly int[] Equipment = { Role, Board, Weapon };
+    readonly int[] savedSelections = new int[3], savedLevels = new int[3];
 
-    public RunTests(ITestOutputHelper output)
+    public RunTests()
     {
-        this.output = output;
         StartedGame.Ensure();
-        savedWeapon = GameDataManager.getVali(G_DataType.SELECT_WEAPON);
-        savedLevels = new[] { DataItemCenter.GetItemLevel(Role), DataItemCenter.GetItemLevel(Board), DataItemCenter.GetItemLevel(Weapon) };
-        // the equipment the select screen left chosen, at the levels the shop left it
-        GameDataManager.setVal(G_DataType.SELECT_PLAYER, Role);
-        GameDataManager.setVal(G_DataType.SELECT_SNOWBOARD, Board);
-        GameDataManager.setVal(G_DataType.SELECT_WEAPON, Weapon);
-        DataItemCenter.SetItemLevel(Role, 1);
-        DataItemCenter.SetItemLevel(Board, 2);
-        DataItemCenter.SetItemLevel(Weapon, 2);
+        // the equipment the select screen left chosen, at the levels the shop left it: role 1, board 2, weapon 2
+        int[] levels = { 1, 2, 2 };
+        for (int i = 0; i < 3; i++)
+        {
+            savedSelections[i] = GameDataManager.getVali(Selections[i]);
+            savedLevels[i] = DataItemCenter.GetItemLevel(Equipment[i]);
+            GameDataManager.setVal(Selections[i], Equipment[i]);
+            DataItemCenter.SetItemLevel(Equipment[i], levels[i]);
+        }
         AddPrefabs();
-        // the menu scene's level side: LevelMgr is kept across scenes
+        // the menu scene's side of the level: LevelMgr keeps itself across scenes
         new GameObject("LevelMgr").AddComponent<LevelMgr>();
         new GameObject("PortGame").AddComponent<PortGame>();
         EngineHost.SceneLoaded += BuildGameScene;
     }
 
+    // back to the menu as the game goes (the game scene's objects go with the scene), then the kept level objects
     public void Dispose()
     {
         EngineHost.SceneLoaded -= BuildGameScene;
@@ -44,10 +44,11 @@ public class RunTests : IDisposable
         if (LevelRoad.instance) Object.DestroyImmediate(LevelRoad.instance.gameObject);
         Object.DestroyImmediate(LevelMgr.instance.gameObject);
         Time.timeScale = 1f;
-        GameDataManager.setVal(G_DataType.SELECT_WEAPON, savedWeapon);
-        DataItemCenter.SetItemLevel(Role, savedLevels[0]);
-        DataItemCenter.SetItemLevel(Board, savedLevels[1]);
-        DataItemCenter.SetItemLevel(Weapon, savedLevels[2]);
+        for (int i = 0; i < 3; i++)
+        {
+            GameDataManager.setVal(Selections[i], savedSelections[i]);
+            DataItemCenter.SetItemLevel(Equipment[i], savedLevels[i]);
+        }
     }
 
     static T Child<T>(GameObject parent, string name) where T : Component
@@ -185,32 +186,108 @@ public class RunTests : IDisposable
         PortMgr.portGame.SetCurrLevel(LevelGameType.level, 1);
         Loader.GotoGame();
         Assert.True(EngineHost.RunUntil(() => GameLogic.Started, 500));
-        return CharHelper.GetAvatar();
+        PlayerAvatar player = CharHelper.GetAvatar();
+        Assert.True(EngineHost.RunUntil(() => player.physics.IsOnFloor(), 50));
+        return player;
     }
 
     [Fact]
-    public void Explore()
+    public void PickingALevelAndGoingToTheGameStartsTheRunOnTheLevelsRoadWithTheSelectedSkier()
     {
-        System.IO.StringWriter log = new System.IO.StringWriter();
-        System.IO.TextWriter console = Console.Out;
-        Console.SetOut(log);
-        try { Explore2(); } finally { Console.SetOut(console); output.WriteLine(log.ToString()); }
+        PortMgr.portGame.SetCurrLevel(LevelGameType.level, 1);
+        Assert.Equal(1, LevelMgr.instance.currLevelVO.levelId);
+        Assert.Equal("road1", LevelRoad.instance.GetRoadName(0));
+
+        Loader.GotoGame();
+        Assert.True(EngineHost.RunUntil(() => GameLogic.Started, 500));
+        Assert.Equal(Loader.gameScene, Application.loadedLevelName);
+        PlayerAvatar player = CharHelper.GetAvatar();
+        TrackPath path = TrackManager.Instance.CurrentPath;
+        Assert.True(EngineHost.RunUntil(() => path.GetLastChunkTrackDistanceToPlayer(player) >= 316f, 10));
+        Assert.Equal("road1", path.GetFirstChunk().segment.id);
+        Assert.Equal(3, path.GetLastChunk().id);
+
+        // the skier: built from the selected role, on the first chunk at the road's start point, waiting for the start
+        Assert.Equal(Role, player.dataRoleVO.id);
+        Assert.Same(player.weaponRightParent, player.weapon.parent);
+        Assert.Same(path.GetFirstChunk(), player.physics.lastChunkBelowHitInfo.chunk);
+        Assert.Equal(new Vector2(3f, 16f), new Vector2(player.trans.position.x, player.trans.position.z));
+        Assert.Equal(ActionCode.WaitingStartVersus, player.avatarStateMachine.GetCurrentState());
+        Assert.Equal(VersusState.start, VersusMgr.instance.GetState());
+        // the road's values plus the stats of the equipment's levels: role level 1 (1001), board level 2 (9602), weapon level 2 (11002)
+        Assert.Equal(60f + 3f, player.attributes.SpeedVersusStartAdd);
+        Assert.Equal(80f + 32f, player.attributes.avatarSpeedMax);
+        Assert.Equal(10 + 20, player.attributes.attackForce);
     }
 
-    void Explore2()
+    [Fact]
+    public void TheTrackIsAddedAheadOfTheSkierAndRemovedBehindWithEachChunksItems()
     {
-        PlayerAvatar p = StartRun();
-        TrackPath path = TrackManager.Instance.CurrentPath;
-        Action dump = () => output.WriteLine("t=" + Time.time.ToString("F2") + " state=" + p.avatarStateMachine.GetCurrentState() + " pos=" + p.trans.position + " fwd=" + p.trans.forward + " hor=" + p.avatarInput.HorizontalRotation + " speed=" + p.physics.GetEngineSpeed() + " chunks=" + path.ChunksAliveCount + " first=" + path.GetFirstChunk().id + " last=" + path.GetLastChunk().id + " below=" + (p.physics.lastChunkBelowHitInfo.chunk == null ? -1 : p.physics.lastChunkBelowHitInfo.chunk.id) + " ptd=" + p.physics.lastChunkBelowHitInfo.pathTangetDistance + " floor=" + p.physics.IsOnFloor() + " ahead=" + path.GetLastChunkTrackDistanceToPlayer(p) + " dist=" + p.flags.travelledDistance + " versus=" + VersusMgr.instance.GetState() + " energy=" + p.flags.energy + " coins=" + p.flags.collectedCoins);
-        output.WriteLine("speedStart=" + p.attributes.SpeedVersusStartAdd + " life=" + p.attributes.lifeMax + " speedMax=" + p.attributes.avatarSpeedMax + " attack=" + p.attributes.attackForce + " weapon=" + (p.weapon ? p.weapon.parent.name : "none"));
-        dump();
-        EngineHost.Step(10); dump();
+        PlayerAvatar player = StartRun();
         PortMgr.portGame.VersusStartEnd();
-        for (int i = 0; i < 5; i++) { EngineHost.Step(25); dump(); }
-        EngineHost.TouchScreen(new Vector2(10, 10), true);
-        for (int i = 0; i < 10; i++) { EngineHost.Step(5); dump(); }
+        Assert.True(EngineHost.RunUntil(() => player.flags.travelledDistance > 250f, 1000));
+
+        // on chunk 2: chunk 0 is gone, one chunk is kept behind, and 100 m chunks were added only while less than 316 m lay ahead
+        TrackPath path = TrackManager.Instance.CurrentPath;
+        TrackChunk below = player.physics.lastChunkBelowHitInfo.chunk;
+        Assert.Equal(2, below.id);
+        Assert.Equal(1, path.GetFirstChunk().id);
+        Assert.InRange(path.GetLastChunkTrackDistanceToPlayer(player), 316f, 416f);
+        // the path answers the chunk under a point and the place 100 m further along the track
+        Assert.Same(below, path.GetChunkBelowInfo(player.trans.position, Vector3.down, Vector3.forward, 1f).chunk);
+        TrackChunkHitInfo ahead = path.GetChunkAheadInfo(below, player.physics.lastChunkBelowHitInfo.waypoint.trackDistanceAbsolute, 100f);
+        Assert.Equal(3, ahead.chunk.id);
+        Assert.Equal(player.trans.position.z + 100f, ahead.hitPoint.z, 2);
+
+        // the items standing are those of the chunks alive, each at its place in road1's item set
+        List<string> items = new List<string>();
+        foreach (BaseItem item in Object.FindObjectsOfType<BaseItem>())
+            items.Add(item.attachedChunk.chunk.id + ":" + item.itemId + "@" + item.trans.position);
+        List<string> expected = new List<string>();
+        for (int id = path.GetFirstChunk().id; id <= path.GetLastChunk().id; id++)
+        {
+            expected.Add(id + ":coin@" + new Vector3(0f, 1f, id * 100 + 25));
+            if (id % 4 == 3)
+                expected.Add(id + ":roadEnd@" + new Vector3(0f, 1f, id * 100 + 90));
+            else
+            {
+                expected.Add(id + ":banana@" + new Vector3(-3f, 1f, id * 100 + 50));
+                expected.Add(id + ":fuel@" + new Vector3(3f, 1f, id * 100 + 75));
+            }
+        }
+        items.Sort(StringComparer.Ordinal);
+        expected.Sort(StringComparer.Ordinal);
+        Assert.Equal(expected, items);
+    }
+
+    [Fact]
+    public void TouchSteersTheSkierATrapBouncesItAndTheRoadsEndFinishesTheRun()
+    {
+        PlayerAvatar player = StartRun();
+        PortMgr.portGame.VersusStartEnd();
+        Assert.True(EngineHost.RunUntil(() => player.avatarStateMachine.GetCurrentState() == ActionCode.Sliding, 500));
+
+        // a finger held on the left steering corner turns the skier left, letting go straightens it
+        float lane = player.physics.lastChunkBelowHitInfo.pathTangetDistance;
+        EngineHost.TouchScreen(new Vector2(10f, 10f), true);
+        EngineHost.Step(20);
+        Assert.Equal(-1f, player.avatarInput.HorizontalRotation);
+        Assert.True(player.physics.lastChunkBelowHitInfo.pathTangetDistance < lane - 2f);
         EngineHost.ReleaseTouch();
-        for (int i = 0; i < 25; i++) { EngineHost.Step(25); dump(); }
-        foreach (BaseItem item in Object.FindObjectsOfType<BaseItem>()) output.WriteLine(item.itemId + " " + item.transform.position + " chunk=" + (item.attachedChunk ? item.attachedChunk.chunk.id : -1));
+        EngineHost.Step(30);
+        Assert.Equal(0f, player.avatarInput.HorizontalRotation);
+
+        // a crater dropped on the skier's way: the skier hits the wall, bounces off the floor, lands and slides on
+        ItemFactory.Instance.CreateItem("crater", player.trans.position + player.trans.forward * 20f, Quaternion.identity, Vector3.one);
+        Assert.True(EngineHost.RunUntil(() => player.avatarStateMachine.GetCurrentState() == ActionCode.HitWall, 50));
+        Assert.True(EngineHost.RunUntil(() => !player.physics.IsOnFloor(), 10));
+        Assert.True(EngineHost.RunUntil(() => player.avatarStateMachine.GetCurrentState() == ActionCode.Sliding, 200));
+        Assert.True(player.physics.IsOnFloor());
+
+        // the road's end: the skier's race is over, GameLogic ends the run and the skier glides to a stop
+        Assert.True(EngineHost.RunUntil(() => VersusMgr.instance.GetState() == VersusState.end, 1000));
+        Assert.Equal(ActionCode.VersusFinished, player.avatarStateMachine.GetCurrentState());
+        Assert.True(LevelMgr.instance.isGameEnd);
+        Assert.True(EngineHost.RunUntil(() => player.physics.GetEngineSpeed() == 0f, 500));
     }
 }

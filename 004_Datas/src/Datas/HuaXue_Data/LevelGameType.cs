@@ -12,18 +12,12 @@ public enum LevelGameType
 	NORMAL = Def,
 	level = Def,
 	LevelMode = Def,
+	SCORE = Def,
 	/// <summary>
 	/// 活动关卡 (挑战)
 	/// </summary>
 	Activity,
 	tiaozhan = Activity,
 	LevelGameTypeEvent = Activity,
-	/// <summary>
-	/// 计分玩法 (别的版本的界面用)
-	/// </summary>
-	SCORE,
-	/// <summary>
-	/// 计时玩法 (别的版本的界面用)
-	/// </summary>
-	TIME,
+	TIME = Activity,
 }

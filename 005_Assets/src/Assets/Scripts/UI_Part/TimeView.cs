@@ -169,6 +169,7 @@ public class TimeView : BaseTweenView
 	public void StartCountDown()
 	{
 		stopCountTime = false ;	
+		lastTime = Time.realtimeSinceStartup ;
 	}
 	
 	private void StopCountDown()

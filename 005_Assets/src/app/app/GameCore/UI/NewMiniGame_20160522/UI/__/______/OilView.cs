@@ -158,6 +158,7 @@ public class OilView : BaseTweenView
     public void StartCountDown()
     {
         stopCountTime = false;
+        lastTime = Time.realtimeSinceStartup;
     }
 
     void StopCountDown()
