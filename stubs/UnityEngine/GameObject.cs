@@ -59,6 +59,11 @@ namespace UnityEngine
 
         public Component AddComponent(Type type)
         {
+            if (type == typeof(Transform))
+            {
+                Debug.LogError("Can't add component 'Transform' to " + name + " because such a component is already added to the game object!");
+                return null;
+            }
             foreach (RequireComponent r in type.GetCustomAttributes(typeof(RequireComponent), true))
                 if (GetComponent(r.m_Type0) == null) AddComponent(r.m_Type0);
             return AddOnly(type);

@@ -44,7 +44,7 @@ public class EndOfRunOfferTests : System.IDisposable
 
     public void Dispose()
     {
-        PauseManager.Instance.SetPause(false);
+        if (PauseManager.Pause) PauseManager.Instance.SetPause(false);
         Object.DestroyImmediate(root);
         Object.DestroyImmediate(game);
         PortMgr.portGame = portGame;
@@ -84,19 +84,14 @@ public class EndOfRunOfferTests : System.IDisposable
         return UIManager.FindOpenView(viewName).GetComponent<T>();
     }
 
-    static T Child<T>(GameObject parent, string name) where T : Component
-    {
-        GameObject go = new GameObject(name);
-        go.transform.parent = parent.transform;
-        return go.AddComponent<T>();
-    }
-
     static GameObject Child(GameObject parent, string name)
     {
         GameObject go = new GameObject(name);
         go.transform.parent = parent.transform;
         return go;
     }
+
+    static T Child<T>(GameObject parent, string name) where T : Component { return Child(parent, name).AddComponent<T>(); }
 
     static UISprite Sprite(GameObject parent, string name, string spriteName)
     {

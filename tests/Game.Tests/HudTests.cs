@@ -9,14 +9,17 @@ using Object = UnityEngine.Object;
 public class HudTests : IDisposable
 {
     readonly GameObject root, levelMgr;
-    readonly IPortUI oldPortUI = PortMgr.portUI;
-    readonly IPortGame oldPortGame = PortMgr.portGame;
-    readonly LevelMgr oldLevelMgr = LevelMgr.instance;
+    IPortUI oldPortUI;
+    IPortGame oldPortGame;
+    LevelMgr oldLevelMgr;
     readonly int oldLevel;
 
     public HudTests()
     {
         StartedGame.Ensure();
+        oldPortUI = PortMgr.portUI;
+        oldPortGame = PortMgr.portGame;
+        oldLevelMgr = LevelMgr.instance;
         oldLevel = GameDataManager.getVali(G_DataType.currLvId);
         levelMgr = new GameObject("LevelMgr");
         levelMgr.AddComponent<LevelMgr>();

@@ -11,20 +11,27 @@ public class LevelRulesTests : System.IDisposable
     readonly List<GameObject> scene = new List<GameObject>();
     readonly Dictionary<int, int> counts = new Dictionary<int, int>();
     readonly Dictionary<int, int> stars = new Dictionary<int, int>();
-    readonly IPortGame oldPortGame = PortMgr.portGame;
-    readonly LevelMgr oldLevelMgr = LevelMgr.instance;
-    readonly VersusMgr oldVersusMgr = VersusMgr.instance;
-    readonly LevelPropsDate oldPropsDate = LevelPropsDate.instance;
-    readonly UIManager oldUIManager = UIManager.instance;
-    readonly BackBomUIInterface oldBackBom = BackBomUIInterface.instance;
-    readonly int oldLevel = GameDataManager.getVali(G_DataType.currLvId);
-    readonly int oldVipCoins = GameDataManager.getVali(G_DataType.vipCoins);
+    readonly IPortGame oldPortGame;
+    readonly LevelMgr oldLevelMgr;
+    readonly VersusMgr oldVersusMgr;
+    readonly LevelPropsDate oldPropsDate;
+    readonly UIManager oldUIManager;
+    readonly BackBomUIInterface oldBackBom;
+    readonly int oldLevel, oldVipCoins;
     readonly LevelMgr levelMgr;
     PlayerAvatar player;
 
     public LevelRulesTests()
     {
         StartedGame.Ensure();
+        oldPortGame = PortMgr.portGame;
+        oldLevelMgr = LevelMgr.instance;
+        oldVersusMgr = VersusMgr.instance;
+        oldPropsDate = LevelPropsDate.instance;
+        oldUIManager = UIManager.instance;
+        oldBackBom = BackBomUIInterface.instance;
+        oldLevel = GameDataManager.getVali(G_DataType.currLvId);
+        oldVipCoins = GameDataManager.getVali(G_DataType.vipCoins);
         EngineHost.AddResource("LevelRoad/LevelRoad1", LevelRoadPrefab());
         string role = DataCenter.GetDataRole(GameDataManager.getVali(G_DataType.EQUIP_ROLE, false)).prefab;
         string board = DataCenter.GetDataSnowboard(GameDataManager.getVali(G_DataType.EQUIP_BOARD, false)).prefab;
@@ -78,11 +85,16 @@ public class LevelRulesTests : System.IDisposable
         DataItemCenter.SetLevelStar(levelId, star);
     }
 
-    static T Child<T>(GameObject parent, string name) where T : Component
+    static Transform Node(GameObject parent, string name)
     {
         GameObject go = new GameObject(name);
         go.transform.parent = parent.transform;
-        return go.AddComponent<T>();
+        return go.transform;
+    }
+
+    static T Child<T>(GameObject parent, string name) where T : Component
+    {
+        return Node(parent, name).gameObject.AddComponent<T>();
     }
 
     static GameObject LevelRoadPrefab()
@@ -100,12 +112,12 @@ public class LevelRulesTests : System.IDisposable
         GameObject prefab = EngineHost.NewPrefab(name);
         prefab.AddComponent<Animator>();
         AvatarBody body = prefab.AddComponent<AvatarBody>();
-        body.bodySkeleton = Child<Transform>(prefab, "Bip01");
-        body.shadowBindPoint = Child<Transform>(prefab, "shadow");
-        body.shadowFromPoint = Child<Transform>(prefab, "shadowFrom");
-        body.snowboardBindPoint = Child<Transform>(prefab, "snowboard");
-        body.weaponLeftParent = Child<Transform>(prefab, "weaponL");
-        body.weaponRightParent = Child<Transform>(prefab, "weaponR");
+        body.bodySkeleton = Node(prefab, "Bip01");
+        body.shadowBindPoint = Node(prefab, "shadow");
+        body.shadowFromPoint = Node(prefab, "shadowFrom");
+        body.snowboardBindPoint = Node(prefab, "snowboard");
+        body.weaponLeftParent = Node(prefab, "weaponL");
+        body.weaponRightParent = Node(prefab, "weaponR");
         return prefab;
     }
 
@@ -146,7 +158,7 @@ public class LevelRulesTests : System.IDisposable
         fx.railParticles = Child<ParticleSystem>(go, "rail");
         fx.coinEffect = Child<ParticleSystem>(go, "coin");
         fx.hitEffect = Child<ParticleSystem>(go, "hit");
-        fx.trapGorePartContainer = Child<Transform>(go, "gore").gameObject;
+        fx.trapGorePartContainer = Node(go, "gore").gameObject;
         go.SetActive(true);
     }
 

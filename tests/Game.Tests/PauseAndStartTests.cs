@@ -11,9 +11,9 @@ public class PauseAndStartTests : System.IDisposable
     readonly GameObject root;
     readonly GameObject game;
     readonly LevelMgr levelMgr;
-    readonly IPortGame oldPortGame = PortMgr.portGame;
-    readonly IPortSound oldPortSound = PortMgr.portSound;
-    readonly IPortUI oldPortUI = PortMgr.portUI;
+    IPortGame oldPortGame;
+    IPortSound oldPortSound;
+    IPortUI oldPortUI;
     readonly int oldLevel = GameDataManager.getVali(G_DataType.currLvId);
     readonly float oldFx, oldMusic;
     readonly object oldLoaderLevel = LoaderField("level").GetValue(null);
@@ -22,6 +22,9 @@ public class PauseAndStartTests : System.IDisposable
     public PauseAndStartTests()
     {
         StartedGame.Ensure();
+        oldPortGame = PortMgr.portGame;
+        oldPortSound = PortMgr.portSound;
+        oldPortUI = PortMgr.portUI;
         oldFx = SoundManager.Instance.FxVolume;
         oldMusic = SoundManager.Instance.MusicVolume;
         GameDataManager.setVal(G_DataType.currLvId, RaceLevel);

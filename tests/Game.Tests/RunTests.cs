@@ -55,7 +55,7 @@ public class RunTests : IDisposable
     {
         GameObject go = new GameObject(name);
         go.transform.parent = parent.transform;
-        return go.AddComponent<T>();
+        return go.GetComponent<T>() ?? go.AddComponent<T>();
     }
 
     static void AddPrefabs()
@@ -153,7 +153,8 @@ public class RunTests : IDisposable
         fx.railParticles = Child<ParticleSystem>(particles, "rail");
         fx.coinEffect = Child<ParticleSystem>(particles, "coin");
         fx.hitEffect = Child<ParticleSystem>(particles, "hit");
-        fx.trapGorePartContainer = Child<Transform>(particles, "gore").gameObject;
+        fx.trapGorePartContainer = new GameObject("gore");
+        fx.trapGorePartContainer.transform.parent = particles.transform;
         particles.SetActive(true);
         new GameObject("GhostManager").AddComponent<GhostManager>();
         new GameObject("ItemFactory").AddComponent<ItemFactory>();
