@@ -96,7 +96,7 @@ public class HudTests : IDisposable
         return m;
     }
 
-    static GameObject GameViewPrefab()
+    internal static GameObject GameViewPrefab()
     {
         GameObject p = EngineHost.NewPrefab(GameView.GameViewName);
         p.AddComponent<UIPanel>();
@@ -200,7 +200,7 @@ public class HudTests : IDisposable
     static string[] Digits(Component num) { return Names(num.GetComponentsInChildren<UISprite>()); }
 
     // the texts and sprites of the floating tips shown now
-    static List<string> Tips(HowinFloatingManager tween)
+    internal static List<string> Tips(HowinFloatingManager tween)
     {
         List<string> shown = new List<string>();
         foreach (UIWidget w in tween.GetComponentsInChildren<UIWidget>())

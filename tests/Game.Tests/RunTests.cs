@@ -51,14 +51,14 @@ public class RunTests : IDisposable
         }
     }
 
-    static T Child<T>(GameObject parent, string name) where T : Component
+    internal static T Child<T>(GameObject parent, string name) where T : Component
     {
         GameObject go = new GameObject(name);
         go.transform.parent = parent.transform;
         return go.GetComponent<T>() ?? go.AddComponent<T>();
     }
 
-    static void AddPrefabs()
+    internal static void AddPrefabs()
     {
         GameObject road = EngineHost.NewPrefab("LevelRoad1");
         LevelRoad levelRoad = road.AddComponent<LevelRoad>();
@@ -96,7 +96,7 @@ public class RunTests : IDisposable
     }
 
     // an item of the level's road as its prefab holds it: a model, and the receiver the skier's broadcaster touches
-    static GameObject Item<T>(string id) where T : BaseItem
+    internal static GameObject Item<T>(string id) where T : BaseItem
     {
         GameObject prefab = EngineHost.NewPrefab(id);
         PlayerCollisionReceiver receiver = prefab.AddComponent<PlayerCollisionReceiver>();
@@ -133,7 +133,7 @@ public class RunTests : IDisposable
         return prefab;
     }
 
-    static void BuildGameScene(string scene)
+    internal static void BuildGameScene(string scene)
     {
         if (scene != Loader.gameScene) return;
         new GameObject("UI").AddComponent<PortUI>();
@@ -182,7 +182,7 @@ public class RunTests : IDisposable
         new GameObject("GameLogic").AddComponent<GameLogic>();
     }
 
-    static PlayerAvatar StartRun()
+    internal static PlayerAvatar StartRun()
     {
         PortMgr.portGame.SetCurrLevel(LevelGameType.level, 1);
         Loader.GotoGame();

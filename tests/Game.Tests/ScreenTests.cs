@@ -35,7 +35,7 @@ public class ScreenTests : System.IDisposable
         return go.AddComponent<T>();
     }
 
-    static GameObject HelpViewPrefab()
+    internal static GameObject HelpViewPrefab()
     {
         GameObject prefab = EngineHost.NewPrefab("HelpView");
         prefab.AddComponent<UIPanel>();

@@ -355,7 +355,7 @@ public class LotteryView : BaseTweenView
             {
                 lastVipLevel = item.Count;
                 vipLotteryCount = GetVipLotteryCount();
-                LastVipLotteryTime = nowTime;
+                LastVipLotteryTime = DateTime.Now;
                 return true;
             }else
             {

@@ -350,7 +350,8 @@ public class ItemPickup : BaseItem
             if (pickupEffect != null)
                 pickupEffect.OnItemPickUp();
 
-            DisablePickup();
+            if (disableAfterCollected)
+                DisablePickup();
         }
     }
 

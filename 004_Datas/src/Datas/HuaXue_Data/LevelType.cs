@@ -10,6 +10,7 @@ public enum LevelType
 	singleTime = Time,
 	SCORE = Time,
 	关卡限时 = Time,
+	ET_Collect = Time,
 	/// <summary>
 	/// 竞速: 跑完路程结束
 	/// </summary>
@@ -38,7 +39,6 @@ public enum LevelType
 	/// </summary>
 	collect,
 	TIME = collect,
-	ET_Collect = collect,
 	ET_Score = collect,
 	/// <summary>
 	/// 话费关卡

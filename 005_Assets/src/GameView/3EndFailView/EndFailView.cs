@@ -38,6 +38,7 @@ public class EndFailView : BaseTweenView
 	{
 		instance = this;
 		dataLevelVO = DataCenter.GetDataLevel(GameDataManager.getVali(G_DataType.LEVEL_ID_GAMING), PortMgr.portGame.LevelGetLevelGameType());
+		SetItemId();
 	}
     void GuanKaSprite(LevelStarType _type, int count)
     {

@@ -1214,6 +1214,7 @@ public class UIBigWheelMainPanel : BaseTweenView
     }
 }
 
+[Serializable]
 public class RewardInfo
 {
 	public Transform RewardItem;
@@ -1223,6 +1224,7 @@ public class RewardInfo
     public GameObject Effects;
 }
 
+[Serializable]
 public class CostInfo
 {
     public UISprite daibi_sprite;
@@ -1230,18 +1232,21 @@ public class CostInfo
     public UILabel FreeLabel;
 }
 
+[Serializable]
 public class PlayerInfo
 {
     public GameObject PlayInfoObj;
     public UILabel playerId;
 }
 
+[Serializable]
 public class TopInfo
 {
 	public DaiBiInfo daibiInfo_1;
 	public DaiBiInfo daibiInfo_2;
 }
 
+[Serializable]
 public class RefreshLine
 {
     public GameObject RefreshLineObj;

@@ -85,6 +85,12 @@ public class GameLogic : MonoBehaviour {
 		// 关卡开始: 关卡状态, 星星, 分数, 对决进入 start
 		LevelMgr.instance.StartGame();
 		
+		// 角色技能 (场景里有技能管理时)
+		if (SkillManager.instance != null)
+		{
+			SkillManager.instance.InitSkill();
+		}
+		
 		Started = true;
 	}
 	

@@ -159,6 +159,17 @@ public class GhostAvatar : Avatar
             return 0f;
         return Random.Range(ghostBuildVO.roadSiteTimeMin, ghostBuildVO.roadSiteTimeMax);
     }
+
+    //AI 的转向（NpcAvatarInput 朝赛道位置转），转向时保持当前朝向，否则回到赛道方向
+    public override void GetAvatarInputTargetRotation(ref float hor, ref Vector3 forward)
+    {
+        hor = avatarInput.HorizontalRotation;
+        if (hor != 0)
+        {
+            forward.x = trans.forward.x;
+            forward.z = trans.forward.z;
+        }
+    }
     #endregion
 
     #region 更新

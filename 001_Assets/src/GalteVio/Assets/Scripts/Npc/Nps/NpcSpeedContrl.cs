@@ -43,7 +43,7 @@ public class NpcSpeedContrl : MonoBehaviour
 
     }
 
-    void OnUpdate()
+    void Update()
     {
         if (PauseManager.Pause || isEnd)
             return;
