@@ -16,6 +16,8 @@ public class CameraSoundWeatherTests : IDisposable
     readonly IPortSound oldPortSound;
     readonly IPortUI oldPortUI;
     readonly float oldFx, oldMusic;
+    readonly Dictionary<string, Object> oldResources = new Dictionary<string, Object>();
+    static readonly string[] Clips = { "熊_普通_1", "碎裂", "结束_失败", "关卡_时间_警告" };
 
     public CameraSoundWeatherTests()
     {
@@ -25,6 +27,14 @@ public class CameraSoundWeatherTests : IDisposable
         oldPortUI = PortMgr.portUI;
         oldFx = SoundManager.Instance.FxVolume;
         oldMusic = SoundManager.Instance.MusicVolume;
+        // the resources RunTests and this test provide (the road and the board prefabs are changed below)
+        oldResources["LevelRoad/LevelRoad1"] = Resources.Load<GameObject>("LevelRoad/LevelRoad1");
+        oldResources[BoardPath] = Resources.Load<GameObject>(BoardPath);
+        foreach (string clip in Clips)
+        {
+            oldResources[clip] = Resources.Load<AudioClip>(clip);
+            EngineHost.AddResource(clip, EngineHost.NewAudioClip(clip, 2f));
+        }
         run = new RunTests();
         DifficultyVOConstant d = DifficultyVOConstant.GetInstance();
         oldWeatherOdds = new[] { d.weatherLightning, d.weatherMeteorShower, d.weatherBlizzard, d.minWeatherLevel, d.maxWeatherLevel, d.minWeatherTime, d.maxWeatherTime };
@@ -35,9 +45,9 @@ public class CameraSoundWeatherTests : IDisposable
         LevelRoad road = levelRoad.GetComponent<LevelRoad>();
         road.itemData = new List<GameObject>(road.itemData) { RunTests.Item<ItemBreakable>("snowman") }.ToArray();
         EngineHost.SceneLoaded += BuildScene;
-        foreach (string clip in new[] { "熊_普通_1", "碎裂", "结束_失败", "关卡_时间_警告" })
-            EngineHost.AddResource(clip, EngineHost.NewAudioClip(clip, 2f));
     }
+
+    static string BoardPath { get { return "Character/Snowboard/" + DataCenter.GetDataSnowboard(960).prefab; } }
 
     public void Dispose()
     {
@@ -56,6 +66,7 @@ public class CameraSoundWeatherTests : IDisposable
         PortMgr.portGame = oldPortGame;
         PortMgr.portSound = oldPortSound;
         PortMgr.portUI = oldPortUI;
+        foreach (KeyValuePair<string, Object> resource in oldResources) EngineHost.AddResource(resource.Key, resource.Value);
     }
 
     static T Child<T>(GameObject parent, string name) where T : Component { return RunTests.Child<T>(parent, name); }
@@ -318,7 +329,7 @@ public class CameraSoundWeatherTests : IDisposable
         CameraVersusStartView intro = UIManager.FindOpenView("CameraVersusStartView").GetComponent<CameraVersusStartView>();
         Assert.True(EngineHost.RunUntil(() => intro.avatarBar.activeSelf, 20));
 
-        // the skip puts the camera at the rail's end and hands it back at once
+        // the skip ends the movie and hands the camera back at once
         ((PortGame)PortMgr.portGame).CameraVersusStartSetSkip();
         EngineHost.Step();
         Assert.True(movie == null);
@@ -333,16 +344,24 @@ public class CameraSoundWeatherTests : IDisposable
     }
 
     [Fact]
-    public void TheCameraShakesWhenTheSkierSmashesAnItemAndTheEndMovieFliesItsSplineAndOpensTheEndScreen()
+    public void TheCameraFollowsTheSkiersStateShakesWhenItSmashesAnItemAndTheEndMovieOpensTheEndScreen()
     {
+        // the road's camera places: behind the skier (the default), further back in the start boost, beside it
+        // once the race is over
+        RoadCameraFollowPlayerVO road = levelRoad.GetComponent<LevelRoad>().roadCameraData[0];
+        road.sprintingVersusStartFollow = new CameraFollowPlayerSpeedVO(new Vector3(0f, 5f, -12f), 0.3f, new Vector3(20f, 0f, 0f), 0.3f);
+        road.versusEndFollow = new CameraFollowPlayerSpeedVO(new Vector3(2f, 2f, -4f), 0.3f, new Vector3(5f, 0f, 0f), 0.3f);
         levelRoad.GetComponent<LevelRoad>().roadCameraAtt.startRail = EngineHost.NewPrefab("noStartMovie");
         PlayerAvatar player = RunTests.StartRun();
         CameraFollowPlayer follow = CameraFollowPlayer.Instance;
         Transform cam = follow.transform;
-        PortMgr.portGame.VersusStartEnd();
-        Assert.True(EngineHost.RunUntil(() => player.avatarStateMachine.GetCurrentState() == ActionCode.Sliding, 500));
-        EngineHost.Step();
+        Func<Vector3, bool> at = delta => Vector3.Distance(cam.position, player.trans.position + delta) < 0.05f;
         Near(FollowPlace(player), cam.position);
+        PortMgr.portGame.VersusStartEnd();
+        Assert.True(EngineHost.RunUntil(() => at(road.sprintingVersusStartFollow.followDelta), 150));
+        Assert.Equal(ActionCode.Sprinting, player.avatarStateMachine.GetCurrentState());
+        Assert.True(EngineHost.RunUntil(() => player.avatarStateMachine.GetCurrentState() == ActionCode.Sliding, 500));
+        Assert.True(EngineHost.RunUntil(() => at(road.defaultFollow.followDelta), 100));
 
         // a snowman on the road ahead: the skier smashes it and the camera shakes round its place, fading in 0.5 s
         Vector3 ahead = player.trans.position + player.trans.forward * 20f;
@@ -362,9 +381,12 @@ public class CameraSoundWeatherTests : IDisposable
         Assert.InRange(Quaternion.Angle(cam.rotation, follow.previousRotationNoTilting), 0f, 0.01f);
         Near(FollowPlace(player), cam.position);
 
-        // the road's end: once the skier has stopped, the end movie flies the camera from the spline's first node,
-        // zooming in and slowing the game down on the way
-        Assert.True(EngineHost.RunUntil(() => Object.FindObjectOfType<CameraVersusEndMovie>() != null, 1500));
+        // the road's end: the camera goes beside the gliding skier; once it has stopped, the end movie flies the
+        // camera from the spline's first node, zooming in and slowing the game down on the way
+        Assert.True(EngineHost.RunUntil(() => VersusMgr.instance.GetState() == VersusState.end, 1000));
+        Assert.True(EngineHost.RunUntil(() => Vector3.Distance(cam.position, player.trans.position + road.versusEndFollow.followDelta) < 0.25f, 200));
+        Assert.Null(Object.FindObjectOfType<CameraVersusEndMovie>());
+        Assert.True(EngineHost.RunUntil(() => Object.FindObjectOfType<CameraVersusEndMovie>() != null, 500));
         CameraVersusEndMovie movie = Object.FindObjectOfType<CameraVersusEndMovie>();
         Transform[] nodes = movie.GetComponent<SplineController>().mTransforms;
         Vector3 last = nodes[2].position;
@@ -409,24 +431,6 @@ public class CameraSoundWeatherTests : IDisposable
         {
             DataItemCenter.SetLevelStar(2, oldStars);
             DataItemCenter.SetItemCount(LevelsPassed, oldPassed);
-        }
-    }
-
-    [Fact]
-    public void ProbeFollow()
-    {
-        RoadCameraFollowPlayerVO vo = levelRoad.GetComponent<LevelRoad>().roadCameraData[0];
-        vo.sprintingVersusStartFollow = new CameraFollowPlayerSpeedVO(new Vector3(0f, 5f, -12f), 0.3f, new Vector3(20f, 0f, 0f), 0.3f);
-        vo.versusEndFollow = new CameraFollowPlayerSpeedVO(new Vector3(2f, 2f, -4f), 0.3f, new Vector3(5f, 0f, 0f), 0.3f);
-        levelRoad.GetComponent<LevelRoad>().roadCameraAtt.startRail = EngineHost.NewPrefab("noStartMovie");
-        PlayerAvatar player = RunTests.StartRun();
-        Transform cam = CameraFollowPlayer.Instance.transform;
-        PortMgr.portGame.VersusStartEnd();
-        for (int i = 0; i < 300; i++)
-        {
-            EngineHost.Step(5);
-            Console.WriteLine("F " + player.avatarStateMachine.GetCurrentState() + " " + player.flags.speedUpType + " " + VersusMgr.instance.GetState() + " " + (cam.position - player.trans.position) + " " + cam.rotation.eulerAngles + " " + player.physics.GetEngineSpeed());
-            if (Object.FindObjectOfType<CameraVersusEndMovie>() != null) break;
         }
     }
 
@@ -566,7 +570,7 @@ public class CameraSoundWeatherTests : IDisposable
     public void TheSkiersSnowTrailBoostParticlesShadowAndSpeedLinesFollowItsState()
     {
         withSpeedLines = true;
-        AddBoardEffects(Resources.Load<GameObject>("Character/Snowboard/" + DataCenter.GetDataSnowboard(960).prefab));
+        AddBoardEffects(Resources.Load<GameObject>(BoardPath));
         levelRoad.GetComponent<LevelRoad>().roadCameraAtt.startRail = EngineHost.NewPrefab("noStartMovie");
         PlayerAvatar player = RunTests.StartRun();
         Transform board = player.avatarSnowboardTransform;
@@ -630,6 +634,7 @@ public class CameraSoundWeatherTests : IDisposable
 // the engine would send them.
 public class MenuSceneTests : IDisposable
 {
+    const int LevelsPassed = 1150;
     static readonly G_DataType[] Selections = { G_DataType.SELECT_PLAYER, G_DataType.SELECT_SNOWBOARD, G_DataType.SELECT_WEAPON };
     readonly List<GameObject> scene = new List<GameObject>();
     readonly int[] oldSelections = new int[3];
@@ -639,7 +644,8 @@ public class MenuSceneTests : IDisposable
     readonly MainPlayerSelect oldSelect;
     readonly MainMenuPlayer oldPlayer;
     readonly bool oldFirstMenu, oldClickable;
-    readonly int oldPanel;
+    readonly int oldPanel, oldPassed;
+    readonly Dictionary<string, Object> oldResources = new Dictionary<string, Object>();
     GameObject player, camera, reaper;
     LoopTerrain terrain;
 
@@ -655,12 +661,15 @@ public class MenuSceneTests : IDisposable
         oldClickable = SelectView.isChangeClickable;
         oldPanel = UILocalData.lastSelectPanel;
         for (int i = 0; i < 3; i++) oldSelections[i] = GameDataManager.getVali(Selections[i]);
+        // a player with role 100 and board 960 chosen, who has won no level yet (the menu pushes no automatic choice)
+        oldPassed = DataItemCenter.GetItemCount(LevelsPassed);
+        DataItemCenter.SetItemCount(LevelsPassed, 0);
         GameDataManager.setVal(G_DataType.SELECT_PLAYER, 100);
         GameDataManager.setVal(G_DataType.SELECT_SNOWBOARD, 960);
-        foreach (int role in new[] { 100, 101 }) EngineHost.AddResource("Character/Body/" + DataCenter.GetDataRole(role).prefab, BodyPrefab(role));
-        foreach (int board in new[] { 960, 961 }) EngineHost.AddResource("Character/Snowboard/" + DataCenter.GetDataSnowboard(board).prefab, BoardPrefab(board));
-        foreach (int weapon in new[] { 1100, 1101 }) EngineHost.AddResource("Character/Weapon/" + DataCenter.GetDataWeapon(weapon).prefab, EngineHost.NewPrefab("weapon" + weapon));
-        foreach (string clip in new[] { "熊_普通_1", "熊_夏威夷_1" }) EngineHost.AddResource(clip, EngineHost.NewAudioClip(clip, 2f));
+        foreach (int role in new[] { 100, 101 }) Provide("Character/Body/" + DataCenter.GetDataRole(role).prefab, BodyPrefab(role));
+        foreach (int board in new[] { 960, 961 }) Provide("Character/Snowboard/" + DataCenter.GetDataSnowboard(board).prefab, BoardPrefab(board));
+        foreach (int weapon in new[] { 1100, 1101 }) Provide("Character/Weapon/" + DataCenter.GetDataWeapon(weapon).prefab, EngineHost.NewPrefab("weapon" + weapon));
+        foreach (string clip in new[] { "熊_普通_1", "熊_夏威夷_1" }) Provide(clip, EngineHost.NewAudioClip(clip, 2f));
 
         GameObject root = Add("UI Root");
         root.SetActive(false);
@@ -683,7 +692,6 @@ public class MenuSceneTests : IDisposable
     public void Dispose()
     {
         foreach (GameObject go in scene) if (go) Object.DestroyImmediate(go);
-        foreach (MainMenuPlayer p in new[] { MainMenuPlayer.instance }) if (p && p.body) Object.DestroyImmediate(p.body);
         PortMgr.portGame = oldPortGame;
         PortMgr.portUI = oldPortUI;
         UIManager.instance = oldUIManager;
@@ -693,6 +701,15 @@ public class MenuSceneTests : IDisposable
         SelectView.isChangeClickable = oldClickable;
         UILocalData.lastSelectPanel = oldPanel;
         for (int i = 0; i < 3; i++) GameDataManager.setVal(Selections[i], oldSelections[i]);
+        DataItemCenter.SetItemCount(LevelsPassed, oldPassed);
+        foreach (KeyValuePair<string, Object> resource in oldResources) EngineHost.AddResource(resource.Key, resource.Value);
+    }
+
+    // a resource the scene loads, as the Resources folder holds it; what was there before comes back afterwards
+    void Provide<T>(string path, T asset) where T : Object
+    {
+        oldResources[path] = Resources.Load<T>(path);
+        EngineHost.AddResource(path, asset);
     }
 
     GameObject Add(string name)

@@ -486,7 +486,7 @@ public class SelectAndUpgradeTests : IDisposable
         Assert.Equal("武器1103", trial.nameLable.text);
         Assert.Equal("sj-weapon-1103", trial.itemSprite.spriteName);
         Assert.Equal("购买需要1000金币", trial.buyRmbLable.text);
-        Assert.Contains(trial.timeLable.text, new[] { "剩余时间:12时0分0秒", "剩余时间:11时59分59秒" });   // the device's clock
+        Assert.Matches("^剩余时间:(12时0分0秒|11时59分[0-9]+秒)$", trial.timeLable.text);          // on the device's clock
         trial.OnClickBuy();                                                           // refused: no coins
         Assert.Equal(0, DataItemCenter.GetItemCount(1103));
         Assert.True(TrySystem.instance.ContinueTry());

@@ -4,10 +4,11 @@ using UnityEngine;
 using Xunit;
 using Object = UnityEngine.Object;
 
-// The items of a run's road: the level's road prefab lists the items' prefabs (built here as the prefabs hold them),
-// the road's segment places them (the shipped road1's chunks, with this file's item set, saved as the level editor
-// saves a segment), and ItemFactory/ItemPool make them as the track adds each chunk. The skier reaches them on its
-// own; the engine's part, the trigger and collider messages of the skier's CharacterController, is sent by Ride.
+// The items of a run's road, in RunTests' game scene (with the scene's lights and its UI opening the HUD): the level's
+// road prefab lists the items' prefabs (built here as the prefabs hold them) and its segments, which place them (the
+// shipped road1's chunks with this file's items, saved as the level editor saves a segment); ItemFactory and ItemPool
+// make them as the track adds each chunk. The skier reaches them on its own; the engine's part, the trigger and
+// collider messages of the skier's CharacterController, is sent by Ride.
 public class TrackItemTests : IDisposable
 {
     const string RoadName = "trackItems";

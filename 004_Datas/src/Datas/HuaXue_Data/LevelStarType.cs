@@ -62,6 +62,7 @@ public enum LevelStarType
 	/// 话费
 	/// </summary>
 	Recharge,
+	gengxinling = Recharge,
 	STRAWBERRY_GOLD,
 	SCORE,
 	zhang,
@@ -72,7 +73,6 @@ public enum LevelStarType
 	十万 = none,
 	count,
 	百万 = count,
-	gengxinling,
 	overAllTime,
 	overTimes,
 	smashTreeTimes,
