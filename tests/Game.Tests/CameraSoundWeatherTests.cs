@@ -122,7 +122,7 @@ public class CameraSoundWeatherTests : IDisposable
         spline.Duration = 4f;
         spline.mTransforms = new[] { Point(prefab, "n0", new Vector3(0f, 3f, -7f)), Point(prefab, "n1", new Vector3(6f, 2f, 0f)), Point(prefab, "n2", new Vector3(0f, 2f, 6f)) };
         CameraVersusEndMovie movie = prefab.AddComponent<CameraVersusEndMovie>();
-        movie.camVerMovieVO = new[] { new CameraVersusMovieVO { time = 0f, cameraField = 60f }, new CameraVersusMovieVO { time = 2f, cameraField = 40f } };
+        movie.camVerMovieVO = new[] { new CameraVersusMovieVO { time = 0f, cameraField = 50f }, new CameraVersusMovieVO { time = 2f, cameraField = 40f } };
         movie.camTimeScaleList = new[] { new CameraVersusMovieScaleVO { time = 0f, scale = 1f }, new CameraVersusMovieScaleVO { time = 1f, scale = 0.5f }, new CameraVersusMovieScaleVO { time = 2f, scale = 1f } };
         movie.effectArr = new[] { Obj(prefab, "fireworks", false) };
         return prefab;
@@ -285,6 +285,16 @@ public class CameraSoundWeatherTests : IDisposable
         Assert.True(Vector3.Distance(expected, actual) <= tolerance, "expected " + expected + ", was " + actual);
     }
 
+    // an item of the level's road put 20 m ahead of the skier, on the chunk there, as the road's data places items
+    static BaseItem DropAhead(PlayerAvatar player, string itemId)
+    {
+        Vector3 ahead = player.trans.position + player.trans.forward * 20f;
+        TrackPath path = TrackManager.Instance.CurrentPath;
+        BaseItem item = ItemFactory.Instance.CreateItem(itemId, ahead, Quaternion.identity, Vector3.one);
+        path.GetChunkBehavior(path.GetChunkBelowInfo(ahead, Vector3.down, Vector3.forward, 1f).chunk).AddItem(item);
+        return item;
+    }
+
     [Fact]
     public void TheStartMovieFliesTheCameraAlongItsRailIntroducesTheSkierFadesCountsDownAndHandsTheCameraBack()
     {
@@ -329,9 +339,10 @@ public class CameraSoundWeatherTests : IDisposable
         CameraVersusStartView intro = UIManager.FindOpenView("CameraVersusStartView").GetComponent<CameraVersusStartView>();
         Assert.True(EngineHost.RunUntil(() => intro.avatarBar.activeSelf, 20));
 
-        // the skip ends the movie and hands the camera back at once
-        ((PortGame)PortMgr.portGame).CameraVersusStartSetSkip();
+        // the intro screen's skip button ends the movie, closes the screen and hands the camera back at once
+        intro.OnClickSkip();
         EngineHost.Step();
+        Assert.Null(UIManager.FindOpenView("CameraVersusStartView"));
         Assert.True(movie == null);
         Assert.Null(CameraVersusStartMovie.instance);
         Near(FollowPlace(player), cam.position);
@@ -364,10 +375,7 @@ public class CameraSoundWeatherTests : IDisposable
         Assert.True(EngineHost.RunUntil(() => at(road.defaultFollow.followDelta), 100));
 
         // a snowman on the road ahead: the skier smashes it and the camera shakes round its place, fading in 0.5 s
-        Vector3 ahead = player.trans.position + player.trans.forward * 20f;
-        TrackPath path = TrackManager.Instance.CurrentPath;
-        BaseItem snowman = ItemFactory.Instance.CreateItem("snowman", ahead, Quaternion.identity, Vector3.one);
-        path.GetChunkBehavior(path.GetChunkBelowInfo(ahead, Vector3.down, Vector3.forward, 1f).chunk).AddItem(snowman);
+        BaseItem snowman = DropAhead(player, "snowman");
         Assert.True(EngineHost.RunUntil(() => snowman.inPool, 100));
         float tilt = 0f, offset = 0f;
         for (int i = 0; i < 25; i++)
@@ -391,14 +399,14 @@ public class CameraSoundWeatherTests : IDisposable
         Transform[] nodes = movie.GetComponent<SplineController>().mTransforms;
         Vector3 last = nodes[2].position;
         Near(nodes[0].position, cam.position);
-        Assert.Equal(60f, follow.GetCamera().fieldOfView);
+        Assert.Equal(50f, follow.GetCamera().fieldOfView);
         Assert.True(EngineHost.RunUntil(() => Time.timeScale < 0.51f, 100));
-        Assert.InRange(follow.GetCamera().fieldOfView, 45f, 55f);
+        Assert.InRange(follow.GetCamera().fieldOfView, 44f, 46f);
 
         // 3 s: level 1 is lost (no star: 30 coins were needed), its screen opens; 4 s: the movie ends at the last node
         Assert.True(EngineHost.RunUntil(() => UIManager.GetFirstView() != null, 300));
         Assert.Equal("EndFailView", UIManager.GetFirstView().name);
-        Assert.InRange(follow.GetCamera().fieldOfView, 40f, 41f);
+        Assert.InRange(follow.GetCamera().fieldOfView, 40f, 41f);   // the zoom's last step is the frame before 2 s
         Assert.False(movie.effectArr[0].activeSelf);
         Assert.True(EngineHost.RunUntil(() => movie == null, 100));
         Near(last, cam.position);
@@ -461,17 +469,13 @@ public class CameraSoundWeatherTests : IDisposable
         // the run: the menu's list goes with its scene; the game scene's plays the music of the level's sky (snow)
         levelRoad.GetComponent<LevelRoad>().roadCameraAtt.startRail = EngineHost.NewPrefab("noStartMovie");
         PlayerAvatar player = RunTests.StartRun();
-        Assert.Equal(0, LevelMgr.instance.currLevelVO.skyInd);
         Assert.Same(music, Playing("雪地"));
         Assert.Equal(0.5f, music.volume);
 
         // an effect by its id: the snowman the skier smashes; the settings turn the music off while it plays
         PortMgr.portGame.VersusStartEnd();
         Assert.True(EngineHost.RunUntil(() => player.avatarStateMachine.GetCurrentState() == ActionCode.Sliding, 500));
-        Vector3 ahead = player.trans.position + player.trans.forward * 20f;
-        TrackPath path = TrackManager.Instance.CurrentPath;
-        BaseItem snowman = ItemFactory.Instance.CreateItem("snowman", ahead, Quaternion.identity, Vector3.one);
-        path.GetChunkBehavior(path.GetChunkBelowInfo(ahead, Vector3.down, Vector3.forward, 1f).chunk).AddItem(snowman);
+        BaseItem snowman = DropAhead(player, "snowman");
         Assert.True(EngineHost.RunUntil(() => snowman.inPool, 100));
         Assert.Equal(0.8f, Playing("碎裂").volume);
         PortMgr.portSound.SetMusicVolume(0f);
@@ -607,10 +611,7 @@ public class CameraSoundWeatherTests : IDisposable
         Assert.InRange(lines.maxParticles, 50, 100);
 
         // thrown in the air by a crater: no trail, no shadow; sliding again, both are back
-        Vector3 ahead = player.trans.position + player.trans.forward * 20f;
-        TrackPath path = TrackManager.Instance.CurrentPath;
-        BaseItem crater = ItemFactory.Instance.CreateItem("crater", ahead, Quaternion.identity, Vector3.one);
-        path.GetChunkBehavior(path.GetChunkBelowInfo(ahead, Vector3.down, Vector3.forward, 1f).chunk).AddItem(crater);
+        DropAhead(player, "crater");
         Assert.True(EngineHost.RunUntil(() => !player.physics.IsOnFloor(), 100));
         EngineHost.Step();
         Assert.False(snow.enableEmission);

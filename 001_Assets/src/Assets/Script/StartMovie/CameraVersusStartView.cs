@@ -2,7 +2,7 @@ using UnityEngine;
 
 //--------------------------------------//
 // 对战开场镜头界面: 开场运镜 (CameraVersusStartMovie) 时打开, 按镜头表在介绍条的第 ind 个位置显示角色名字,
-// 介绍完关闭介绍条; 运镜结束时关闭界面。游戏经 PortMgr.portUI.CameraVersusStartView_XXX 调用
+// 介绍完关闭介绍条; 跳过按钮跳过运镜; 运镜结束时关闭界面。游戏经 PortMgr.portUI.CameraVersusStartView_XXX 调用
 //--------------------------------------//
 public class CameraVersusStartView : BaseTweenView
 {
@@ -41,5 +41,12 @@ public class CameraVersusStartView : BaseTweenView
     public void SetAvatarBarClose()
     {
         avatarBar.SetActive(false);
+    }
+
+    //跳过按钮: 跳过开场运镜, 关闭界面
+    public void OnClickSkip()
+    {
+        PortMgr.portGame.CameraVersusStartSetSkip();
+        UIManager.CloseView("CameraVersusStartView");
     }
 }

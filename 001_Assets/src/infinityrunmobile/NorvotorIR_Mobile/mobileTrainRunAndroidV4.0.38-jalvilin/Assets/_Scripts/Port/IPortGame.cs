@@ -72,6 +72,8 @@ public interface IPortGame
 
     void VersusStartEnd();
 
+    void CameraVersusStartSetSkip();
+
     void PauseManager_SetPause(bool pause);
 
     void WeaponBuy(bool isBuy);
