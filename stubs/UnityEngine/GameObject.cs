@@ -74,6 +74,7 @@ namespace UnityEngine
         {
             Component c = (Component)Activator.CreateInstance(type, true);
             c.m_gameObject = this;
+            InitSavedFields(c);
             c.name = name;
             components.Add(c);
             if (c is MonoBehaviour mb && activeInHierarchy) Engine.Wake(mb);

@@ -58,6 +58,24 @@ namespace UnityEngine
             return clone;
         }
 
+        /// <summary>A new script's saved array, list and [Serializable] fields start empty, not null, as Unity sets them.</summary>
+        internal static void InitSavedFields(Component c)
+        {
+            for (Type t = c.GetType(); t != null && Array.IndexOf(engineBases, t) < 0; t = t.BaseType)
+            {
+                if (t.Assembly == typeof(Object).Assembly) return;
+                foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    if (f.IsNotSerialized || f.IsInitOnly || !f.IsPublic && f.GetCustomAttribute<SerializeField>() == null || f.GetValue(c) != null) continue;
+                    Type ft = f.FieldType;
+                    if (ft.IsArray && ft.GetArrayRank() == 1) f.SetValue(c, Array.CreateInstance(ft.GetElementType(), 0));
+                    else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(c, Activator.CreateInstance(ft));
+                    else if (ft.IsClass && ft.IsSerializable && ft != typeof(string) && !typeof(Object).IsAssignableFrom(ft)
+                        && !typeof(Delegate).IsAssignableFrom(ft) && ft.GetConstructor(Type.EmptyTypes) != null) f.SetValue(c, Activator.CreateInstance(ft));
+                }
+            }
+        }
+
         static readonly Type[] engineBases = { typeof(Object), typeof(Component), typeof(Behaviour), typeof(MonoBehaviour) };
 
         static void CopyFields(object from, object to, Type type, Dictionary<Object, Object> map, int depth)

@@ -158,12 +158,13 @@ public class SelectAndUpgradeTests : IDisposable
 
     // The widgets a script names that the prefab holds as its children, named after the fields: a plain object, a
     // component (a game script's own widgets wired the same way), a number with its digit sprite; lists and arrays
-    // of three. Fields already set are left as they are.
+    // of three. Fields already set (not empty) are left as they are.
     static void Wire(Component script, bool inner = false)
     {
         foreach (FieldInfo f in script.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public))
         {
-            if (f.GetValue(script) != null) continue;
+            object value = f.GetValue(script);
+            if (value != null && !(value is System.Collections.ICollection set && set.Count == 0)) continue;
             Type type = f.FieldType;
             Type element = type.IsArray ? type.GetElementType()
                 : type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>) ? type.GetGenericArguments()[0] : null;
