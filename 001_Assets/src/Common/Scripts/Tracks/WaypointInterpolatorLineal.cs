@@ -4,7 +4,11 @@ using UnityEngine;
 // rotation, widths, segments, colours), as WaypointInterpolator.Interpolate lerps them.
 public class WaypointInterpolatorLineal : WaypointInterpolator
 {
-  public WaypointInterpolatorLineal() : base(WaypointInterpolatorType.Lineal)
+  public WaypointInterpolatorLineal() : this(WaypointInterpolatorType.Lineal)
+  {
+  }
+
+  protected WaypointInterpolatorLineal(WaypointInterpolatorType type) : base(type)
   {
   }
 
@@ -43,8 +47,7 @@ public class WaypointInterpolatorLineal : WaypointInterpolator
         float t = (float)a / n;
         TrackWaypoint w = new TrackWaypoint();
 
-        w.position          = MathUtils.Lerp(w1.position, w2.position, t);
-        w.rotation          = Quaternion.Lerp(w1.rotation, w2.rotation, t);
+        Place(ref w, w1, w2, t);
         w.halfWidth         = MathUtils.Lerp(w1.halfWidth, w2.halfWidth, t);
         w.height            = MathUtils.Lerp(w1.height, w2.height, t);
         w.leftSegment       = MathUtils.Lerp(w1.leftSegment, w2.leftSegment, t);
@@ -75,6 +78,13 @@ public class WaypointInterpolatorLineal : WaypointInterpolator
     }
 
     return interpolatedWaypoints;
+  }
+
+  // Position and rotation of the waypoint at t from w1 to w2: on the straight line between them
+  protected virtual void Place(ref TrackWaypoint w, TrackWaypoint w1, TrackWaypoint w2, float t)
+  {
+    w.position = MathUtils.Lerp(w1.position, w2.position, t);
+    w.rotation = Quaternion.Lerp(w1.rotation, w2.rotation, t);
   }
 
   // Number of steps of at most 'step' units from w1 to w2 (one at least)
