@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 using Object = UnityEngine.Object;
+using static Widgets;
 
 // A run (RunTests' level, road and prefabs) with the game scene's camera movies, screens, sounds and weathers as the
 // scene and the level road's prefabs hold them.
@@ -67,16 +68,6 @@ public class CameraSoundWeatherTests : IDisposable
         PortMgr.portSound = oldPortSound;
         PortMgr.portUI = oldPortUI;
         foreach (KeyValuePair<string, Object> resource in oldResources) EngineHost.AddResource(resource.Key, resource.Value);
-    }
-
-    static T Child<T>(GameObject parent, string name) where T : Component { return RunTests.Child<T>(parent, name); }
-
-    static GameObject Obj(GameObject parent, string name, bool active = true)
-    {
-        GameObject go = new GameObject(name);
-        go.transform.parent = parent.transform;
-        go.SetActive(active);
-        return go;
     }
 
     static Transform Point(GameObject parent, string name, Vector3 localPosition)
@@ -717,14 +708,6 @@ public class MenuSceneTests : IDisposable
     {
         GameObject go = new GameObject(name);
         scene.Add(go);
-        return go;
-    }
-
-    static GameObject Obj(GameObject parent, string name, bool active = true)
-    {
-        GameObject go = new GameObject(name);
-        go.transform.parent = parent.transform;
-        go.SetActive(active);
         return go;
     }
 

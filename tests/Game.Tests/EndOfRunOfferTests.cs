@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
+using static Widgets;
 
 // The game scene's UI root (UIManager with the in-game screens' prefabs, BackBomUIInterface) and the run's side the
 // offers reach: a PortGame and the LevelMgr with its level logic, as the game scene holds them.
@@ -84,22 +85,6 @@ public class EndOfRunOfferTests : System.IDisposable
         return UIManager.FindOpenView(viewName).GetComponent<T>();
     }
 
-    static GameObject Child(GameObject parent, string name)
-    {
-        GameObject go = new GameObject(name);
-        go.transform.parent = parent.transform;
-        return go;
-    }
-
-    static T Child<T>(GameObject parent, string name) where T : Component { return Child(parent, name).AddComponent<T>(); }
-
-    static UISprite Sprite(GameObject parent, string name, string spriteName)
-    {
-        UISprite sprite = Child<UISprite>(parent, name);
-        sprite.spriteName = spriteName;
-        return sprite;
-    }
-
     static GameObject GameViewPrefab()
     {
         GameObject prefab = EngineHost.NewPrefab("GameView");
@@ -111,25 +96,25 @@ public class EndOfRunOfferTests : System.IDisposable
         view.roundTotal = Sprite(prefab, "rounds", "round0");
         view.speedSpr = Child<UISprite>(prefab, "speedBar");
         view.m_role = Child<UISprite>(prefab, "role");
-        view.m_rankName = Child(prefab, "rankName");
-        view.m_time = Child(prefab, "clock");
-        view.m_road = Child(prefab, "road");
-        view.m_timeglass = Child(prefab, "timeglass");
-        view.m_starsProgress = Child(prefab, "stars");
+        view.m_rankName = Obj(prefab, "rankName");
+        view.m_time = Obj(prefab, "clock");
+        view.m_road = Obj(prefab, "road");
+        view.m_timeglass = Obj(prefab, "timeglass");
+        view.m_starsProgress = Obj(prefab, "stars");
         view.skill_skillIcon = Child<UISprite>(prefab, "skillIcon");
         view.skill_hero = Child<UITexture>(prefab, "hero");
         view.skill_heroTexture = new List<Texture2D> { new Texture2D(), new Texture2D(), new Texture2D(), new Texture2D() };
         view.attackWeaponIcon = Child<UISprite>(prefab, "weapon");
         view.repeatSprintList = new[] { "shit", "hungry", "purify", "coffin", "bomb" };
-        view.weaponUpgradeButton = Child(prefab, "upgrade");
+        view.weaponUpgradeButton = Obj(prefab, "upgrade");
         view.oneKeyUpgradeLable = Child<UILabel>(prefab, "upgradePrice");
         view.weaponUpgradeLable = Child<UILabel>(prefab, "upgradeWord");
-        view.speedupItemObj = Child(prefab, "speedup");
+        view.speedupItemObj = Obj(prefab, "speedup");
         view.speedupItemLab = Child<UILabel>(view.speedupItemObj, "count");
         view.speedupActiveList = new GameViewSpeedupActiveVO[0];
         view.repeatCurve = new AnimationCurve(new Keyframe(0, 0), new Keyframe(1, 1));
         view.repeatTime = 0.5f;
-        view.repeatTipSrc = Child(prefab, "repeatTip");
+        view.repeatTipSrc = Obj(prefab, "repeatTip");
         view.repeatTipSrc.AddComponent<RepeatTipItem>().icon = Child<UISprite>(view.repeatTipSrc, "icon");
         return prefab;
     }
@@ -142,8 +127,8 @@ public class EndOfRunOfferTests : System.IDisposable
         view.frameSpriteForTime = Child<UISprite>(prefab, "frame");
         view.timesSprite = Child<UISprite>(prefab, "item");
         view.countLable = Child<UILabel>(prefab, "count");
-        view.useButton = Child(prefab, "use");
-        view.hand = Child(prefab, "hand");
+        view.useButton = Obj(prefab, "use");
+        view.hand = Obj(prefab, "hand");
         view.handSprite = view.hand.AddComponent<UISprite>();
         view.timeSpriteName = "item_808";
         view.time1SpriteName = "item_809";
@@ -159,8 +144,8 @@ public class EndOfRunOfferTests : System.IDisposable
         view.frameSpriteForTime = Child<UISprite>(prefab, "frame");
         view.oilSprite = Child<UISprite>(prefab, "item");
         view.countLable = Child<UILabel>(prefab, "count");
-        view.useButton = Child(prefab, "use");
-        view.hand = Child(prefab, "hand");
+        view.useButton = Obj(prefab, "use");
+        view.hand = Obj(prefab, "hand");
         view.handSprite = view.hand.AddComponent<UISprite>();
         view.greenOilSpriteName = "item_820";
         view.blueOilSpriteName = "item_821";
@@ -173,8 +158,8 @@ public class EndOfRunOfferTests : System.IDisposable
         GameObject prefab = EngineHost.NewPrefab("GiftView");
         prefab.AddComponent<UIPanel>();
         GiftView view = prefab.AddComponent<GiftView>();
-        view.giftTrans = new[] { Child(prefab, "pos0").transform, Child(prefab, "pos1").transform, Child(prefab, "pos2").transform };
-        GameObject item = Child(prefab, "giftItem");
+        view.giftTrans = new[] { Obj(prefab, "pos0").transform, Obj(prefab, "pos1").transform, Obj(prefab, "pos2").transform };
+        GameObject item = Obj(prefab, "giftItem");
         view.giftItem = item.AddComponent<GiftViewItem>();
         view.giftItem.giftSelf = item;
         view.giftItem.giftSprite = Child<UISprite>(item, "icon");
@@ -195,7 +180,7 @@ public class EndOfRunOfferTests : System.IDisposable
         GameObject prefab = EngineHost.NewPrefab("GameBuyWeapon");
         prefab.AddComponent<UIPanel>();
         GameBuyWeaponView view = prefab.AddComponent<GameBuyWeaponView>();
-        view.weaponIcon = Child(prefab, "weapon");
+        view.weaponIcon = Obj(prefab, "weapon");
         view.buttonLableSprite = Child<UISprite>(prefab, "buttonWord");
         view.buyWeaponLable = Child<UILabel>(prefab, "price");
         view.costSprite = Child<UISprite>(prefab, "costIcon");
@@ -208,7 +193,7 @@ public class EndOfRunOfferTests : System.IDisposable
         GameObject prefab = EngineHost.NewPrefab("TryPanelView");
         prefab.AddComponent<UIPanel>();
         TryPanelView view = prefab.AddComponent<TryPanelView>();
-        view.itemIcon = Child(prefab, "weapon");
+        view.itemIcon = Obj(prefab, "weapon");
         view.nameLable = Child<UILabel>(prefab, "name");
         view.nameLableText = "免费试用{0} {1}小时";
         view.discussLable = Child<UILabel>(prefab, "discuss");

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 using Object = UnityEngine.Object;
+using static Widgets;
 
 // The screens after a run, opened by name as the end movie opens them, and the phone-credit game's screens and big
 // wheel. The game scene's side they reach: LevelMgr with the run's flags as the run leaves them, PortGame, PortSound,
@@ -160,30 +161,8 @@ public class EndScreenTests : IDisposable
 
     // ---- prefabs, as the screens' prefabs hold them -----------------------------------------------------------------
 
-    static GameObject Obj(GameObject parent, string name, bool active = true)
-    {
-        GameObject go = new GameObject(name);
-        go.transform.parent = parent.transform;
-        go.SetActive(active);
-        return go;
-    }
-
-    static T Child<T>(GameObject parent, string name) where T : Component { return Obj(parent, name).AddComponent<T>(); }
-
-    static UISprite Spr(GameObject parent, string name, string spriteName = "")
-    {
-        UISprite sprite = Child<UISprite>(parent, name);
-        sprite.spriteName = spriteName;
-        return sprite;
-    }
-
     // digits shown as sprites: the first child's name gives the font ("num0" → "num")
-    static UINum Num(GameObject parent, string name)
-    {
-        GameObject go = Obj(parent, name);
-        Spr(go, "n", "num0");
-        return go.AddComponent<UINum>();
-    }
+    static UINum Num(GameObject parent, string name) { return Widgets.Num(parent, name, "num0"); }
 
     static string Digits(Component num)
     {
@@ -242,7 +221,7 @@ public class EndScreenTests : IDisposable
     {
         upgrade = Obj(p, "upgrade");
         strong = Obj(p, "wantStrong");
-        word = Spr(upgrade, "word");
+        word = Sprite(upgrade, "word");
         levelNumObj = Obj(upgrade, "levels");
         levelNum = Num(levelNumObj, "num");
         evolveFx = Obj(upgrade, "evolveFx", false);
@@ -291,9 +270,9 @@ public class EndScreenTests : IDisposable
         v.distance = Num(v.nengLiangSai, "n");
         PushButton(p, out v.upgradeButton, out v.wantStrongButton, out v.levelNumObj, out v.btnSprite, out v.levelNum, out v.yellowEvoParticle);
         v.vipBtn = Obj(p, "vipButton");
-        v.vipSprite = Spr(v.vipBtn, "vipCard");
+        v.vipSprite = Sprite(v.vipBtn, "vipCard");
         v.buyVipLable = Child<UILabel>(v.vipBtn, "price");
-        v.vipButtonLableSprite = Spr(v.vipBtn, "word");
+        v.vipButtonLableSprite = Sprite(v.vipBtn, "word");
         v.chestZHE_ZHAO = Obj(p, "mask", false);
         v.chest = Obj(p, "chest", false);
         v.chestTWP = Off(v.chest.AddComponent<TweenPosition>());
@@ -319,9 +298,9 @@ public class EndScreenTests : IDisposable
             Off(card.AddComponent<TweenPosition>());
             TweenRotation turn = Off(card.AddComponent<TweenRotation>());
             turn.to = new Vector3(0f, 90f, 0f);
-            GameObject front = Spr(card, "front").gameObject, back = Spr(card, "back").gameObject, gain = Spr(card, "gain").gameObject;
+            GameObject front = Sprite(card, "front").gameObject, back = Sprite(card, "back").gameObject, gain = Sprite(card, "gain").gameObject;
             GameObject count = Obj(card, "count");
-            GameObject digit = Spr(count, "n", "num0").gameObject;
+            GameObject digit = Sprite(count, "n", "num0").gameObject;
             count.AddComponent<UINum>();
             card.AddComponent<UIButton>().onClick.Add(Call(cards, "OpenOneCard", card, front, back, gain, digit));
             turn.onFinished.Add(Call(cards, "ChangeFrontBackGround", card, front, back, gain, digit));
@@ -330,14 +309,14 @@ public class EndScreenTests : IDisposable
         cards.particleTouch = EngineHost.NewPrefab("touchFx");
         cards.getAllAndCloseBtn = Obj(system, "buttons", false);
         cards.getAllButton = Obj(cards.getAllAndCloseBtn, "getAll");
-        cards.getAllButtonLableSprite = Spr(cards.getAllButton, "word");
+        cards.getAllButtonLableSprite = Sprite(cards.getAllButton, "word");
         cards.costSprite = Obj(system, "cost", false);
         cards.cardMovePoint = Obj(system, "bag").transform;
         cards.cardMovePoint.localPosition = new Vector3(0f, -300f, 0f);
         cards.cardSureBar = Obj(system, "sureBar", false);
-        cards.itemSprite = Spr(cards.cardSureBar, "item");
+        cards.itemSprite = Sprite(cards.cardSureBar, "item");
         GameObject barCount = Obj(cards.cardSureBar, "count");
-        cards.countNum = Spr(barCount, "n", "num0");
+        cards.countNum = Sprite(barCount, "n", "num0");
         barCount.AddComponent<UINum>();
         return cards;
     }
@@ -400,7 +379,7 @@ public class EndScreenTests : IDisposable
         GetPhoneMoneyActionAdvanceView v = View<GetPhoneMoneyActionAdvanceView>("GetPhoneMoneyActionAdvanceView");
         v.totalMoneyLable = Child<UILabel>(v.gameObject, "total");
         v.surplusTimesLable = Child<UILabel>(v.gameObject, "times");
-        v.costSprite = Spr(v.gameObject, "costIcon");
+        v.costSprite = Sprite(v.gameObject, "costIcon");
         v.costLable = Child<UILabel>(v.gameObject, "cost");
         v.costSpriteNameCoin = "coin";
         v.costSpriteNameDiamond = "diamond";
@@ -444,16 +423,16 @@ public class EndScreenTests : IDisposable
         UIBigWheelRewardEffect fx = effects.AddComponent<UIBigWheelRewardEffect>();
         fx.bg_guang = Obj(effects, "glow");
         fx.bg_guang.AddComponent<Animation>().clip = EngineHost.NewAnimationClip("glow", 1f);
-        fx.flashlight1 = Spr(effects, "flash1");
+        fx.flashlight1 = Sprite(effects, "flash1");
         fx.flashlight1.gameObject.AddComponent<Animation>();
-        fx.flashlight2 = Spr(effects, "flash2");
+        fx.flashlight2 = Sprite(effects, "flash2");
         fx.flashlight2.gameObject.AddComponent<Animation>();
-        v.m_RewardInfo = new RewardInfo { RewardItem = Spr(p, "reward").transform, RewardName = Child<UILabel>(p, "rewardName"), NumLabel = Child<UILabel>(p, "rewardNum"), Effects = effects };
-        v.m_CostInfo = new CostInfo { daibi_sprite = Spr(p, "costIcon"), daibi_num = Child<UILabel>(p, "cost"), FreeLabel = Child<UILabel>(p, "free") };
+        v.m_RewardInfo = new RewardInfo { RewardItem = Sprite(p, "reward").transform, RewardName = Child<UILabel>(p, "rewardName"), NumLabel = Child<UILabel>(p, "rewardNum"), Effects = effects };
+        v.m_CostInfo = new CostInfo { daibi_sprite = Sprite(p, "costIcon"), daibi_num = Child<UILabel>(p, "cost"), FreeLabel = Child<UILabel>(p, "free") };
         v.m_TopInfo = new TopInfo
         {
-            daibiInfo_1 = new DaiBiInfo { daibi_sprite = Spr(p, "coinIcon"), daibi_num = Child<UILabel>(p, "coins") },
-            daibiInfo_2 = new DaiBiInfo { daibi_sprite = Spr(p, "payIcon"), daibi_num = Child<UILabel>(p, "pays") },
+            daibiInfo_1 = new DaiBiInfo { daibi_sprite = Sprite(p, "coinIcon"), daibi_num = Child<UILabel>(p, "coins") },
+            daibiInfo_2 = new DaiBiInfo { daibi_sprite = Sprite(p, "payIcon"), daibi_num = Child<UILabel>(p, "pays") },
         };
         v.m_PlayerInfo = new PlayerInfo { PlayInfoObj = Obj(p, "player", false) };
         v.m_PlayerInfo.playerId = Child<UILabel>(v.m_PlayerInfo.PlayInfoObj, "id");
@@ -468,7 +447,7 @@ public class EndScreenTests : IDisposable
         for (int i = 0; i < 8; i++)
         {
             GameObject slot = Obj(v.WheelsObj, "slot" + i);
-            v.WheelList[i] = new Wheel { starsprite = Spr(slot, "star"), signsprite = Spr(slot, "sign"), numsprite = Spr(slot, "num") };
+            v.WheelList[i] = new Wheel { starsprite = Sprite(slot, "star"), signsprite = Sprite(slot, "sign"), numsprite = Sprite(slot, "num") };
         }
         v.BigWheelObj = Obj(p, "bigWheel");
         Clips(v.BigWheelObj, "bigWheelClick");
@@ -490,9 +469,9 @@ public class EndScreenTests : IDisposable
         v.FreeItemName1 = Child<UILabel>(v.gameObject, "name1");
         v.FreeItemName2 = Child<UILabel>(v.gameObject, "name2");
         v.FreeItemNum = Child<UILabel>(v.gameObject, "num");
-        v.FreeItemSprite1 = Spr(v.gameObject, "icon1");
-        v.FreeItemSprite2 = Spr(v.gameObject, "icon2");
-        v.FreeItemSprite3 = Spr(v.gameObject, "icon3");
+        v.FreeItemSprite1 = Sprite(v.gameObject, "icon1");
+        v.FreeItemSprite2 = Sprite(v.gameObject, "icon2");
+        v.FreeItemSprite3 = Sprite(v.gameObject, "icon3");
         return v.gameObject;
     }
 
@@ -501,14 +480,14 @@ public class EndScreenTests : IDisposable
         UIBigWheelBuyStarPanel v = View<UIBigWheelBuyStarPanel>(UIPanelName.UIBigWheelBuyStarPanel);
         v.BuyStarFiveStars = Obj(v.gameObject, "stars");
         v.priceNum = Child<UILabel>(v.gameObject, "price");
-        v.buyButtonLableSprite = Spr(v.gameObject, "word");
+        v.buyButtonLableSprite = Sprite(v.gameObject, "word");
         return v.gameObject;
     }
 
     static GameObject WheelBigWinPrefab()
     {
         UIBigWheelBigWinPanel v = View<UIBigWheelBigWinPanel>(UIPanelName.UIBigWheelBigWinPanel);
-        v.rewardItemSprite = Spr(v.gameObject, "icon");
+        v.rewardItemSprite = Sprite(v.gameObject, "icon");
         v.rewardItemName = Child<UILabel>(v.gameObject, "name");
         v.HintLabel = Child<UILabel>(v.gameObject, "hint");
         return v.gameObject;

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 using Object = UnityEngine.Object;
+using static Widgets;
 
 // The game scene's HUD: the scene's UI object (UIManager opening "GameView" first, PortUI) and the level set as the
 // level screen sets it before a run; the game's per-frame and event calls go through PortMgr.portUI.
@@ -53,33 +54,10 @@ public class HudTests : IDisposable
         return UIManager.FindOpenView(GameView.GameViewName).GetComponent<GameView>();
     }
 
-    static GameObject Obj(GameObject parent, string name)
-    {
-        GameObject go = new GameObject(name);
-        go.transform.parent = parent.transform;
-        return go;
-    }
-
-    static T Child<T>(GameObject parent, string name) where T : Component { return Obj(parent, name).AddComponent<T>(); }
-
-    static UISprite Spr(GameObject parent, string name, string spriteName = "")
-    {
-        UISprite s = Child<UISprite>(parent, name);
-        s.spriteName = spriteName;
-        return s;
-    }
-
-    static UINum Num(GameObject parent, string name, string digit)
-    {
-        GameObject go = Obj(parent, name);
-        Spr(go, "n", digit);
-        return go.AddComponent<UINum>();
-    }
-
     static UISprite[] Sprs(GameObject parent, string name, int count, string spriteName)
     {
         UISprite[] list = new UISprite[count];
-        for (int i = 0; i < count; i++) list[i] = Spr(parent, name + i, spriteName);
+        for (int i = 0; i < count; i++) list[i] = Sprite(parent, name + i, spriteName);
         return list;
     }
 
@@ -102,9 +80,9 @@ public class HudTests : IDisposable
         p.AddComponent<UIPanel>();
         GameView v = p.AddComponent<GameView>();
         v.speedSprArr = Sprs(p, "speed", 3, "speed-num-0");
-        v.speedSpr = Spr(p, "speedBar");
-        v.roundCurr = Spr(p, "roundCurr", "round-big-1");
-        v.roundTotal = Spr(p, "roundTotal", "round-small-1");
+        v.speedSpr = Sprite(p, "speedBar");
+        v.roundCurr = Sprite(p, "roundCurr", "round-big-1");
+        v.roundTotal = Sprite(p, "roundTotal", "round-small-1");
         v.m_time = Obj(p, "time");
         v.timeSprArr = Sprs(v.m_time, "t", 6, "time-white-num-0");
         v.ColonLable = Sprs(v.m_time, "colon", 2, "time-white-num-M");
@@ -112,7 +90,7 @@ public class HudTests : IDisposable
         v.m_timeglassUI = Num(v.m_timeglass, "glassNum", "glass-0");
         v.m_timeglassUI.gameObject.AddComponent<TweenAlpha>().enabled = false;
         v.m_timeglassUI.gameObject.AddComponent<TweenScale>().enabled = false;
-        v.m_role = Spr(p, "role");
+        v.m_role = Sprite(p, "role");
         v.m_road = Obj(p, "road");
         v.roadMapAvatarList = Array.ConvertAll(Sprs(v.m_road, "avatar", 5, ""), s => s.transform);
         foreach (Transform t in v.roadMapAvatarList) t.gameObject.SetActive(false);
@@ -124,11 +102,11 @@ public class HudTests : IDisposable
         v.m_rankBackground = new List<UISprite>(Sprs(v.m_rankName, "bg", 5, "rank1"));
         foreach (UISprite bg in v.m_rankBackground)
         {
-            Spr(bg.gameObject, "Name");
+            Sprite(bg.gameObject, "Name");
             bg.gameObject.SetActive(false);
         }
         v.energy = Obj(p, "energy");
-        v.energySprite = Spr(v.energy, "energyBar");
+        v.energySprite = Sprite(v.energy, "energyBar");
         v.m_slideSprite = Obj(v.energy, "slide");
         v.gainThing = Obj(p, "gainThing");
         v.m_starsProgress = Obj(p, "starsProgress");
@@ -138,14 +116,14 @@ public class HudTests : IDisposable
         v.m_starsExplorsion = v.m_stars.ConvertAll(st => { GameObject e = Obj(st, "boom"); e.AddComponent<ParticleSystem>(); e.SetActive(false); return e; });
         v.collectItemPrefab = Obj(v.m_starsProgress, "collectItem");
         GameViewCollectItem ci = v.collectItemPrefab.AddComponent<GameViewCollectItem>();
-        ci.iconSpr = Spr(v.collectItemPrefab, "icon");
+        ci.iconSpr = Sprite(v.collectItemPrefab, "icon");
         ci.countLab = Num(v.collectItemPrefab, "count", "meter-num-0");
         v.m_meterNum = Num(v.m_meterGroup, "meterNum", "meter-num-0");
-        v.m_progressBar = Spr(v.m_starsProgress, "bar");
+        v.m_progressBar = Sprite(v.m_starsProgress, "bar");
         v.m_light = Obj(v.m_starsProgress, "light");
-        v.m_collectItem = Spr(v.m_starsProgress, "collectIcon");
-        v.skill_skillIcon = Spr(p, "skillIcon");
-        v.skill_skillCD = Spr(v.skill_skillIcon.gameObject, "skillCD");
+        v.m_collectItem = Sprite(v.m_starsProgress, "collectIcon");
+        v.skill_skillIcon = Sprite(p, "skillIcon");
+        v.skill_skillCD = Sprite(v.skill_skillIcon.gameObject, "skillCD");
         v.skill_hero = Child<UITexture>(p, "skillHero");
         v.skill_hero.gameObject.SetActive(false);
         v.skill_heroTexture = new List<Texture2D> { new Texture2D(), new Texture2D(), new Texture2D(), new Texture2D() };
@@ -161,7 +139,7 @@ public class HudTests : IDisposable
         v.skill_disappear.AddComponent<ParticleSystem>();
         v.repeatSprintList = new[] { "banana", "apple", "peach", "shit", "coffin", "purify", "bomb", "hungry", "card" };
         v.attackWeaponEmpty = "weapon-empty";
-        v.attackWeaponIcon = Spr(p, "weaponIcon");
+        v.attackWeaponIcon = Sprite(p, "weaponIcon");
         v.attackTarget = Obj(p, "attackTarget").transform;
         v.attackAllowTween = Child<TweenScale>(p, "attackButton");
         v.speedupItemObj = Obj(p, "speedup");
@@ -178,15 +156,15 @@ public class HudTests : IDisposable
         v.scoreTween = Floating(p, "score", new[] { typeof(UISprite), typeof(UILabel) });
         v.hurtTweenSrc = Floating(p, "hurt", new[] { typeof(UILabel) });
         v.lifeGroupList = new[] { Obj(p, "life1"), Obj(p, "life2") };
-        v.lifeSprList = Array.ConvertAll(v.lifeGroupList, g => Spr(g, "bar"));
+        v.lifeSprList = Array.ConvertAll(v.lifeGroupList, g => Sprite(g, "bar"));
         v.killTipTag = "击杀";
         v.killIconNameList = new[] { "ghost0", "ghost1", "ghost2", "ghost3", "ghost4" };
-        v.killIocn = Spr(p, "killIcon");
+        v.killIocn = Sprite(p, "killIcon");
         v.killAlphaTween = v.killIocn.gameObject.AddComponent<TweenAlpha>();
         v.killScaleTween = v.killIocn.gameObject.AddComponent<TweenScale>();
         v.killAlphaTween.enabled = v.killScaleTween.enabled = false;
         v.repeatTipSrc = Obj(p, "repeatTip");
-        v.repeatTipSrc.AddComponent<RepeatTipItem>().icon = Spr(v.repeatTipSrc, "icon");
+        v.repeatTipSrc.AddComponent<RepeatTipItem>().icon = Sprite(v.repeatTipSrc, "icon");
         v.repeatTipSrc.SetActive(false);
         v.repeatCurve = new AnimationCurve(new Keyframe(0f, 0f, 1f, 1f), new Keyframe(1f, 1f, 1f, 1f));
         v.repeatTime = 0.5f;

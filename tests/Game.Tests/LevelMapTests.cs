@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
+using static Widgets;
 
 // The menu scene's level side: the UI root (UIManager with the level map, level details, stamina offer and cup
 // screens' prefabs, the toast) and the objects the screens reach through PortMgr (PortGame, PortSound, LevelMgr,
@@ -112,30 +113,7 @@ public class LevelMapTests : System.IDisposable
 
     // ---- the prefabs, as they hold their parts ----
 
-    static GameObject Child(GameObject parent, string name, bool active = true)
-    {
-        GameObject go = new GameObject(name);
-        go.transform.parent = parent.transform;
-        go.SetActive(active);
-        return go;
-    }
-
-    static T Child<T>(GameObject parent, string name) where T : Component { return Child(parent, name).AddComponent<T>(); }
-
-    static UISprite Sprite(GameObject parent, string name, string spriteName = "")
-    {
-        UISprite sprite = Child<UISprite>(parent, name);
-        sprite.spriteName = spriteName;
-        return sprite;
-    }
-
     // digits: the first child sprite names the font ("n0": digits n0..n9)
-    static UINum Num(GameObject parent, string name)
-    {
-        UINum num = Child<UINum>(parent, name);
-        Sprite(num.gameObject, "digit", "n0");
-        return num;
-    }
 
     static string Shown(UINum num)
     {
@@ -145,7 +123,7 @@ public class LevelMapTests : System.IDisposable
     static GameObject[] Children(GameObject parent, string name, int count, bool active)
     {
         GameObject[] list = new GameObject[count];
-        for (int i = 0; i < count; i++) list[i] = Child(parent, name + i, active);
+        for (int i = 0; i < count; i++) list[i] = Obj(parent, name + i, active);
         return list;
     }
 
@@ -159,7 +137,7 @@ public class LevelMapTests : System.IDisposable
         item.levelName = Child<UILabel>(prefab, "name");
         GameObject model = Child<MeshRenderer>(prefab, "base").gameObject;
         item.modelList = new[] { new LevelViewItemModel { modelList = model, childModelList = new GameObject[0], LockMat = new Material[0], UnLockMat = new Material[0] } };
-        item.rotIconList = new[] { Child(prefab, "icon") };
+        item.rotIconList = new[] { Obj(prefab, "icon") };
         item.starBackList = Children(prefab, "starBack", 3, false);
         item.starList = Children(prefab, "star", 3, false);
         foreach (GameObject star in item.starList) star.AddComponent<TweenScale>().enabled = false;
@@ -175,7 +153,7 @@ public class LevelMapTests : System.IDisposable
     {
         GameObject prefab = EngineHost.NewPrefab("LevelViewCupItem");
         LevelViewCupItem item = prefab.AddComponent<LevelViewCupItem>();
-        GameObject model = Child(prefab, "cup");
+        GameObject model = Obj(prefab, "cup");
         item.ani = model.AddComponent<Animator>();
         CupModel cup = model.AddComponent<CupModel>();
         cup.ani = item.ani;
@@ -190,31 +168,31 @@ public class LevelMapTests : System.IDisposable
         LevelView view = prefab.AddComponent<LevelView>();
         view.levelTagMax = "passed";
         view.levelTagNormal = "level";
-        view.levelMaxParticle = Child(prefab, "nextLevelParticle");
-        view.timeObj = Child(prefab, "staminaClock");
+        view.levelMaxParticle = Obj(prefab, "nextLevelParticle");
+        view.timeObj = Obj(prefab, "staminaClock");
         view.minute_Num = Num(view.timeObj, "minute");
         view.second_Num = Num(view.timeObj, "second");
         view.tili = Num(prefab, "stamina");
         view.fullPhysical = Num(prefab, "fullStamina");
-        view.maxPhysical = Child(prefab, "endlessStamina");
+        view.maxPhysical = Obj(prefab, "endlessStamina");
         view.money = Num(prefab, "coins");
         view.diamond = Num(prefab, "diamonds");
         view.star = Num(prefab, "stars");
         TweenPosition bar = Child<TweenPosition>(prefab, "topBar");
         bar.enabled = false;
         view.topBar = new[] { bar };
-        view.scrollBoxObj = Child(prefab, "scrollBox");
+        view.scrollBoxObj = Obj(prefab, "scrollBox");
         view.scrollView = Child<UIScrollView>(prefab, "levelList");
         view.levelList = view.scrollView.transform;
         view.levelList.gameObject.AddComponent<SpringPanel>().enabled = false;
-        view.listSiteLeft = Child(prefab, "listLeft").transform;
-        view.listSiteRight = Child(prefab, "listRight").transform;
-        view.showPoint = Child(prefab, "showPoint").transform;
+        view.listSiteLeft = Obj(prefab, "listLeft").transform;
+        view.listSiteRight = Obj(prefab, "listRight").transform;
+        view.showPoint = Obj(prefab, "showPoint").transform;
         view.itemPrefab = LevelItemPrefab();
         view.cupItemPrefab = CupItemPrefab();
         view.pointPrefab = EngineHost.NewPrefab("point");
         view.pointPrefab.AddComponent<UISprite>();
-        view.RivalObj = Child(prefab, "rival");
+        view.RivalObj = Obj(prefab, "rival");
         view.twPosRival = view.RivalObj.AddComponent<TweenPosition>();
         view.twPosRival.enabled = false;
         view.rivalIcon = Sprite(view.RivalObj, "icon");
@@ -224,15 +202,15 @@ public class LevelMapTests : System.IDisposable
         view.spline = Child<SplineController>(prefab, "cameraPath");
         view.spline.Duration = 1f;
         view.addPersent = 2f;
-        for (int i = 0; i < 3; i++) Child(view.spline.gameObject, "node" + i).transform.localPosition = new Vector3(0f, 30f - 10f * i, -50f + 20f * i);
-        view.myCamera = Child(prefab, "camera").transform;
-        view.handSprite = Sprite(Child(prefab, "hand", false), "finger", "handUp");
+        for (int i = 0; i < 3; i++) Obj(view.spline.gameObject, "node" + i).transform.localPosition = new Vector3(0f, 30f - 10f * i, -50f + 20f * i);
+        view.myCamera = Obj(prefab, "camera").transform;
+        view.handSprite = Sprite(Obj(prefab, "hand", false), "finger", "handUp");
         view.upHand = "handUp";
         view.downHand = "handDown";
-        view.giftButton = Child(prefab, "firstGift");
-        view.numObj = Child(prefab, "lotteryCount");
+        view.giftButton = Obj(prefab, "firstGift");
+        view.numObj = Obj(prefab, "lotteryCount");
         view.numLable = Child<UILabel>(view.numObj, "label");
-        view.redPoint = Child(prefab, "lotteryDot");
+        view.redPoint = Obj(prefab, "lotteryDot");
         return prefab;
     }
 
@@ -244,8 +222,8 @@ public class LevelMapTests : System.IDisposable
         item.itemSprite = Sprite(prefab, "icon");
         item.targetNum = Num(prefab, "count");
         item.utilSprite = Sprite(prefab, "unit");
-        Child(prefab, "ring0", false);
-        Child(prefab, "ring1");
+        Obj(prefab, "ring0", false);
+        Obj(prefab, "ring1");
         return prefab;
     }
 
@@ -270,15 +248,15 @@ public class LevelMapTests : System.IDisposable
         view.rewardSprite.AddComponent<UISprite>();
         view.vipRewardSprite = EngineHost.NewPrefab("vipReward");
         view.vipRewardSprite.AddComponent<UISprite>();
-        view.normolTrans = Child(prefab, "rewards").transform;
-        view.vipTrans = Child(prefab, "vipRewards").transform;
+        view.normolTrans = Obj(prefab, "rewards").transform;
+        view.vipTrans = Obj(prefab, "vipRewards").transform;
         view.rewardNormolDistance = 60f;
         view.rewardVipDistance = 60f;
         view.vipSprite = Sprite(prefab, "vipCard");
-        view.vipBtn = Child(prefab, "vipButton");
+        view.vipBtn = Obj(prefab, "vipButton");
         view.vipButtonLableSprite = Sprite(view.vipBtn, "label");
         view.buyVipLable = Child<UILabel>(view.vipBtn, "price");
-        view.vipNumObj = Child(prefab, "vipRewardCount");
+        view.vipNumObj = Obj(prefab, "vipRewardCount");
         view.vipRewardNum = Num(view.vipNumObj, "num");
         view.suggestSprite = Sprite(prefab, "suggest", "yizhuangbei");
         view.suggestItemSprite = Sprite(prefab, "suggestItem");
@@ -292,12 +270,12 @@ public class LevelMapTests : System.IDisposable
         GameObject prefab = EngineHost.NewPrefab(PhysicPackageView.PhysicalView);
         prefab.AddComponent<UIPanel>();
         PhysicPackageView view = prefab.AddComponent<PhysicPackageView>();
-        view.buyButton = Child(prefab, "buy");
-        view.testButton = Child(prefab, "try");
-        view.hardButton = Child(prefab, "hard");
-        view.physicButton = Child(prefab, "stamina");
-        view.foreverBtn = Child(prefab, "forever");
-        view.otherContent = Child(prefab, "itemOffer");
+        view.buyButton = Obj(prefab, "buy");
+        view.testButton = Obj(prefab, "try");
+        view.hardButton = Obj(prefab, "hard");
+        view.physicButton = Obj(prefab, "stamina");
+        view.foreverBtn = Obj(prefab, "forever");
+        view.otherContent = Obj(prefab, "itemOffer");
         view.wordTexture = Child<UITexture>(prefab, "words");
         view.itemTexture = Child<UITexture>(prefab, "picture");
         view.skillSprite = Sprite(prefab, "skill");
@@ -307,7 +285,7 @@ public class LevelMapTests : System.IDisposable
 
     static CupItem CupTier(GameObject parent, int index)
     {
-        GameObject go = Child(parent, "cup" + index);
+        GameObject go = Obj(parent, "cup" + index);
         CupItem tier = go.AddComponent<CupItem>();
         tier.cupSprite = Sprite(go, "icon");
         tier.starNum = Num(go, "stars");
@@ -344,8 +322,8 @@ public class LevelMapTests : System.IDisposable
         view.getButtonLableForCanNotBuy = "lingquGray";
         view.cupStarNum = Num(prefab, "cupStars");
         view.curStarNum = Num(prefab, "ownStars");
-        view.leftButton = Child(prefab, "left");
-        view.rightButton = Child(prefab, "right");
+        view.leftButton = Obj(prefab, "left");
+        view.rightButton = Obj(prefab, "right");
         return prefab;
     }
 

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
+using static Widgets;
 
 // The level's rules. Kept from the menu: the LevelMgr, a PortGame, LevelPropsDate and the road of the level the menu
 // chose (SetCurrLevel loads its prefab). The game scene: the versus state, the UI root (UIManager, BackBomUIInterface;
@@ -85,18 +86,6 @@ public class LevelRulesTests : System.IDisposable
         DataItemCenter.SetLevelStar(levelId, star);
     }
 
-    static Transform Node(GameObject parent, string name)
-    {
-        GameObject go = new GameObject(name);
-        go.transform.parent = parent.transform;
-        return go.transform;
-    }
-
-    static T Child<T>(GameObject parent, string name) where T : Component
-    {
-        return Node(parent, name).gameObject.AddComponent<T>();
-    }
-
     static GameObject LevelRoadPrefab()
     {
         GameObject prefab = EngineHost.NewPrefab("LevelRoad1");
@@ -112,12 +101,12 @@ public class LevelRulesTests : System.IDisposable
         GameObject prefab = EngineHost.NewPrefab(name);
         prefab.AddComponent<Animator>();
         AvatarBody body = prefab.AddComponent<AvatarBody>();
-        body.bodySkeleton = Node(prefab, "Bip01");
-        body.shadowBindPoint = Node(prefab, "shadow");
-        body.shadowFromPoint = Node(prefab, "shadowFrom");
-        body.snowboardBindPoint = Node(prefab, "snowboard");
-        body.weaponLeftParent = Node(prefab, "weaponL");
-        body.weaponRightParent = Node(prefab, "weaponR");
+        body.bodySkeleton = Child<Transform>(prefab, "Bip01");
+        body.shadowBindPoint = Child<Transform>(prefab, "shadow");
+        body.shadowFromPoint = Child<Transform>(prefab, "shadowFrom");
+        body.snowboardBindPoint = Child<Transform>(prefab, "snowboard");
+        body.weaponLeftParent = Child<Transform>(prefab, "weaponL");
+        body.weaponRightParent = Child<Transform>(prefab, "weaponR");
         return prefab;
     }
 
@@ -158,7 +147,7 @@ public class LevelRulesTests : System.IDisposable
         fx.railParticles = Child<ParticleSystem>(go, "rail");
         fx.coinEffect = Child<ParticleSystem>(go, "coin");
         fx.hitEffect = Child<ParticleSystem>(go, "hit");
-        fx.trapGorePartContainer = Node(go, "gore").gameObject;
+        fx.trapGorePartContainer = Child<Transform>(go, "gore").gameObject;
         go.SetActive(true);
     }
 

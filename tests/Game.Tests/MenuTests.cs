@@ -4,6 +4,7 @@ using System.Reflection;
 using UnityEngine;
 using Xunit;
 using Object = UnityEngine.Object;
+using static Widgets;
 
 // The menu scene as it holds its objects: the UI root (UIManager with the menu's screen prefabs, PortUI,
 // BackBomUIInterface, the toast), the scene's PortGame, PortSound and LevelMgr, and the 3D menu's MainPlayerSelect
@@ -157,16 +158,6 @@ public class MenuTests : IDisposable
         scene.Add(go);
         return go;
     }
-
-    static GameObject Obj(GameObject parent, string name, bool active = true)
-    {
-        GameObject go = new GameObject(name);
-        go.transform.parent = parent.transform;
-        go.SetActive(active);
-        return go;
-    }
-
-    static T Child<T>(GameObject parent, string name) where T : Component { return Obj(parent, name).AddComponent<T>(); }
 
     static GameObject PanelPrefab(string name)
     {

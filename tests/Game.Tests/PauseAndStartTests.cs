@@ -1,6 +1,7 @@
 using System.Reflection;
 using UnityEngine;
 using Xunit;
+using static Widgets;
 
 // The game scene's screens: the UI root (UIManager with the in-game screen prefabs, the yes/no dialog, PortUI) and the
 // scene objects the screens reach through PortMgr (PortGame, PortSound, LevelMgr, VersusMgr), on the race level 2.
@@ -70,26 +71,12 @@ public class PauseAndStartTests : System.IDisposable
         return typeof(Loader).GetField(name, BindingFlags.NonPublic | BindingFlags.Static);
     }
 
-    static T Child<T>(GameObject parent, string name) where T : Component
-    {
-        GameObject go = new GameObject(name);
-        go.transform.parent = parent.transform;
-        return go.AddComponent<T>();
-    }
-
     static GameObject ChildObject(GameObject parent, string name, bool active = true)
     {
         GameObject go = new GameObject(name);
         go.transform.parent = parent.transform;
         go.SetActive(active);
         return go;
-    }
-
-    static UISprite Sprite(GameObject parent, string name, string spriteName)
-    {
-        UISprite sprite = Child<UISprite>(parent, name);
-        sprite.spriteName = spriteName;
-        return sprite;
     }
 
     // the 3-2-1 number: a sprite with a fade and a zoom that the countdown replays

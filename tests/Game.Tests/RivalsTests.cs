@@ -106,9 +106,9 @@ public class RivalsTests : IDisposable
         GameView view = prefab.GetComponent<GameView>();
         view.weaponUpgradeButton = new GameObject("weaponUpgrade");
         view.weaponUpgradeButton.transform.parent = prefab.transform;
-        view.weaponUpgradeLable = RunTests.Child<UILabel>(view.weaponUpgradeButton, "label");
-        view.oneKeyUpgradeLable = RunTests.Child<UILabel>(view.weaponUpgradeButton, "price");
-        view.tryTimeLable = RunTests.Child<UILabel>(prefab, "tryTime");
+        view.weaponUpgradeLable = Widgets.Child<UILabel>(view.weaponUpgradeButton, "label");
+        view.oneKeyUpgradeLable = Widgets.Child<UILabel>(view.weaponUpgradeButton, "price");
+        view.tryTimeLable = Widgets.Child<UILabel>(prefab, "tryTime");
         return prefab;
     }
 
@@ -117,12 +117,12 @@ public class RivalsTests : IDisposable
         GameObject body = EngineHost.NewPrefab("Body" + roleId);
         body.AddComponent<Animator>();
         AvatarBody avatarBody = body.AddComponent<AvatarBody>();
-        avatarBody.bodySkeleton = RunTests.Child<Transform>(body, "Bip");
-        avatarBody.shadowBindPoint = RunTests.Child<Transform>(body, "shadow");
-        avatarBody.shadowFromPoint = RunTests.Child<Transform>(body, "shadowFrom");
-        avatarBody.snowboardBindPoint = RunTests.Child<Transform>(body, "board");
-        avatarBody.weaponLeftParent = RunTests.Child<Transform>(body, "handL");
-        avatarBody.weaponRightParent = RunTests.Child<Transform>(body, "handR");
+        avatarBody.bodySkeleton = Widgets.Child<Transform>(body, "Bip");
+        avatarBody.shadowBindPoint = Widgets.Child<Transform>(body, "shadow");
+        avatarBody.shadowFromPoint = Widgets.Child<Transform>(body, "shadowFrom");
+        avatarBody.snowboardBindPoint = Widgets.Child<Transform>(body, "board");
+        avatarBody.weaponLeftParent = Widgets.Child<Transform>(body, "handL");
+        avatarBody.weaponRightParent = Widgets.Child<Transform>(body, "handR");
         EngineHost.AddResource("Character/Body/" + DataCenter.GetDataRole(roleId).prefab, body);
     }
 
@@ -337,13 +337,13 @@ public class RivalsTests : IDisposable
         prefab.AddComponent<EskimoAvatarAnimation>();
         prefab.AddComponent<NpcStateMachine>();
         prefab.AddComponent<NpcSpeedContrl>();
-        GameObject model = RunTests.Child<Animator>(prefab, "model").gameObject;
+        GameObject model = Widgets.Child<Animator>(prefab, "model").gameObject;
         npc.bombAnim = model.AddComponent<NpcBombAnimtion>();
         npc.avatarGameObject = model;
-        npc.bombParetn = RunTests.Child<Transform>(model, "hand");
-        npc.shadow = RunTests.Child<MeshRenderer>(prefab, "shadow").gameObject;
+        npc.bombParetn = Widgets.Child<Transform>(model, "hand");
+        npc.shadow = Widgets.Child<MeshRenderer>(prefab, "shadow").gameObject;
         npc.shadow.AddComponent<MeshFilter>().mesh = new Mesh();
-        npc.shadowFromPoint = RunTests.Child<Transform>(model, "shadowFrom");
+        npc.shadowFromPoint = Widgets.Child<Transform>(model, "shadowFrom");
         return prefab;
     }
 
@@ -414,7 +414,7 @@ public class RivalsTests : IDisposable
         snowmobile.fuelMax = 100f;
         snowmobile.fuelConsumptionRate = 50f;
         snowmobile.wheels = new Transform[0];
-        snowmobile.bodyParent = RunTests.Child<Transform>(prefab, "seat");
+        snowmobile.bodyParent = Widgets.Child<Transform>(prefab, "seat");
         prefab.AddComponent<BoxCollider>().isTrigger = true;
         return prefab;
     }
@@ -479,7 +479,7 @@ public class RivalsTests : IDisposable
         GameDataManager.setVal(G_DataType.SELECT_SNOWBOARD, 966);
         AddBody(103);
         GameObject board = EngineHost.NewPrefab("Board966");
-        board.AddComponent<AvatarSnowboard>().mesh = RunTests.Child<MeshRenderer>(board, "mesh").gameObject;
+        board.AddComponent<AvatarSnowboard>().mesh = Widgets.Child<MeshRenderer>(board, "mesh").gameObject;
         EngineHost.AddResource("Character/Snowboard/" + DataCenter.GetDataSnowboard(966).prefab, board);
         sceneParts.Add(s => new GameObject("SkillManager").AddComponent<SkillManager>().attStopFuel = new AttSkill { gapTime = 4f, duration = 2f });
         PlayerAvatar player = StartRun(3);                          // 冰湖: an energy level

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using Object = UnityEngine.Object;
 using UnityEngine;
 using Xunit;
+using static Widgets;
 
 // A run: the level picked on the menu side (LevelMgr, PortGame), then the game scene's objects as the scene holds
 // them, built by the host when the engine loads the scene; the prefabs the run loads are built as the prefabs hold
@@ -49,13 +50,6 @@ public class RunTests : IDisposable
             GameDataManager.setVal(Selections[i], savedSelections[i]);
             DataItemCenter.SetItemLevel(Equipment[i], savedLevels[i]);
         }
-    }
-
-    internal static T Child<T>(GameObject parent, string name) where T : Component
-    {
-        GameObject go = new GameObject(name);
-        go.transform.parent = parent.transform;
-        return go.GetComponent<T>() ?? go.AddComponent<T>();
     }
 
     internal static void AddPrefabs()

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
+using static Widgets;
 
 // The UI root as the menu and game scenes hold it: a UIManager with its screen prefabs, the toast prefab and panel.
 public class ScreenTests : System.IDisposable
@@ -27,13 +28,6 @@ public class ScreenTests : System.IDisposable
     }
 
     public void Dispose() { Object.DestroyImmediate(root); }
-
-    static T Child<T>(GameObject parent, string name) where T : Component
-    {
-        GameObject go = new GameObject(name);
-        go.transform.parent = parent.transform;
-        return go.AddComponent<T>();
-    }
 
     internal static GameObject HelpViewPrefab()
     {

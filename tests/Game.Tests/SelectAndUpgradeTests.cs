@@ -5,6 +5,7 @@ using System.Reflection;
 using UnityEngine;
 using Xunit;
 using Object = UnityEngine.Object;
+using static Widgets;
 
 // The menu scene with the equipment screens: the skier on show (MainMenuPlayer, built by CharBuilder from the body,
 // board and weapon prefabs), the menu camera (MainPlayerSelect), PortGame, PortSound and the upgrade sparkle, and
@@ -131,15 +132,6 @@ public class SelectAndUpgradeTests : IDisposable
     }
 
     // ---- the host's part: the scene's prefabs ---------------------------------------------------------------
-
-    static GameObject Obj(GameObject parent, string name)
-    {
-        GameObject go = new GameObject(name);
-        go.transform.parent = parent.transform;
-        return go;
-    }
-
-    static T Child<T>(GameObject parent, string name) where T : Component { return Obj(parent, name).AddComponent<T>(); }
 
     // a screen's prefab: its panel, the script, and the script's widgets (Wire)
     static GameObject Prefab(string name)

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 using Object = UnityEngine.Object;
+using static Widgets;
 
 // The menu scene's UI root (UIManager with the shop, VIP, gift, CD-key, lottery and push screens' prefabs, the toast,
 // BackBomUIInterface that loads the lottery config); the screens are opened by name and driven by their own handlers.
@@ -56,22 +57,6 @@ public class ShopLotteryPushTests : IDisposable
             if (pref.Value == null) PlayerPrefs.DeleteKey(pref.Key);
             else PlayerPrefs.SetInt(pref.Key, pref.Value.Value);
         }
-    }
-
-    static GameObject Obj(GameObject parent, string name)
-    {
-        GameObject go = new GameObject(name);
-        go.transform.parent = parent.transform;
-        return go;
-    }
-
-    static T Child<T>(GameObject parent, string name) where T : Component { return Obj(parent, name).AddComponent<T>(); }
-
-    static UINum Num(GameObject parent, string name)
-    {
-        GameObject go = Obj(parent, name);
-        Child<UISprite>(go, "n").spriteName = "n0";
-        return go.AddComponent<UINum>();
     }
 
     // the number a UINum shows, read from its digit sprites

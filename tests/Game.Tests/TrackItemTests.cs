@@ -61,9 +61,9 @@ public class TrackItemTests : IDisposable
         manager.initView = GameView.GameViewName;
         GameObject hud = HudTests.GameViewPrefab();
         GameView view = hud.GetComponent<GameView>();
-        view.tryPanelObj = RunTests.Child<Transform>(hud, "tryPanel").gameObject;     // the weapon on trial's panel
-        view.tryTimeLable = RunTests.Child<UILabel>(view.tryPanelObj, "time");
-        view.buyTryLableWord = RunTests.Child<UILabel>(view.tryPanelObj, "buy");
+        view.tryPanelObj = Widgets.Child<Transform>(hud, "tryPanel").gameObject;     // the weapon on trial's panel
+        view.tryTimeLable = Widgets.Child<UILabel>(view.tryPanelObj, "time");
+        view.buyTryLableWord = Widgets.Child<UILabel>(view.tryPanelObj, "buy");
         view.tryPanelObj.SetActive(false);
         view.phoneCardSpriteName = new[] { "card2", "card4", "card10" };               // the phone cards' pictures
         view.scoreTag = new List<string>(view.scoreTag) { "penguin1", "penguin5", "penguin10", "car1", "car5", "car10" }.ToArray();
@@ -126,11 +126,11 @@ public class TrackItemTests : IDisposable
         item.itemId = id;
         item.particleSystems = new ParticleSystem[0];
         item.editableTransforms = new Transform[0];
-        BoxCollider box = RunTests.Child<BoxCollider>(prefab, colliderName);
+        BoxCollider box = Widgets.Child<BoxCollider>(prefab, colliderName);
         box.size = size;
         box.isTrigger = trigger;
         item.colliders = new Collider[] { box };
-        RunTests.Child<MeshRenderer>(prefab, "model").sharedMaterial = new Material();
+        Widgets.Child<MeshRenderer>(prefab, "model").sharedMaterial = new Material();
         setup?.Invoke(item, prefab);
         return prefab;
     }
@@ -152,13 +152,13 @@ public class TrackItemTests : IDisposable
         item.particleSystems = new ParticleSystem[0];
         item.colliders = new Collider[0];
         item.editableTransforms = new Transform[0];
-        item.model = RunTests.Child<MeshRenderer>(prefab, "model").transform;
+        item.model = Widgets.Child<MeshRenderer>(prefab, "model").transform;
         item.hideTrList = new[] { item.model };
         setup(item);
         return prefab;
     }
 
-    static Transform Part(GameObject prefab, string name) { return prefab.transform.Find(name) ?? RunTests.Child<Transform>(prefab, name); }
+    static Transform Part(GameObject prefab, string name) { return prefab.transform.Find(name) ?? Widgets.Child<Transform>(prefab, name); }
 
     // the item of the road placed at z (the track's items are at their chunk's place)
     static T Placed<T>(string id, float z) where T : BaseItem
@@ -481,7 +481,7 @@ public class TrackItemTests : IDisposable
                     item.eskimoTransform = Part(p, "eskimo");
                     item.eskimoAnimator = item.eskimoTransform.gameObject.AddComponent<Animator>();
                     SpearController launcher = Part(p, "launcher").gameObject.AddComponent<SpearController>();
-                    Spear spear = RunTests.Child<Spear>(launcher.gameObject, "spear");
+                    Spear spear = Widgets.Child<Spear>(launcher.gameObject, "spear");
                     spear.rb = launcher.spearRigidBody = spear.gameObject.AddComponent<Rigidbody>();
                     spear.model = Part(spear.gameObject, "spearModel");
                     spear.spearTrail = spear.gameObject.AddComponent<StretchableBySpeed>();
@@ -577,7 +577,7 @@ public class TrackItemTests : IDisposable
         autoItem.particleSystems = new ParticleSystem[0];
         autoItem.colliders = new Collider[0];
         autoItem.editableTransforms = new Transform[0];
-        autoItem.spline = RunTests.Child<SplineController>(autoPrefab, "spline");
+        autoItem.spline = Widgets.Child<SplineController>(autoPrefab, "spline");
         Ship(new[] { railPrefab, autoPrefab }, Rail("autoRoad", 1, 0.5f, 40f), Rail("rail", 2, 0.2f, 60f));
         Start();
         ActionCode State() => player.avatarStateMachine.GetCurrentState();
