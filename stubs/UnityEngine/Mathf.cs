@@ -61,7 +61,7 @@ namespace UnityEngine
         }
 
         /// <summary>Unity's critically damped spring over one frame (Vector3.SmoothDamp works it per axis).</summary>
-        internal static float SmoothDamp(float current, float target, ref float currentVelocity, float smoothTime)
+        public static float SmoothDamp(float current, float target, ref float currentVelocity, float smoothTime)
         {
             float deltaTime = Time.deltaTime;
             smoothTime = Math.Max(0.0001f, smoothTime);

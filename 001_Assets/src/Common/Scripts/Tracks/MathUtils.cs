@@ -78,27 +78,12 @@ public static class MathUtils
   }
 
   // Moves 'current' towards 'target' as a critically damped spring reaching it in about 'smoothTime' seconds,
-  // over this frame's Time.deltaTime; 'velocity' carries the speed from frame to frame
+  // over this frame's Time.deltaTime (Unity's Mathf.SmoothDamp)
   public static float SmoothDamp(float current, float target, ref float velocity, float smoothTime)
   {
-    float deltaTime = Time.deltaTime;
-    smoothTime = Mathf.Max(0.0001f, smoothTime);
-    float omega = 2f / smoothTime;
-    float x = omega * deltaTime;
-    float exp = 1f / (1f + x + 0.48f * x * x + 0.235f * x * x * x);
-    float change = current - target;
-    float temp = (velocity + omega * change) * deltaTime;
-    velocity = (velocity - omega * temp) * exp;
-    float result = target + (change + temp) * exp;
-
-    // don't pass the target
-    if ((target - current > 0f) == (result > target))
-    {
-      result = target;
-      velocity = 0f;
-    }
-    return result;
+    return Mathf.SmoothDamp(current, target, ref velocity, smoothTime);
   }
+
   #endregion
 
   #region Intercepting a moving target
