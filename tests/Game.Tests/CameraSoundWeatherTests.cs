@@ -18,7 +18,7 @@ public class CameraSoundWeatherTests : IDisposable
     readonly IPortUI oldPortUI;
     readonly float oldFx, oldMusic;
     readonly Dictionary<string, Object> oldResources = new Dictionary<string, Object>();
-    static readonly string[] Clips = { "熊_普通_1", "碎裂", "结束_失败", "关卡_时间_警告" };
+    static readonly string[] Clips = { "熊_普通_1", "碎裂", "结束_失败", "结束_胜利", "关卡_时间_警告" };
 
     public CameraSoundWeatherTests()
     {
@@ -158,7 +158,7 @@ public class CameraSoundWeatherTests : IDisposable
         for (int i = 0; i < 5; i++)
         {
             GameObject condition = Obj(prefab, "condition" + i, false);
-            Child<UISprite>(Obj(condition, "num").AddComponent<UINum>().gameObject, "n");
+            Num(condition, "num");
             view.m_conditionsList.Add(condition);
         }
         view.m_fruit = Child<UISprite>(view.m_conditionsList[3], "fruit");
@@ -289,7 +289,7 @@ public class CameraSoundWeatherTests : IDisposable
     [Fact]
     public void TheStartMovieFliesTheCameraAlongItsRailIntroducesTheSkierFadesCountsDownAndHandsTheCameraBack()
     {
-        PlayerAvatar player = RunTests.StartRun();
+        PlayerAvatar player = RunTests.StartRun(2);
         CameraVersusStartMovie movie = CameraVersusStartMovie.instance;
         Transform cam = CameraFollowPlayer.Instance.transform;
         Vector3 p0 = movie.roadList[0].target.position, p1 = movie.roadList[1].target.position, p2 = movie.roadList[2].target.position;
@@ -324,7 +324,7 @@ public class CameraSoundWeatherTests : IDisposable
     [Fact]
     public void SkippingTheStartMovieEndsItsIntroAndVoiceStartsTheCountdownAndHandsTheCameraBack()
     {
-        PlayerAvatar player = RunTests.StartRun();
+        PlayerAvatar player = RunTests.StartRun(2);
         CameraVersusStartMovie movie = CameraVersusStartMovie.instance;
         Transform cam = CameraFollowPlayer.Instance.transform;
         CameraVersusStartView intro = UIManager.FindOpenView("CameraVersusStartView").GetComponent<CameraVersusStartView>();
@@ -354,7 +354,7 @@ public class CameraSoundWeatherTests : IDisposable
         road.sprintingVersusStartFollow = new CameraFollowPlayerSpeedVO(new Vector3(0f, 5f, -12f), 0.3f, new Vector3(20f, 0f, 0f), 0.3f);
         road.versusEndFollow = new CameraFollowPlayerSpeedVO(new Vector3(2f, 2f, -4f), 0.3f, new Vector3(5f, 0f, 0f), 0.3f);
         levelRoad.GetComponent<LevelRoad>().roadCameraAtt.startRail = EngineHost.NewPrefab("noStartMovie");
-        PlayerAvatar player = RunTests.StartRun();
+        PlayerAvatar player = RunTests.StartRun(2);
         CameraFollowPlayer follow = CameraFollowPlayer.Instance;
         Transform cam = follow.transform;
         Func<Vector3, bool> at = delta => Vector3.Distance(cam.position, player.trans.position + delta) < 0.05f;
@@ -394,9 +394,9 @@ public class CameraSoundWeatherTests : IDisposable
         Assert.True(EngineHost.RunUntil(() => Time.timeScale < 0.51f, 100));
         Assert.InRange(follow.GetCamera().fieldOfView, 44f, 46f);
 
-        // 3 s: level 1 is lost (no star: 30 coins were needed), its screen opens; 4 s: the movie ends at the last node
+        // 3 s: the race is won (alone on the road the skier finishes first), its screen opens; 4 s: the movie ends at the last node
         Assert.True(EngineHost.RunUntil(() => UIManager.GetFirstView() != null, 300));
-        Assert.Equal("EndFailView", UIManager.GetFirstView().name);
+        Assert.Equal("EndVictoryView", UIManager.GetFirstView().name);
         Assert.InRange(follow.GetCamera().fieldOfView, 40f, 41f);   // the zoom's last step is the frame before 2 s
         Assert.False(movie.effectArr[0].activeSelf);
         Assert.True(EngineHost.RunUntil(() => movie == null, 100));
@@ -459,7 +459,7 @@ public class CameraSoundWeatherTests : IDisposable
 
         // the run: the menu's list goes with its scene; the game scene's plays the music of the level's sky (snow)
         levelRoad.GetComponent<LevelRoad>().roadCameraAtt.startRail = EngineHost.NewPrefab("noStartMovie");
-        PlayerAvatar player = RunTests.StartRun();
+        PlayerAvatar player = RunTests.StartRun(2);
         Assert.Same(music, Playing("雪地"));
         Assert.Equal(0.5f, music.volume);
 
@@ -484,11 +484,11 @@ public class CameraSoundWeatherTests : IDisposable
         Assert.False(SoundManager.Instance.IsPlayingFx(SndIdInGame.LevelLimitTimeWarn));
         Assert.False(warn.isPlaying);
 
-        // the race's end stops the music; the lost level plays its jingle
+        // the race's end stops the music; the won level plays its jingle
         Assert.True(EngineHost.RunUntil(() => VersusMgr.instance.GetState() == VersusState.end, 1500));
         EngineHost.Step();
         Assert.False(music.isPlaying);
-        Assert.Equal(0.8f, Playing("结束_失败").volume);
+        Assert.Equal(0.8f, Playing("结束_胜利").volume);
     }
 
     // a point the weather dropped on the road: on a chunk, across the road within 70% of its half width,
@@ -511,7 +511,7 @@ public class CameraSoundWeatherTests : IDisposable
         difficulty.minWeatherTime = difficulty.maxWeatherTime = 4;
         withWeathers = true;
         levelRoad.GetComponent<LevelRoad>().roadCameraAtt.startRail = EngineHost.NewPrefab("noStartMovie");
-        PlayerAvatar player = RunTests.StartRun();
+        PlayerAvatar player = RunTests.StartRun(2);
         WeatherManager weathers = WeatherManager.Instance;
         WeatherLightning storm = weathers.GetWeatherByType<WeatherLightning>();
         WeatherMeteorShower shower = weathers.GetWeatherByType<WeatherMeteorShower>();
@@ -567,7 +567,7 @@ public class CameraSoundWeatherTests : IDisposable
         withSpeedLines = true;
         AddBoardEffects(Resources.Load<GameObject>(BoardPath));
         levelRoad.GetComponent<LevelRoad>().roadCameraAtt.startRail = EngineHost.NewPrefab("noStartMovie");
-        PlayerAvatar player = RunTests.StartRun();
+        PlayerAvatar player = RunTests.StartRun(2);
         Transform board = player.avatarSnowboardTransform;
         ParticleSystem snow = board.Find("SnowParticles/snow").GetComponent<ParticleSystem>();
         GameObject startBoost = board.Find("SprintParticles/startBoost").gameObject, itemBoost = board.Find("SprintParticles/itemBoost").gameObject;

@@ -279,6 +279,15 @@ public class EndOfRunOfferTests : System.IDisposable
     }
 
     [Fact]
+    public void AnEnergyStarLevelOutOfEnergyOffersTheOilAsAnEnergyLevelDoes()
+    {
+        StartRun(5, 12f);
+        OilView oil = OfferEndBuy<OilView>(LevelType.EnergyStar, "OilView");
+        Assert.True(oil.gameObject.activeSelf);
+        Assert.True(PauseManager.Pause);
+    }
+
+    [Fact]
     public void MidRunTheWeaponIsBoughtWithCoinsOrRefusedAndClosingOffersTheTrial()
     {
         weaponLevel.price = 2;              // the table's price 600 is no pay-config id: the row as meant, 1000 coins

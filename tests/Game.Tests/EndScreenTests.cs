@@ -145,13 +145,14 @@ public class EndScreenTests : IDisposable
         return root;
     }
 
-    // What LevelMgr holds when the run has ended: the level's data, its stars and score, the combo chain broken
-    void RunEnded(int levelId, int starCount, int score)
+    // What LevelMgr holds when the run has ended: the level's data, its stars, coins picked up and score, the combo chain broken
+    void RunEnded(int levelId, int starCount, int score, int gold = 0)
     {
         GameDataManager.setVal(G_DataType.currLvId, levelId);
         if (levelMgr.currLevelVO == null) levelMgr.currLevelVO = DataCenter.GetDataLevel(levelId);
         levelMgr.levelFlags = new LevelFlags { starCount = starCount };
         levelMgr.scoreFlags = new LevelScoreFlags { levelScore = score };
+        levelMgr.starFlags = new LevelStarFlags { goldCount = gold };
         levelMgr.comboFlags = new LevelComboFlags();
         levelMgr.gameLogic = new LevelGameLogic { levelVO = levelMgr.currLevelVO, levelFlags = levelMgr.levelFlags };
         levelMgr.isGameEnd = true;
@@ -500,9 +501,9 @@ public class EndScreenTests : IDisposable
         return lit;
     }
 
-    EndVictoryView OpenVictory(int levelId, int starCount, int score)
+    EndVictoryView OpenVictory(int levelId, int starCount, int score, int gold = 0)
     {
-        RunEnded(levelId, starCount, score);
+        RunEnded(levelId, starCount, score, gold);
         UiRoot(levelId, EndVictoryPrefab());
         PortMgr.portUI.OpenView("EndVictoryView", "GameView");
         EngineHost.Step(3);
@@ -525,7 +526,7 @@ public class EndScreenTests : IDisposable
         GameDataManager.setVal(G_DataType.SELECT_WEAPON, 1100);
         SetSecret("SetFirstPlayGetWeapon", 0);                 // the first win
         SetStar(1, 2);                                          // LevelMgr.GameEnd saved the run's two stars
-        EndVictoryView view = OpenVictory(1, 2, 6000);
+        EndVictoryView view = OpenVictory(1, 2, 6000, 49);
 
         // the level's drops at two stars, and what the next VIP tier would add
         Assert.False(view.normolParent.gameObject.activeSelf);
@@ -571,11 +572,11 @@ public class EndScreenTests : IDisposable
         Assert.Equal(new[] { "x80", "x1" }, Labels(view.vipParent));
         Assert.Equal(counts, Labels(view.normolLableTrans));
 
-        // going on pays the drops and goes back to the menu
+        // going on pays the coins picked up in the run and the drops, and goes back to the menu
         int before = DataItemCenter.GetItemCount(DataItemID.coin);
         view.OnGoOnClick();
         EngineHost.Step();
-        Assert.Equal(before + coins, DataItemCenter.GetItemCount(DataItemID.coin));
+        Assert.Equal(before + 49 + coins, DataItemCenter.GetItemCount(DataItemID.coin));
         Assert.Null(UIManager.FindOpenView("EndVictoryView"));
         Assert.Equal(Loader.menuScene, Loader.GetLevel());
         Assert.True(EngineHost.RunUntil(() => Application.loadedLevelName == Loader.menuScene, 500));

@@ -429,9 +429,9 @@ public class LevelMapTests : System.IDisposable
         SetCount(803, 0);
         LevelInfoView info = OpenLevel(OpenMap(), 4);
 
-        // level 4: a banana collecting level costing 5 stamina, 10 / 20 / 30 bananas for the stars, the 4th of cup 1
-        Assert.Equal("shouji", info.guanKa.spriteName);
-        Assert.True(info.guankaShoujiSprite.gameObject.activeSelf);
+        // level 4: bananas collected until the energy runs out, costing 5 stamina, 10 / 20 / 30 bananas for the stars, the 4th of cup 1
+        Assert.Equal("nengliang", info.guanKa.spriteName);
+        Assert.False(info.guankaShoujiSprite.gameObject.activeSelf);
         Assert.Equal("banana", info.guankaShoujiSprite.spriteName);
         Assert.Equal("n5", Shown(info.physicCostNum));
         Assert.Equal("n4", Shown(info.guanKaNum));

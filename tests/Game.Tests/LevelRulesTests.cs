@@ -33,7 +33,7 @@ public class LevelRulesTests : System.IDisposable
         oldBackBom = BackBomUIInterface.instance;
         oldLevel = GameDataManager.getVali(G_DataType.currLvId);
         oldVipCoins = GameDataManager.getVali(G_DataType.vipCoins);
-        EngineHost.AddResource("LevelRoad/LevelRoad1", LevelRoadPrefab());
+        foreach (string road in new[] { "LevelRoad1", "LevelRoad2" }) EngineHost.AddResource("LevelRoad/" + road, LevelRoadPrefab(road));
         string role = DataCenter.GetDataRole(GameDataManager.getVali(G_DataType.EQUIP_ROLE, false)).prefab;
         string board = DataCenter.GetDataSnowboard(GameDataManager.getVali(G_DataType.EQUIP_BOARD, false)).prefab;
         EngineHost.AddResource("Character/Body/" + role, BodyPrefab(role));
@@ -86,9 +86,9 @@ public class LevelRulesTests : System.IDisposable
         DataItemCenter.SetLevelStar(levelId, star);
     }
 
-    static GameObject LevelRoadPrefab()
+    static GameObject LevelRoadPrefab(string name)
     {
-        GameObject prefab = EngineHost.NewPrefab("LevelRoad1");
+        GameObject prefab = EngineHost.NewPrefab(name);
         LevelRoad road = prefab.AddComponent<LevelRoad>();
         road.roadFlags = new LevelRoadFlags { roadLength = 1000 };
         road.roadAvatarAttributeData = new[] { new RoadAvatarAttributeVO() };
@@ -244,14 +244,16 @@ public class LevelRulesTests : System.IDisposable
             PickUpCoin();
             EngineHost.RunFor(1.9f);
         }
-        Assert.Equal(11, PortMgr.portGame.LevelGetGold());
+        Assert.Equal(11, levelMgr.comboFlags.GetGold());
         Assert.Equal(1000, PortMgr.portGame.LevelGetScore());
 
         EngineHost.RunFor(0.2f);
-        Assert.Equal(0, PortMgr.portGame.LevelGetGold());
+        Assert.Equal(0, levelMgr.comboFlags.GetGold());
         for (int i = 0; i < 10; i++) PickUpCoin();
-        Assert.Equal(10, PortMgr.portGame.LevelGetGold());
+        Assert.Equal(10, levelMgr.comboFlags.GetGold());
         Assert.Equal(1000, PortMgr.portGame.LevelGetScore());
+        // the end screens pay the run's coins, not the chain's
+        Assert.Equal(21, PortMgr.portGame.LevelGetGold());
     }
 
     [Fact]

@@ -7,8 +7,8 @@ using static Widgets;
 
 // A run: the level picked on the menu side (LevelMgr, PortGame), then the game scene's objects as the scene holds
 // them, built by the host when the engine loads the scene; the prefabs the run loads are built as the prefabs hold
-// them. The track is the level's road "road1" (Resources/Segments): four straight 100 m chunks, the last one with
-// the road's end, repeated.
+// them. The track is the level's road (Resources/Segments), four straight 100 m chunks repeated: the race's "road1"
+// with the road's end in its last chunk, the other levels' "road2" with none.
 public class RunTests : IDisposable
 {
     const int Role = 100, Board = 960, Weapon = 1100;
@@ -54,19 +54,8 @@ public class RunTests : IDisposable
 
     internal static void AddPrefabs()
     {
-        GameObject road = EngineHost.NewPrefab("LevelRoad1");
-        LevelRoad levelRoad = road.AddComponent<LevelRoad>();
-        levelRoad.roadFlags = new LevelRoadFlags();
-        levelRoad.roadNameData = new[] { "road1" };
-        levelRoad.itemData = new[] { Item<ItemSkully>("coin"), Item<ItemPoints>("banana"), Item<ItemFuel>("fuel"), Item<ItemRoadEnd>("roadEnd"), Item<ItemCrater>("crater") };
-        levelRoad.roadIndData = new[] { new RoadVO() };
-        levelRoad.roadCameraAtt = new RoadCameraAttribute { startRail = EngineHost.NewPrefab("startRail"), endRail = EngineHost.NewPrefab("endRail") };
-        levelRoad.roadCameraData = new[] { new RoadCameraFollowPlayerVO() };
-        levelRoad.roadAvatarAttributeData = new[] { new RoadAvatarAttributeVO { engineList = new[] { new AvatarEngineVO { speedMax = 30, speedAcc = 20 } } } };
-        levelRoad.ghostSpeed = new RoadGhostSpeedItem[0];
-        levelRoad.ghostBuildData = new RoadGhostBuildVO[0];
-        levelRoad.roadGhostIcon = new RoadGhostIconVO();
-        EngineHost.AddResource("LevelRoad/LevelRoad1", road);
+        AddRoadPrefab("LevelRoad1", "road1");
+        AddRoadPrefab("LevelRoad2", "road2");
 
         GameObject snow = EngineHost.NewPrefab("Snow");
         snow.AddComponent<TrackRoad>().data = new TrackMaterial { material = new Material() };
@@ -87,6 +76,24 @@ public class RunTests : IDisposable
         board.AddComponent<AvatarSnowboard>().mesh = Child<MeshRenderer>(board, "mesh").gameObject;
         EngineHost.AddResource("Character/Snowboard/" + DataCenter.GetDataSnowboard(Board).prefab, board);
         EngineHost.AddResource("Character/Weapon/" + DataCenter.GetDataWeapon(Weapon).prefab, EngineHost.NewPrefab("Weapon"));
+    }
+
+    // a level's road prefab (Resources/LevelRoad/<name>), as the prefab holds it: its road's segments and item prefabs
+    static void AddRoadPrefab(string name, string roadName)
+    {
+        GameObject road = EngineHost.NewPrefab(name);
+        LevelRoad levelRoad = road.AddComponent<LevelRoad>();
+        levelRoad.roadFlags = new LevelRoadFlags();
+        levelRoad.roadNameData = new[] { roadName };
+        levelRoad.itemData = new[] { Item<ItemSkully>("coin"), Item<ItemPoints>("banana"), Item<ItemFuel>("fuel"), Item<ItemRoadEnd>("roadEnd"), Item<ItemCrater>("crater") };
+        levelRoad.roadIndData = new[] { new RoadVO() };
+        levelRoad.roadCameraAtt = new RoadCameraAttribute { startRail = EngineHost.NewPrefab("startRail"), endRail = EngineHost.NewPrefab("endRail") };
+        levelRoad.roadCameraData = new[] { new RoadCameraFollowPlayerVO() };
+        levelRoad.roadAvatarAttributeData = new[] { new RoadAvatarAttributeVO { engineList = new[] { new AvatarEngineVO { speedMax = 30, speedAcc = 20 } } } };
+        levelRoad.ghostSpeed = new RoadGhostSpeedItem[0];
+        levelRoad.ghostBuildData = new RoadGhostBuildVO[0];
+        levelRoad.roadGhostIcon = new RoadGhostIconVO();
+        EngineHost.AddResource("LevelRoad/" + name, road);
     }
 
     // an item of the level's road as its prefab holds it: a model, and the receiver the skier's broadcaster touches
@@ -176,9 +183,24 @@ public class RunTests : IDisposable
         new GameObject("GameLogic").AddComponent<GameLogic>();
     }
 
-    internal static PlayerAvatar StartRun()
+    // the game scene's UI root as far as the end-of-run offers reach it: BackBomUIInterface opening the offer's screen
+    // by name through UIManager (no screen prefabs here: the screen is refused and the game stays paused, asking)
+    static void AddOfferRoot(string scene)
     {
-        PortMgr.portGame.SetCurrLevel(LevelGameType.level, 1);
+        if (scene != Loader.gameScene) return;
+        GameObject root = new GameObject("UI Root");
+        root.SetActive(false);
+        UIManager manager = root.AddComponent<UIManager>();
+        manager.isInitView = false;
+        manager.viewList = new GameObject[0];
+        Child<BackBomUIInterface>(root, "BackBomUIInterface");
+        root.SetActive(true);
+    }
+
+    // a level started from the level map (by default level 1, the time level on road2)
+    internal static PlayerAvatar StartRun(int levelId = 1)
+    {
+        PortMgr.portGame.SetCurrLevel(LevelGameType.level, levelId);
         Loader.GotoGame();
         Assert.True(EngineHost.RunUntil(() => GameLogic.Started, 500));
         PlayerAvatar player = CharHelper.GetAvatar();
@@ -191,7 +213,7 @@ public class RunTests : IDisposable
     {
         PortMgr.portGame.SetCurrLevel(LevelGameType.level, 1);
         Assert.Equal(1, LevelMgr.instance.currLevelVO.levelId);
-        Assert.Equal("road1", LevelRoad.instance.GetRoadName(0));
+        Assert.Equal("road2", LevelRoad.instance.GetRoadName(0));
 
         Loader.GotoGame();
         Assert.True(EngineHost.RunUntil(() => GameLogic.Started, 500));
@@ -199,7 +221,7 @@ public class RunTests : IDisposable
         PlayerAvatar player = CharHelper.GetAvatar();
         TrackPath path = TrackManager.Instance.CurrentPath;
         Assert.True(EngineHost.RunUntil(() => path.GetLastChunkTrackDistanceToPlayer(player) >= 316f, 10));
-        Assert.Equal("road1", path.GetFirstChunk().segment.id);
+        Assert.Equal("road2", path.GetFirstChunk().segment.id);
         Assert.Equal(3, path.GetLastChunk().id);
 
         // the skier: built from the selected role, on the first chunk at the road's start point, waiting for the start
@@ -218,7 +240,7 @@ public class RunTests : IDisposable
     [Fact]
     public void TheTrackIsAddedAheadOfTheSkierAndRemovedBehindWithEachChunksItems()
     {
-        PlayerAvatar player = StartRun();
+        PlayerAvatar player = StartRun(2);
         PortMgr.portGame.VersusStartEnd();
         Assert.True(EngineHost.RunUntil(() => player.flags.travelledDistance > 250f, 1000));
 
@@ -258,7 +280,7 @@ public class RunTests : IDisposable
     [Fact]
     public void TouchSteersTheSkierATrapBouncesItAndTheRoadsEndFinishesTheRun()
     {
-        PlayerAvatar player = StartRun();
+        PlayerAvatar player = StartRun(2);
         PortMgr.portGame.VersusStartEnd();
         Assert.True(EngineHost.RunUntil(() => player.avatarStateMachine.GetCurrentState() == ActionCode.Sliding, 500));
 
@@ -284,5 +306,85 @@ public class RunTests : IDisposable
         Assert.Equal(ActionCode.VersusFinished, player.avatarStateMachine.GetCurrentState());
         Assert.True(LevelMgr.instance.isGameEnd);
         Assert.True(EngineHost.RunUntil(() => player.physics.GetEngineSpeed() == 0f, 500));
+    }
+
+    // Each level the map opens, on its shipped road, skied straight down the skier's line: the road streams on past
+    // where road1 ends until the level's own rule asks to continue (time up, energy out); closing the offer ends the
+    // level and saves its stars
+    [Theory]
+    [InlineData(1)]     // time level: the clock runs out at its first goal's 30 s
+    [InlineData(3)]     // energy level
+    [InlineData(4)]     // bananas collected until the energy runs out
+    [InlineData(5)]     // energy-star level
+    public void EachShippedLevelRunsOnItsRoadUntilItsOwnRuleAsksAndClosingTheOfferEndsAndSavesIt(int levelId)
+    {
+        int oldStars = DataItemCenter.GetLevelStar(levelId), oldPassed = DataItemCenter.GetItemCount(1150);
+        DataItemCenter.SetLevelStar(levelId, 0);
+        EngineHost.SceneLoaded += AddOfferRoot;
+        try
+        {
+            PlayerAvatar player = StartRun(levelId);
+            PortMgr.portGame.VersusStartEnd();
+            Assert.True(EngineHost.RunUntil(() => PauseManager.Pause, 6000));
+            Assert.False(LevelMgr.instance.isGameEnd);
+            Assert.True(player.flags.travelledDistance > 400f);
+            if (levelId == 1) Assert.InRange(LevelMgr.instance.levelFlags.gameTimeCurr, 30f, 30.05f);
+            else Assert.Equal(0f, player.flags.energy);
+
+            PortMgr.portGame.LevelEndBuy(false, 0f);
+            EngineHost.Step();
+            Assert.True(LevelMgr.instance.isGameEnd);
+            Assert.Equal(LevelMgr.instance.levelFlags.starCount, DataItemCenter.GetLevelStar(levelId));
+        }
+        finally
+        {
+            EngineHost.SceneLoaded -= AddOfferRoot;
+            DataItemCenter.SetLevelStar(levelId, oldStars);
+            DataItemCenter.SetItemCount(1150, oldPassed);
+        }
+    }
+
+    // A new player's first game: the menu's quick game into level 1 with no weapon chosen. Once the start movie's
+    // camera is done, level 1's first-play push lends the skier a weapon to try; the coins on the skier's line win
+    // the level, and the weapon in use is the one the first win gives (EndVictoryView.ShowWeapon). Played again, the
+    // level pushes nothing.
+    [Fact]
+    public void ANewPlayersQuickGameTriesTheFirstPlayPushsWeaponAndWinsLevelOneWithItsCoins()
+    {
+        int oldStars = DataItemCenter.GetLevelStar(1), oldPassed = DataItemCenter.GetItemCount(1150);
+        GameDataManager.setVal(G_DataType.SELECT_WEAPON, 0);
+        DataItemCenter.SetLevelStar(1, 0);
+        DataItemCenter.SetItemCount(1150, 0);
+        EngineHost.SceneLoaded += AddOfferRoot;
+        try
+        {
+            PortMgr.portGame.SetCurrLevel(LevelGameType.NORMAL, 1);
+            Loader.GotoGame();
+            Assert.True(EngineHost.RunUntil(() => GameLogic.Started, 500));
+            PlayerAvatar player = CharHelper.GetAvatar();
+            Assert.Null(player.weapon);
+            PortMgr.portUI.VersusStartViewTimeStart();
+            Assert.Equal(Weapon, GameDataManager.getVali(G_DataType.SELECT_WEAPON));
+            Assert.Same(player.weaponRightParent, player.weapon.parent);
+
+            PortMgr.portGame.VersusStartEnd();
+            Assert.True(EngineHost.RunUntil(() => PauseManager.Pause, 2000));
+            PortMgr.portGame.LevelEndBuy(false, 0f);
+            EngineHost.Step();
+            Assert.Equal(1, DataItemCenter.GetLevelStar(1));
+            Assert.Equal(1, DataItemCenter.GetItemCount(1150));
+            Assert.InRange(PortMgr.portGame.LevelGetGold(), 30, 59);
+            Assert.Equal(Weapon, GameDataManager.getVali(G_DataType.WEAPON_ID));
+
+            GameDataManager.setVal(G_DataType.SELECT_WEAPON, 0);
+            PortMgr.portUI.VersusStartViewTimeStart();
+            Assert.Equal(0, GameDataManager.getVali(G_DataType.SELECT_WEAPON));
+        }
+        finally
+        {
+            EngineHost.SceneLoaded -= AddOfferRoot;
+            DataItemCenter.SetLevelStar(1, oldStars);
+            DataItemCenter.SetItemCount(1150, oldPassed);
+        }
     }
 }

@@ -29,7 +29,7 @@ public class TrackItemTests : IDisposable
     public TrackItemTests()
     {
         run = new RunTests();           // the menu's level objects, the game scene and the skier's prefabs
-        levelRoad = ((GameObject)Resources.Load("LevelRoad/LevelRoad1")).GetComponent<LevelRoad>();
+        levelRoad = ((GameObject)Resources.Load("LevelRoad/LevelRoad2")).GetComponent<LevelRoad>();
         oldRoads = levelRoad.roadNameData;
         oldRoadInds = levelRoad.roadIndData;
         oldItems = levelRoad.itemData;

@@ -98,6 +98,7 @@ public class BackBomUIInterface : MonoBehaviour
         Debug.Log("show package push");
         switch (type)
         {
+            case LevelType.EnergyStar:
             case LevelType.关卡时间:
                 UIManager.OpenView("OilView", "GameView");
                 break;

@@ -102,7 +102,7 @@ public class PortGame : MonoBehaviour, IPortGame
     /// </summary>
     /// <returns></returns>
     public int LevelGetGold() {
-        return LevelMgr.instance.comboFlags.GetGold();
+        return LevelMgr.instance.starFlags.goldCount;
     }
 
     public LevelGameType LevelGetLevelGameType() {
