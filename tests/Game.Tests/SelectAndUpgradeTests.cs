@@ -222,6 +222,9 @@ public class SelectAndUpgradeTests : IDisposable
         view.selectItemBoardPrefab = Card<SelectViewItemBoard>("board");
         view.selectItemWeaponPrefab = Card<SelectViewItemWeapon>("weapon");
         view.timeToShowOneKeyBuy = 5f;                                                 // the set's offer, after 5 s
+        view.oneKeyActiveButton = Obj(prefab, "oneKeyActiveButton");                  // its two other items fly to their tabs
+        view.oneKeyActiveSprite = new[] { Sprite(Obj(view.oneKeyActiveButton, "left"), "icon"), Sprite(Obj(view.oneKeyActiveButton, "right"), "icon") };
+        view.allKeySpriteEndPosition = new Vector3[3];
         Wire(view);
         foreach (GameObject tweened in new[] { view.selectShowItem.gradeMark.gameObject, view.selectShowItem.name.gameObject })
         {
@@ -358,6 +361,24 @@ public class SelectAndUpgradeTests : IDisposable
         Assert.NotNull(UIManager.FindOpenView("LevelView"));
         Assert.Null(UIManager.FindOpenView("SelectView"));
         Assert.Equal(new[] { 100, 960, weapon }, Selections.Select(s => GameDataManager.getVali(s)));
+    }
+
+    [Fact]
+    public void TheSuitOfferedWithAnUnownedRoleChargesItsPriceAndWhenPaidGivesTheRoleItsBoardAndItsWeapon()
+    {
+        GameDataManager.setVal(G_DataType.SELECT_PLAYER, 103);
+        SelectView select = OpenSelect();
+        EngineHost.RunFor(5.1f);                                                      // the set's offer, after 5 s
+        Assert.True(select.oneKeyActiveButton.activeSelf);
+        Assert.Equal("购买需要20元", select.oneKeyBuyLable.text);
+        int charges = Java.PaymentJoy.charges.Count;
+        select.BuyOneKeyBuy();                                                        // billing answers unpaid
+        Assert.Equal(new[] { 0, 0, 0 }, new[] { 103, 966, 1109 }.Select(DataItemCenter.GetItemCount));
+        Java.PaymentJoy.AnswerNextChargePaid();
+        select.BuyOneKeyBuy();
+        Assert.Equal(new[] { 25, 25 }, Java.PaymentJoy.charges.Skip(charges));
+        Assert.Equal(new[] { 1, 1, 1 }, new[] { 103, 966, 1109 }.Select(DataItemCenter.GetItemCount));
+        Assert.False(select.oneKeyActiveButton.activeSelf);
     }
 
     // the stat panel's numbers now and at the next level, and its stars

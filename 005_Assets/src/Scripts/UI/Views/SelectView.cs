@@ -1227,6 +1227,9 @@ public class SelectView : BaseTweenView {
 
     public void OnBuyOneKeyBuy(bool _isSucceed) {
         if (_isSucceed) {
+            DataItemCenter.SetItemCount(oneKeyBuyRoleId, 1);
+            DataItemCenter.SetItemCount(oneKeyBuySnowBoardId, 1);
+            DataItemCenter.SetItemCount(oneKeyBuyWeaponId, 1);
             string _topText = "恭喜你获得\n" + DataItemCenter.GetItem(oneKeyBuyRoleId).name + "×" + 1 + "\n" + DataItemCenter.GetItem(oneKeyBuySnowBoardId).name + "×" + 1 + "\n" + DataItemCenter.GetItem(oneKeyBuyWeaponId).name + "×" + 1 + "\n";
             Item _item = DataItemCenter.GetItem(oneKeyBuyWeaponId);
             UIManager.instance.ShowAlertTip(_topText);
