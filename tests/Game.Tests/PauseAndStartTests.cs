@@ -17,6 +17,7 @@ public class PauseAndStartTests : System.IDisposable
     IPortUI oldPortUI;
     readonly int oldLevel = GameDataManager.getVali(G_DataType.currLvId);
     readonly float oldFx, oldMusic;
+    readonly int oldWeapon, oldTried, oldCoins;
     readonly object oldLoaderLevel = LoaderField("level").GetValue(null);
     readonly object oldLoaderLastLevel = LoaderField("lastLevel").GetValue(null);
 
@@ -28,6 +29,9 @@ public class PauseAndStartTests : System.IDisposable
         oldPortUI = PortMgr.portUI;
         oldFx = SoundManager.Instance.FxVolume;
         oldMusic = SoundManager.Instance.MusicVolume;
+        oldWeapon = GameDataManager.getVali(G_DataType.R_Weapon);
+        oldTried = DataItemCenter.GetItemCount(1109);
+        oldCoins = DataItemCenter.GetItemCount(DataItemID.coin);
         GameDataManager.setVal(G_DataType.currLvId, RaceLevel);
 
         levelMgr = new GameObject("LevelMgr").AddComponent<LevelMgr>();
@@ -58,6 +62,9 @@ public class PauseAndStartTests : System.IDisposable
         SoundManager.Instance.FxVolume = oldFx;
         SoundManager.Instance.MusicVolume = oldMusic;
         GameDataManager.setVal(G_DataType.currLvId, oldLevel);
+        GameDataManager.setVal(G_DataType.R_Weapon, oldWeapon);
+        DataItemCenter.SetItemCount(1109, oldTried);
+        DataItemCenter.SetItemCount(DataItemID.coin, oldCoins);
         PortMgr.portGame = oldPortGame;
         PortMgr.portSound = oldPortSound;
         PortMgr.portUI = oldPortUI;
@@ -123,6 +130,11 @@ public class PauseAndStartTests : System.IDisposable
         view.attackUpItemCollider = Child<BoxCollider>(prefab, "attackButton");
         view.buyTryCollider = Child<BoxCollider>(prefab, "buyTry");
         view.buyOneKeyCollider = Child<BoxCollider>(prefab, "oneKey");
+        view.tryPanelObj = ChildObject(prefab, "tryPanel", false);
+        view.repeatSprintList = new[] { "banana", "apple", "peach", "shit", "coffin", "purify", "bomb", "hungry", "card" };
+        view.weaponUpgradeButton = ChildObject(prefab, "weaponUpgrade", false);
+        view.weaponUpgradeSpriteLable = Sprite(view.weaponUpgradeButton, "label");
+        view.oneKeyUpgradeLable = Child<UILabel>(view.weaponUpgradeButton, "price");
         view.vLableObj = ChildObject(prefab, "v", false);
         view.vNameLable = Child<UILabel>(view.vLableObj, "vName");
         view.nameLableTWP = view.vNameLable.gameObject.AddComponent<TweenPosition>();
@@ -314,5 +326,20 @@ public class PauseAndStartTests : System.IDisposable
         StepSeconds(0.9f);
         Assert.Null(UIManager.FindOpenView("VersusStartView"));
         Assert.True(gameView.pauseButton.enabled);
+    }
+
+    [Fact]
+    public void BuyingTheTriedWeaponFromTheHudLeavesOneAndTheGameGoesOn()
+    {
+        GameDataManager.setVal(G_DataType.R_Weapon, 1109);
+        DataItemCenter.SetItemCount(1109, 0);
+        DataItemCenter.SetItemCount(DataItemID.coin, 1000);
+        GameView.instance.BuyTryWeapon();                                   // 1000 coins
+        Assert.Equal(1, DataItemCenter.GetItemCount(1109));
+        Assert.Equal(0, DataItemCenter.GetItemCount(DataItemID.coin));
+        Assert.False(PauseManager.Pause);
+        Assert.True(GameView.instance.pauseButton.enabled);
+        Assert.Equal("coffin", GameView.instance.attackWeaponIcon.spriteName);
+        Assert.True(GameView.instance.weaponUpgradeButton.activeSelf);      // owned now: its one-key upgrade
     }
 }

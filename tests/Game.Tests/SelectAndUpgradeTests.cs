@@ -543,4 +543,19 @@ public class SelectAndUpgradeTests : IDisposable
         Assert.Null(UIManager.FindOpenView("BuyTryPanelView"));
         Assert.Equal("upgrade_word", select.m_BuyGrade.spriteName);                   // owned now on the weapon tab
     }
+
+    [Fact]
+    public void BuyingTheTriedWeaponOnItsTrialPanelLeavesOneAndEndsTheTrial()
+    {
+        GameDataManager.setVal(G_DataType.CUR_WEAPON, 1109);
+        UILocalData.lastSelectPanel = 3;
+        Assert.True(TrySystem.instance.StartTry(1109, 3600));
+        OpenSelect();
+        EngineHost.Step();
+        DataItemCenter.SetItemCount(2, 1000);
+        TryAdvanceView.instance.OnClickBuy();                                         // 1000 coins
+        Assert.Equal(1, DataItemCenter.GetItemCount(1109));
+        Assert.Equal(0, DataItemCenter.GetItemCount(2));
+        Assert.False(TrySystem.instance.ContinueTry());
+    }
 }

@@ -266,7 +266,7 @@ public class TryAdvanceView : BaseTweenView
 	public void OnBuy (bool _isSucceed) {
 		if(_isSucceed)
 		{
-			DataItemCenter.AddItemCount(itemId, 1) ;
+			DataItemCenter.SetItemCount(itemId, 1) ;
 			string _tempTxt = "恭喜您获得:" + nameLable.text + "×1" ;
 			UIManager.instance.ShowAlertTip(_tempTxt) ;
 			isBuySucceed = true ;

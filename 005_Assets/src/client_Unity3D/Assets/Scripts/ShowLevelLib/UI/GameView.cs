@@ -1767,7 +1767,7 @@ public class GameView : BaseTweenView
 			isTryBuyEnable=true;
 			isCanBuy = false;
 			isFirstPress = false;
-			DataItemCenter.AddItemCount(GameDataManager.getVali(G_DataType.R_Weapon),1);
+			DataItemCenter.SetItemCount(GameDataManager.getVali(G_DataType.R_Weapon),1);
 			
 			CloseTryPanel();
 			
