@@ -12,7 +12,7 @@ using static Widgets;
 // would send them). The role choice screen itself is SelectView's tests': here its prefab is only its panel.
 public class MenuTests : IDisposable
 {
-    const int Coin = 2, Stamina = 240, Vip = 803, LevelsPassed = (int)UIStrEnum.GamePlot1Flag;
+    const int Diamond = 1, Coin = 2, Stamina = 240, Vip = 803, LevelsPassed = (int)UIStrEnum.GamePlot1Flag;
     static readonly string[] DateKeys = { "YyarOfDate", "monthOfDate", "dayOfDate" };
 
     readonly List<GameObject> scene = new List<GameObject>();
@@ -30,6 +30,7 @@ public class MenuTests : IDisposable
     readonly Object oldRoad;
     readonly object oldLoaderLevel, oldLoaderLastLevel, oldMailListeners;
     readonly bool oldFromStartup, oldFirstMenu, oldTencentAD;
+    readonly string oldFreeSpins;
     readonly int oldDay, oldGrade, oldLevel, oldPreLevel, oldVolume;
     readonly float oldFx, oldMusic;
     readonly GameObject root, camera;
@@ -62,7 +63,8 @@ public class MenuTests : IDisposable
         oldVolume = DataItemCenter.GetGameVolume();
         oldFx = SoundManager.Instance.FxVolume;
         oldMusic = SoundManager.Instance.MusicVolume;
-        foreach (int id in new[] { Coin, Stamina, Vip, LevelsPassed }) counts[id] = DataItemCenter.GetItemCount(id);
+        foreach (int id in new[] { Diamond, Coin, Stamina, Vip, LevelsPassed }) counts[id] = DataItemCenter.GetItemCount(id);
+        oldFreeSpins = PlayerPrefs.HasKey(LotteryView.vipLotteryCointkey) ? PlayerPrefs.GetString(LotteryView.vipLotteryCointkey, "") : null;
 
         // level 1's road as a plain object: the run itself is RunTests'
         EngineHost.AddResource("LevelRoad/LevelRoad1", EngineHost.NewPrefab("LevelRoad1"));
@@ -134,6 +136,8 @@ public class MenuTests : IDisposable
         SoundManager.Instance.FxVolume = oldFx;
         SoundManager.Instance.MusicVolume = oldMusic;
         foreach (KeyValuePair<int, int> count in counts) DataItemCenter.SetItemCount(count.Key, count.Value);
+        if (oldFreeSpins == null) PlayerPrefs.DeleteKey(LotteryView.vipLotteryCointkey);
+        else PlayerPrefs.SetString(LotteryView.vipLotteryCointkey, oldFreeSpins);
     }
 
     static FieldInfo Static(Type type, string name)
@@ -339,5 +343,19 @@ public class MenuTests : IDisposable
         Assert.Equal(1, BackBomUIInterface.instance.LevelId);
         Assert.Equal(Loader.gameScene, Loader.GetLevel());
         Assert.True(EngineHost.RunUntil(() => Application.loadedLevelName == Loader.gameScene, 500));
+    }
+
+    [Fact]
+    public void TheMenusLotteryBadgeCountsTheSpinsTheCoinsAndTheDiamondsPayForAndTodaysFreeVipSpins()
+    {
+        DataItemCenter.SetItemCount(Coin, 4000);                                // 2 spins at 2000
+        DataItemCenter.SetItemCount(Diamond, 280);                              // 2 at 140
+        PlayerPrefs.SetString(LotteryView.vipLotteryCointkey, "1");             // as the lottery saves today's free spins
+        PortMgr.portGame.BackMenu();
+        camera.SendMessage("FarEnd");
+        EngineHost.Step(2);
+        MenuView menu = UIManager.FindOpenView(MenuView.MenuViewName).GetComponent<MenuView>();
+        Assert.True(menu.numObj.activeSelf);
+        Assert.Equal("5", menu.numLable.text);
     }
 }

@@ -314,9 +314,9 @@ public class MenuView : BaseTweenView {
 	
 	public void ShowLotteryCount()
 	{
-		var count = PlayerPrefs.GetInt("can_vip_lottery_today");
-		var num = DataItemCenter.GetItemCount((int)ItemType.DIAMOND) / 2000;
-		var money = DataItemCenter.GetItemCount((int)ItemType.MONEY) / 140;
+		var count = int.Parse(PlayerPrefs.GetString("can_vip_lottery_today", "0"));
+		var num = DataItemCenter.GetItemCount((int)ItemType.DIAMOND) / 140;
+		var money = DataItemCenter.GetItemCount((int)ItemType.MONEY) / 2000;
 		var showCount = num + money + count;
 		if (showCount > 0)
 		{
