@@ -505,6 +505,29 @@ public class LevelMapTests : System.IDisposable
     }
 
     [Fact]
+    public void TheStaminaPackChargesForFullAndForUnlimitedStaminaAndGivesEachOnlyWhenPaid()
+    {
+        SetCount(240, 30);
+        LevelView map = OpenMap();
+        map.OnClickPhysic();
+        PhysicPackageView offer = PhysicPackageView.instance;
+        int charges = Java.PaymentJoy.charges.Count;
+        offer.OnClickFull();                                                // billing answers unpaid
+        offer.OnClickForever();
+        Assert.Equal(new[] { 30, 1 }, new[] { DataItemCenter.GetItemCount(240), DataItemCenter.GetItemLevel(240) });
+        Java.PaymentJoy.AnswerNextChargePaid();
+        offer.OnClickFull();
+        Assert.Equal(new[] { 100, 1 }, new[] { DataItemCenter.GetItemCount(240), DataItemCenter.GetItemLevel(240) });
+        EngineHost.Step(2);
+        Assert.Null(UIManager.FindOpenView(PhysicPackageView.PhysicalView));
+        map.OnClickPhysic();
+        Java.PaymentJoy.AnswerNextChargePaid();
+        PhysicPackageView.instance.OnClickForever();
+        Assert.Equal(new[] { 100, 2 }, new[] { DataItemCenter.GetItemCount(240), DataItemCenter.GetItemLevel(240) });
+        Assert.Equal(new[] { 19, 20, 19, 20 }, Java.PaymentJoy.charges.GetRange(charges, 4));
+    }
+
+    [Fact]
     public void ACupShowsTheStarsOfItsLevelsAndGivesEachRewardItsStarsReachOnce()
     {
         SetStars(3, 3, 1);
