@@ -30,7 +30,7 @@ public class DataLookupTests
         Assert.Equal(2, drop.normal[0].itemId);
         Assert.Equal(100, drop.normal[0].star1CountMin);
         Assert.Equal(3, DataCenter.GetCardPropList(4).choseGetItem.Length);
-        Assert.Equal(1, DataCenter.GetDataCupOfLevel(3).id);
+        Assert.Equal(1, DataCenter.GetDataCupOfLevel(5).id);
         Assert.Null(DataCenter.GetDataCupOfLevel(4));
         Assert.Equal(1500, DataCenter.GetDataCupLevel(3).GetCupItem()[0].count);
         Assert.Equal(240, DataCenter.GetDailyGiftList(9).everyDayGetItemV1[1].itemId);

@@ -6,8 +6,8 @@ using static Widgets;
 
 // The menu scene's level side: the UI root (UIManager with the level map, level details, stamina offer and cup
 // screens' prefabs, the toast) and the objects the screens reach through PortMgr (PortGame, PortSound, LevelMgr,
-// LevelPropsDate, BackBomUIInterface). The player has passed levels 1-3 (item 1150), so the copper cup (levels 1-3)
-// stands on the map at level 3; level 4 is the next one.
+// LevelPropsDate, BackBomUIInterface). The player has passed levels 1-3 (item 1150), so the copper cup (levels 1-5)
+// stands on the map at level 5; level 4 is the next one.
 public class LevelMapTests : System.IDisposable
 {
     const int Passed = 3;
@@ -388,19 +388,19 @@ public class LevelMapTests : System.IDisposable
         Assert.Equal(new Vector3(400f, -160f), map.levelMaxParticle.transform.localPosition);
         Assert.True(map.handSprite.transform.parent.gameObject.activeSelf);
 
-        // the copper cup (levels 1-3) opened and stands on level 3
-        Assert.True(DataItemCenter.GetCupOpen(3));
+        // the copper cup (levels 1-5) opened and stands on level 5
+        Assert.True(DataItemCenter.GetCupOpen(5));
         LevelViewCupItem cup = Assert.Single(map.scrollView.GetComponentsInChildren<LevelViewCupItem>());
-        Assert.Equal(3, cup.GetLevelId());
-        Assert.Equal(new Vector3(300f, -210f), cup.transform.localPosition);
+        Assert.Equal(5, cup.GetLevelId());
+        Assert.Equal(new Vector3(500f, -110f), cup.transform.localPosition);
         Assert.Equal("Cup_Word1", cup.ani.GetComponent<CupModel>().cupNameSprite.spriteName);
 
         // dragged far left, the nodes and the cup that leave the screen go back to their pools; dragged back, the
         // pooled ones come out again for the levels they now stand for
         Vector3 home = map.levelList.localPosition;
-        map.levelList.localPosition = home + new Vector3(-1050f, 0f, 0f);
+        map.levelList.localPosition = home + new Vector3(-1150f, 0f, 0f);
         EngineHost.Step();
-        Assert.Equal(new[] { layout[4] }, Nodes(map));
+        Assert.Empty(Nodes(map));
         Assert.Empty(map.scrollView.GetComponentsInChildren<LevelViewCupItem>());
         map.levelList.localPosition = home;
         EngineHost.Step();
@@ -530,16 +530,16 @@ public class LevelMapTests : System.IDisposable
     [Fact]
     public void ACupShowsTheStarsOfItsLevelsAndGivesEachRewardItsStarsReachOnce()
     {
-        SetStars(3, 3, 1);
+        SetStars(1, 1, 1, 2, 2);
         LevelView map = OpenMap();
         LevelViewCupItem cupOnMap = map.scrollView.GetComponentInChildren<LevelViewCupItem>();
         cupOnMap.OnClickCup();
         EngineHost.Step();
         CupView cup = UIManager.FindOpenView("CupView").GetComponent<CupView>();
 
-        // the copper cup: 7 stars of 9 over levels 1-3; tiers at 3, 6 and 9 stars for 500, 1000 and 1500 coins
+        // the copper cup: 7 stars over levels 1-5; tiers at 3, 6 and 9 stars for 500, 1000 and 1500 coins
         Assert.Equal("铜杯", cup.titleSprite.spriteName);
-        Assert.Equal("第1-3关", cup.titleSecond.text);
+        Assert.Equal("第1-5关", cup.titleSecond.text);
         Assert.Equal("n9", Shown(cup.cupStarNum));
         Assert.Equal("n7", Shown(cup.curStarNum));
         Assert.Equal(new[] { "cup_1", "cup_2", "cup_3" }, System.Array.ConvertAll(cup.cupItemList, t => t.cupSprite.spriteName));
