@@ -9,7 +9,7 @@ using static Widgets;
 // BackBomUIInterface that loads the lottery config); the screens are opened by name and driven by their own handlers.
 public class ShopLotteryPushTests : IDisposable
 {
-    static readonly int[] items = { 1, 2, 240, 803, 808, 820, 1160 };     // the lottery config gives 1, 2, 240, 808, 820
+    static readonly int[] items = { 1, 2, 240, 803, 808, 820, 1001, 1160 };   // the lottery config gives 1, 2, 240, 808, 820
     static readonly string[] prefs = { "isGetFirstVip", LotteryView.vipLotteryCointkey, "last_vip_level", "LastGetVipLotteryTime" };
     static readonly string[] intPrefs = { "NormalLotteryIndex", "LotteryIndex" };
     readonly GameObject root;
@@ -128,7 +128,7 @@ public class ShopLotteryPushTests : IDisposable
     static GameObject FirstGiftPrefab()
     {
         GameObject p = View(FirstGiftView.Name, out FirstGiftView v);
-        v.fragmentsId = new[] { 808 };
+        v.fragmentsId = new[] { 1001 };
         v.fragmentsCount = new[] { 2 };
         v.buyRmbLable = Child<UILabel>(p, "price");
         return p;
@@ -309,8 +309,10 @@ public class ShopLotteryPushTests : IDisposable
         gift.OnConfirm();
         Assert.Same(gift.gameObject, UIManager.GetFirstView());
         Assert.NotEqual("true", PlayerPrefs.GetString("isGetFirstVip", ""));
+        Assert.Equal(counts[1001], DataItemCenter.GetItemCount(1001));
         Java.PaymentJoy.AnswerNextChargePaid();
         gift.OnConfirm();
+        Assert.Equal(counts[1001] + 2, DataItemCenter.GetItemCount(1001));    // its fragments
         Assert.Null(UIManager.FindOpenView(FirstGiftView.Name));
         Assert.Equal("true", PlayerPrefs.GetString("isGetFirstVip", ""));
         Assert.Equal(12, Java.PaymentJoy.charges[Java.PaymentJoy.charges.Count - 1]);

@@ -44,6 +44,7 @@ public class FirstGiftView : BaseTweenView {
 				{
 					UILocalData.SetNewFragment(fragmentsId[i], fragmentsCount[i]);
 				}
+				DataItemCenter.AddItemCount(fragmentsId[i], fragmentsCount[i]);
 			}
 			
 			if(LevelView.instance != null)
