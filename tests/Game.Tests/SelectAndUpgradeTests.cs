@@ -13,12 +13,12 @@ using static Widgets;
 public class SelectAndUpgradeTests : IDisposable
 {
     static readonly int[] Items = { 1, 2, 100, 101, 102, 103, 104, 960, 961, 962, 963, 964, 965, 966, 967, 968,
-        1100, 1101, 1103, 1104, 1106, 1107, 1109, 1110, 1112, 1113 };
+        1100, 1101, 1103, 1104, 1106, 1107, 1109, 1110, 1112, 1113, 1001 };
     static readonly G_DataType[] Selections = { G_DataType.SELECT_PLAYER, G_DataType.SELECT_SNOWBOARD, G_DataType.SELECT_WEAPON };
     readonly Dictionary<int, int> counts = new Dictionary<int, int>(), levels = new Dictionary<int, int>();
     readonly int[] selections = new int[3], viewPanels, viewIndexes;
     readonly int lastPanel;
-    readonly string tried, record;
+    readonly string tried, record, firstGift;
     readonly bool firstMenu, clickable, randomRole, randomBoard, randomWeapon;
     readonly IPortGame portGame;
     readonly IPortSound portSound;
@@ -55,6 +55,7 @@ public class SelectAndUpgradeTests : IDisposable
         GameLocalData.firstMenuView = true;
         tried = HowinEncryption.GetPlayerPrefs("TryWeapon", "");
         record = HowinEncryption.GetPlayerPrefs("RecordTime", "");
+        firstGift = PlayerPrefs.GetString("isGetFirstVip", "");
         HowinEncryption.SetPlayerPrefs("TryWeapon", "");                           // nothing tried yet
         trySystem = TrySystem.instance;
         TrySystem.instance = null;
@@ -75,7 +76,8 @@ public class SelectAndUpgradeTests : IDisposable
         UIManager manager = root.AddComponent<UIManager>();
         manager.isInitView = false;
         manager.viewList = new[] { SelectViewPrefab(), UpgradeViewPrefab(), OneKeyViewPrefab(), OneKeyOverViewPrefab(),
-            View<GetToBuyView>("GetToBuyView").gameObject, View<TryAdvanceView>("TryAdvanceView").gameObject, BuyTryPanelPrefab(), Prefab("LevelView") };
+            View<GetToBuyView>("GetToBuyView").gameObject, View<TryAdvanceView>("TryAdvanceView").gameObject, BuyTryPanelPrefab(), Prefab("LevelView"),
+            ShopLotteryPushTests.FirstGiftPrefab() };
         manager.alertObj = EngineHost.NewPrefab("Alert");
         manager.alertObj.AddComponent<UILabel>();
         manager.alertObj.AddComponent<AlertItem>();
@@ -123,6 +125,7 @@ public class SelectAndUpgradeTests : IDisposable
         GameLocalData.firstMenuView = firstMenu;
         HowinEncryption.SetPlayerPrefs("TryWeapon", tried);
         HowinEncryption.SetPlayerPrefs("RecordTime", record);
+        PlayerPrefs.SetString("isGetFirstVip", firstGift);
         TrySystem.instance = trySystem;
         PortMgr.portGame = portGame;
         PortMgr.portSound = portSound;
@@ -219,6 +222,7 @@ public class SelectAndUpgradeTests : IDisposable
         GameObject prefab = Prefab("SelectView");
         SelectView view = prefab.AddComponent<SelectView>();
         view.selectItemHeroPrefab = Card<SelectViewItemHero>("hero");
+        view.selectItemHeroPrefab.GetComponent<SelectViewItemHero>().fragmentObj.SetActive(false);   // the new-fragment badge
         view.selectItemBoardPrefab = Card<SelectViewItemBoard>("board");
         view.selectItemWeaponPrefab = Card<SelectViewItemWeapon>("weapon");
         view.timeToShowOneKeyBuy = 5f;                                                 // the set's offer, after 5 s
@@ -557,5 +561,17 @@ public class SelectAndUpgradeTests : IDisposable
         Assert.Equal(1, DataItemCenter.GetItemCount(1109));
         Assert.Equal(0, DataItemCenter.GetItemCount(2));
         Assert.False(TrySystem.instance.ContinueTry());
+    }
+
+    [Fact]
+    public void FragmentsFromAPaidFirstGiftShowAsNewOnTheirRolesCard()
+    {
+        UILocalData.ClearFragment(1001);                                              // none of Hawaii's new yet
+        FirstGiftView gift = UIManager.OpenView(FirstGiftView.Name).GetComponent<FirstGiftView>();
+        Java.PaymentJoy.AnswerNextChargePaid();
+        gift.OnConfirm();                                                             // two of fragment 1001
+        SelectViewItemHero hawaii = OpenSelect().itemList.Select(card => card.GetComponent<SelectViewItemHero>()).Single(card => card.getID() == 101);
+        Assert.True(hawaii.fragmentObj.activeSelf);
+        Assert.Equal("2", hawaii.fragmentLable.text);
     }
 }

@@ -125,7 +125,7 @@ public class ShopLotteryPushTests : IDisposable
         return p;
     }
 
-    static GameObject FirstGiftPrefab()
+    internal static GameObject FirstGiftPrefab()
     {
         GameObject p = View(FirstGiftView.Name, out FirstGiftView v);
         v.fragmentsId = new[] { 1001 };
