@@ -155,13 +155,7 @@ public class LevelRulesTests : System.IDisposable
     void BuildGameScene()
     {
         Add("VersusMgr").AddComponent<VersusMgr>();
-        GameObject ui = Add("UI Root");
-        ui.SetActive(false);
-        UIManager manager = ui.AddComponent<UIManager>();
-        manager.isInitView = false;
-        manager.viewList = new GameObject[0];
-        Child<BackBomUIInterface>(ui, "BackBomUIInterface");
-        ui.SetActive(true);
+        scene.Add(RunTests.OfferRoot());
         ParticleSystems(Add("ParticleSystemManager"));
         Add("GhostManager").AddComponent<GhostManager>();
         Add("Main Camera").AddComponent<Camera>().gameObject.AddComponent<CameraFollowPlayer>();

@@ -185,9 +185,8 @@ public class RunTests : IDisposable
 
     // the game scene's UI root as far as the end-of-run offers reach it: BackBomUIInterface opening the offer's screen
     // by name through UIManager (no screen prefabs here: the screen is refused and the game stays paused, asking)
-    static void AddOfferRoot(string scene)
+    internal static GameObject OfferRoot()
     {
-        if (scene != Loader.gameScene) return;
         GameObject root = new GameObject("UI Root");
         root.SetActive(false);
         UIManager manager = root.AddComponent<UIManager>();
@@ -195,6 +194,12 @@ public class RunTests : IDisposable
         manager.viewList = new GameObject[0];
         Child<BackBomUIInterface>(root, "BackBomUIInterface");
         root.SetActive(true);
+        return root;
+    }
+
+    static void AddOfferRoot(string scene)
+    {
+        if (scene == Loader.gameScene) OfferRoot();
     }
 
     // a level started from the level map (by default level 1, the time level on road2)
