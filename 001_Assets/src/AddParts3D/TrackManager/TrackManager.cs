@@ -233,6 +233,10 @@ public class TrackManager : MonoBehaviour
 	public void Update() {
 		if(!GameLogic.Started)
 			return;
+		if (enterPortal)
+			ReallyEnterPortal();
+		if (exitPortal)
+			ReallyExitPortal();
 		if (switchToOtherTrackGenerator)
 			ReallySwitchToOtherTrackGenerator();
 		RemoveChunksBehindPlayer();
