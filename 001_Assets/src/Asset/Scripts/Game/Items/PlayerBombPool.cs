@@ -153,6 +153,7 @@ public class PlayerBombPool : MonoBehaviour
 	public void ReturnBomb(PlayerItemBomb item)
 	{
 		item.transform.parent = transform;
+		bombActiveList.Remove(item);
 		bombBackupList.Add(item.gameObject);
 		item.gameObject.SetActive(false);
 	}
@@ -162,8 +163,8 @@ public class PlayerBombPool : MonoBehaviour
 		while (bombActiveList.Count>0)
 		{
 			PlayerItemBomb item = bombActiveList[bombActiveList.Count-1];
-			ReturnBomb(item);
 			bombActiveList.RemoveAt(bombActiveList.Count-1);
+			ReturnBomb(item);
 		}
 	}
 	
