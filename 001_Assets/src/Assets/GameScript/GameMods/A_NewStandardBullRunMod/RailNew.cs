@@ -168,7 +168,7 @@ public class RailNew : RailBase
             }
 
             faceOffset += 4;
-            distance += lengthTotal / spSegmentCount;
+            distance += lengthTotal / (spSegmentCount - 1);
         }
 
         // copy to mesh
