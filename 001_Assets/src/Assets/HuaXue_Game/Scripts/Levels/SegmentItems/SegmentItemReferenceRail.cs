@@ -30,7 +30,7 @@ public class SegmentItemReferenceRail : SegmentItemReference
 		base.CopyTo( newItem );
 
 		SegmentItemReferenceRail newSegmentItem = (SegmentItemReferenceRail)newItem;
-		newSegmentItem.path = (SegmentItemReferenceRailPoint[])this.path.Clone();
+		newSegmentItem.path = this.path != null ? (SegmentItemReferenceRailPoint[])this.path.Clone() : null;
 		newSegmentItem.splineStepCount = this.splineStepCount;
 	}
 }
