@@ -168,6 +168,7 @@ public class CameraVersusEndMovie : MonoBehaviour
             if (timeScaleInd >= camTimeScaleList.Length) { return; }
         }
 
+        if (timeScaleInd == 0) { return; }
         float currStartTime = currTime - camTimeScaleList[timeScaleInd - 1].time;
 
         if (currStartTime == 0)
