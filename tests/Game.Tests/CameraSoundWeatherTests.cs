@@ -305,7 +305,7 @@ public class CameraSoundWeatherTests : IDisposable
         Assert.True(EngineHost.RunUntil(() => VersusStartView.instance != null, 20));
         Assert.True(VersusStartView.instance.blackObj.activeSelf);
         EngineHost.RunFor(0.5f);
-        Near(Vector3.Slerp(p0, p1, 0.5f), cam.position, 0.2f);
+        Near(Vector3.Lerp(p0, p1, 0.5f), cam.position, 0.2f);
         Assert.Equal(1f, VersusStartView.instance.blackObj.GetComponent<UISprite>().alpha, 3);
 
         // 4 s: the rail's end; the screen is back, the skier's start animation plays, the count down (after the

@@ -153,8 +153,8 @@ public class CameraVersusStartMovie : MonoBehaviour
 
         float timeRate = (currTime - ptA.time) / (ptB.time - ptA.time);
 
-        cameraTr.position = Vector3.Slerp(ptA.target.position, ptB.target.position, timeRate);
-        cameraTr.LookAt(Vector3.Slerp(ptA.target.position + ptA.target.forward, ptB.target.position + ptB.target.forward, timeRate));
+        cameraTr.position = Vector3.Lerp(ptA.target.position, ptB.target.position, timeRate);
+        cameraTr.LookAt(Vector3.Lerp(ptA.target.position + ptA.target.forward, ptB.target.position + ptB.target.forward, timeRate));
     }
 
     void SetCamerLookSkip()
