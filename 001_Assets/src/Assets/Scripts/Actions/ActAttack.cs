@@ -33,7 +33,7 @@ public class ActAttack: IAction
 
         //如果抓到鬼
         Avatar hitAvatar = avatar.GetHitAvatar();
-        if (hitAvatar.flags.life <= 0)
+        if (hitAvatar != null && hitAvatar.flags.life <= 0)
         {
             flags.killGhostCount++;
             PortMgr.portUI.GameViewKillGhost(((DataEquipVO)hitAvatar.dataRoleVO).id - 100, flags.killGhostCount, ((DataEquipVO)hitAvatar.dataRoleVO).name);
@@ -112,7 +112,7 @@ public class ActAttack: IAction
     {
         if (isInit)
             return;
-        isInit = false;
+        isInit = true;
         physics.RestRoad();
     }
 
