@@ -68,6 +68,7 @@ public class PlayerAvatarEffects : MonoBehaviour
 			
 			maxDistance = avatar.trans.position.y;
 		}
+		if (onFloor) maxDistance = avatar.trans.position.y;
 		prevOnFloor = onFloor;
 	}
 }
