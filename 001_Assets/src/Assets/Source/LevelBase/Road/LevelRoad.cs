@@ -48,6 +48,7 @@ public class LevelRoad : MonoBehaviour {
 	public void LevelReset()
 	{
 		roadCount = roadFlags.roadStartIndex - 1;
+		roundCount = 0;
 	}
 	
 	public int GetRoundCount()
