@@ -240,6 +240,10 @@ public class RunTests : IDisposable
         Assert.Equal(60f + 3f, player.attributes.SpeedVersusStartAdd);
         Assert.Equal(80f + 32f, player.attributes.avatarSpeedMax);
         Assert.Equal(10 + 20, player.attributes.attackForce);
+        // the weapon raised to level 5 mid-run (as the turntable's upgrade) takes the place of level 2's attack
+        DataItemCenter.SetItemLevel(1100, 5);
+        PortMgr.portGame.PlayerAvatar_UpgradeWeapon();
+        Assert.Equal(10 + 35, player.attributes.attackForce);
     }
 
     [Fact]

@@ -170,6 +170,7 @@ public class PlayerAvatar : Avatar
 
     private void CopyWeapon()
     {
+        weaponAttrApplied = false;
         int id = GameDataManager.getVali(G_DataType.EQUIP_WEAPON_DATA, false);
         if (id <= 0)
             return;
@@ -179,6 +180,8 @@ public class PlayerAvatar : Avatar
         attributes.attackForce += dataweaponlevel.attack;
         attributes.attackWidth += dataweaponlevel.rangeW;
         attributes.attackHeight += dataweaponlevel.rangeH;
+        appliedWeaponLevel = dataweaponlevel;
+        weaponAttrApplied = true;
     }
 
     #endregion
@@ -609,6 +612,8 @@ public class PlayerAvatar : Avatar
     }
 
     bool waitUpgradeWeapon = false;
+    private bool weaponAttrApplied = false;
+    private DataWeaponLevelVO appliedWeaponLevel;
 
     /// <summary>
     /// 初始化武器
@@ -700,6 +705,13 @@ public class PlayerAvatar : Avatar
         InitAttackAction();
 
         //3 参数设置
+        if (weaponAttrApplied)
+        {
+            attributes.attackForce -= appliedWeaponLevel.attack;
+            attributes.attackWidth -= appliedWeaponLevel.rangeW;
+            attributes.attackHeight -= appliedWeaponLevel.rangeH;
+            weaponAttrApplied = false;
+        }
         CopyWeapon();
     }
 
