@@ -32,5 +32,10 @@ public class ScarfMove : MonoBehaviour {
 				targetNum = Random.Range(-maxDis, maxDis);
 			}
 		}
+		else
+		{
+			targetNum = Random.Range(-maxDis, maxDis);
+		}
+		this.transform.localPosition = initVec + new Vector3(currNum, 0f, 0f);
 	}
 }
