@@ -47,9 +47,9 @@ public class SidewallMeshGeneratorCave : SidewallMeshGenerator {
 
 	//floor
 	//floor position left
-	Vector3 floorPointLeft = trackPoint.left * roofWidthPercent + trackPoint.normal * trackPoint.height;
+	Vector3 floorPointLeft = trackPoint.left + trackPoint.tangent * ((trackPoint.right - trackPoint.left).magnitude * (1 - roofWidthPercent) * 0.5f) + trackPoint.normal * trackPoint.height;
 	//floor position right
-	Vector3 floorPointRight = trackPoint.right * roofWidthPercent + trackPoint.normal * trackPoint.height;
+	Vector3 floorPointRight = trackPoint.right - trackPoint.tangent * ((trackPoint.right - trackPoint.left).magnitude * (1 - roofWidthPercent) * 0.5f) + trackPoint.normal * trackPoint.height;
 	//floor position center
 	Vector3 floorPointCenter = (floorPointRight + floorPointLeft)*0.5f + trackPoint.normal * roofHeight;
 	
