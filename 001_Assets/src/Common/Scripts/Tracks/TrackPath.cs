@@ -155,7 +155,7 @@ public class TrackPath
   {
     if (chunksAlive[0].trackCount > chunkCount)
     {
-      return chunksAlive[1].chunk;
+      return chunksAlive[0].chunk;
     }
     else if (chunksAlive[chunksAlive.Count - 1].trackCount > chunkCount)
     {
@@ -266,7 +266,7 @@ public class TrackPath
       }
     }
 
-    if (info.chunk != null)
+    if (info.chunk != null && includePlatforms)
     {
       CheckPlatformCollision(ref info, pos, down, radius);
     }
