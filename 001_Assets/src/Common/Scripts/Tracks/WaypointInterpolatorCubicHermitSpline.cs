@@ -66,7 +66,7 @@ public class WaypointInterpolatorCubicHermitSpline : WaypointInterpolator
       Vector2 dL = (w2.leftSegment - w1.leftSegment) * m;
       Vector2 dR = (w2.rightSegment - w1.rightSegment) * m;
 
-      w1.trackDistanceAbsolute = trackDistance;
+      waypoints[i].trackDistanceAbsolute = trackDistance;
 
       if (i == waypoints.Length - 2) // Add one more at the end of track
         n++;
