@@ -223,7 +223,7 @@ public class Avatar : MonoBehaviour {
 	public void AddPoints(int amount) {
 		float newAmount = amount;
 		newAmount += 0.01f * attributes.scoreAddScale * amount;
-		amount += Mathf.RoundToInt(newAmount);
+		amount = Mathf.RoundToInt(newAmount);
 		flags.score += amount;
 		
 		OnAddPoints(amount);
