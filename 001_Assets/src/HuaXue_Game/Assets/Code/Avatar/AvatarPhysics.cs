@@ -208,7 +208,7 @@ public class AvatarPhysics : MonoBehaviour
         newPosition += trans.forward * engineSpeedVal * dt;
 
         // vertical movement from gravity acceleration
-        newPosition += GetGravitySpeed() * Vector3.up;
+        newPosition += GetGravitySpeed() * dt * Vector3.up;
 
         // clamp avatar movement on y axis
         ClampGravity(dt, trans.position, ref newPosition);
