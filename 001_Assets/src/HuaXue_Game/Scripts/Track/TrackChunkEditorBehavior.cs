@@ -38,7 +38,12 @@ public class TrackChunkEditorBehavior : MonoBehaviour
     public void Clear()
     {
         for (int i = transform.childCount - 1; i >= 0; i--)
-            GameObject.Destroy(transform.GetChild(i).gameObject);
+        {
+            if (Application.isPlaying)
+                GameObject.Destroy(transform.GetChild(i).gameObject);
+            else
+                GameObject.DestroyImmediate(transform.GetChild(i).gameObject);
+        }
     }
 
     public void OnDrawGizmos()
