@@ -79,7 +79,9 @@ public class SnowTrailPool : MonoBehaviour {
 			return;
 
 		for (int i=0; i<fromNode.size; i++) {
+			GameObject tmp = trailPool[toNode.poolOffset+i];
 			trailPool[toNode.poolOffset+i] = trailPool[fromNode.poolOffset+i];
+			trailPool[fromNode.poolOffset+i] = tmp;
 		}
 	}
 	public void addNode(SnowTrailTarget target, int size) {
