@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 using System;
+using System.Globalization;
 
 [System.Serializable]
 public class TrackGenerator : MonoBehaviour
@@ -280,8 +281,8 @@ public class TrackGenerator : MonoBehaviour
 
 			intVal ++;
 			for(int n = j - 1;n >= 0;n--){
-				if(int.Parse(props[n * 2]) <= intVal || n == 0)
-					return i < float.Parse(props[n * 2 + 1]); 
+				if(int.Parse(props[n * 2], CultureInfo.InvariantCulture) <= intVal || n == 0)
+					return i < float.Parse(props[n * 2 + 1], CultureInfo.InvariantCulture); 
 			}
 			return false;
 		}
