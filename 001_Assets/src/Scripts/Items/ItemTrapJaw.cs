@@ -96,7 +96,7 @@ public class ItemTrapJaw : BaseItem
                 {
                     accumTime += Time.deltaTime;
 
-                    float ratio = accumTime / openedTime;
+                    float ratio = accumTime / closedTime;
                     leftJaw.localPosition = GetVec(Mathf.Lerp(leftJawOpenedXPos, leftJawCloseXPos, ratio), leftJaw.localPosition);
                     rightJaw.localPosition = GetVec(Mathf.Lerp(rightJawOpenedXPos, rightJawCloseXPos, ratio), rightJaw.localPosition);
 
