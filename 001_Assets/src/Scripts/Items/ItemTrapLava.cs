@@ -99,12 +99,12 @@ public class ItemTrapLava : BaseItem
             if(closestLava != null)
             {
                 Color dangerLightnessColor = Color.white;
-                if (deathType == AvatarDeathType.Lava)
+                if (closestLava.deathType == AvatarDeathType.Lava)
                     dangerLightnessColor = new Color(1.25f, 0.7f, 0.5f);
-                else if (deathType == AvatarDeathType.Acid)
+                else if (closestLava.deathType == AvatarDeathType.Acid)
                     dangerLightnessColor = new Color(0.7f, 1.25f, 0.5f);
 
-                Color color = Color.Lerp(Color.white, dangerLightnessColor, 1.0f - minDistance / (size * 0.5f));
+                Color color = Color.Lerp(Color.white, dangerLightnessColor, 1.0f - minDistance / (closestLava.size * 0.5f));
 
                 LightingManager.Instance.TintCharacter(color, 0f);
             }
