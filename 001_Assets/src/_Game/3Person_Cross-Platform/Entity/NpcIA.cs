@@ -32,7 +32,7 @@ public class NpcIA
 
     private NpcState CheckEvasion( NpcBlackboard blackboard, NpcState currentState )
     {
-        blackboard.dontJumpToAvoidObstacleCooldownTime -= Time.deltaTime;
+        blackboard.dontJumpToAvoidObstacleCooldownTime -= updateGapTime;
 		
 		if (currentState == NpcStates.doubleJump)
 			return currentState;
