@@ -139,6 +139,10 @@ public class VehicleBird : Vehicle
 	
 	public override void Update() {
 		base.Update();
+		if(state == BirdState.FlyingAway)
+			UpdateFlyAway();
+		else if(avatar == null)
+			UpdateFlyCloseToPlayer();
 		UpdateAnimator();
 		UpdateSquawk();
 	}
