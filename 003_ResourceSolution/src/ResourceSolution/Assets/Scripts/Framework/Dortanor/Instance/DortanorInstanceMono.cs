@@ -11,8 +11,9 @@ public class DortanorInstanceMono<T> : MonoBehaviour where T : DortanorInstanceM
 				if(m_instance==null){
 					GameObject obj=new GameObject(typeof(T).Name);
 					m_instance = obj.AddComponent<T>();
+				}else{
+					m_instance.OnInstance();
 				}
-				m_instance.OnInstance();
 			}
 			return m_instance;
 		}
