@@ -9,9 +9,9 @@ public static class DortanorMethodTool {
 				if((vectorType & DortanorVectorType.Position)!=0){
 						vec3=tr.position;
 				}else if((vectorType & DortanorVectorType.LocalPosition)!=0){
-						vec3=tr.position;
+						vec3=tr.localPosition;
 				}else if((vectorType & DortanorVectorType.LocalScale)!=0){
-						vec3=tr.position;
+						vec3=tr.localScale;
 				}else{
 						vec3.x=0;
 						vec3.y=0;
@@ -29,6 +29,14 @@ public static class DortanorMethodTool {
 				}
 				  
 				// 赋值到tr
-				tr.position = vec3; 
+				if((vectorType & DortanorVectorType.Position)!=0){
+						tr.position = vec3;
+				}else if((vectorType & DortanorVectorType.LocalPosition)!=0){
+						tr.localPosition = vec3;
+				}else if((vectorType & DortanorVectorType.LocalScale)!=0){
+						tr.localScale = vec3;
+				}else{
+						tr.position = vec3;
+				}
 		}
 }
