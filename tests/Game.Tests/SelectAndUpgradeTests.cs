@@ -487,6 +487,9 @@ public class SelectAndUpgradeTests : IDisposable
         over.OnClickUpgrade();
         Assert.Equal(2, DataItemCenter.GetItemLevel(101));
         Assert.Equal("updateNum-3", over.m_upgradeNum.spriteName);
+        over.OnClickClose();
+        EngineHost.Step(3);
+        Assert.Null(UIManager.FindOpenView(OneKeyOverView.keyView));
     }
 
     [Fact]

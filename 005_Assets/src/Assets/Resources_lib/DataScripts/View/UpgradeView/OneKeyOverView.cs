@@ -293,7 +293,7 @@ public class OneKeyOverView : BaseTweenView
 		{
 			PushSystem.instance.FailToBuy();
 		}
-		UIManager.CloseView("OneKeyView");
+		UIManager.CloseView(keyView);
 	}
 
 	public void OnClickReturnLevel()
