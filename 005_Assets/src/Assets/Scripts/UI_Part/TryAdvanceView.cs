@@ -358,7 +358,7 @@ public class TryAdvanceView : BaseTweenView
 		}
 		else if(_payConfig.priceInFragment > 0)
 		{
-			UILocalData.SetButtonAdvanceTxt(buyRmbLable, _payConfig.priceInMoney, "购买需要{0}钻石", true) ;	
+			UILocalData.SetButtonAdvanceTxt(buyRmbLable, _payConfig.priceInFragment, "购买需要{0}碎片", true) ;	
 		}
 		else if(_payConfig.priceInMoney > 0)
 		{
