@@ -767,7 +767,7 @@ public class EndScreenTests : IDisposable
         KeepPrefs("BigWheel.curlevel", "BigWheel.curIndex", "BigWheelManager.1", "BigWheelManager.2", "BigWheelManager.0.Hint",
             "BigWheelCompetitionVersion.0");
         SetPref("BigWheelManager.0.Free", "0");                 // never spun
-        SetCount(DataItemID.coin, 500);
+        SetCount(DataItemID.coin, 1000);
         SetCount(DataItemID.diamond, 0);
         SetCount(Commodity.GET_PHONE_MONEY, 0);
         SetCount(1000, 0);
@@ -805,9 +805,10 @@ public class EndScreenTests : IDisposable
         Assert.True(wheel.m_BroadCastPanel.BroadCastPanelObj.activeSelf);
         Assert.Matches(@"^玩家：\*{7}\d{4}在话费赛转盘中获得了话费x10!$", wheel.m_BroadCastPanel.showInfo.text);
 
-        // refreshing the prize for 500 coins: the competition's other wheel
+        // refreshing the prize for 500 coins: the competition's other wheel; a second press while the prize fades is ignored
         wheel.OnRefreshClick();
-        Assert.Equal(0, DataItemCenter.GetItemCount(DataItemID.coin));
+        wheel.OnRefreshClick();
+        Assert.Equal(500, DataItemCenter.GetItemCount(DataItemID.coin));
         EngineHost.RunFor(1f);
         Assert.Equal("碎片1", wheel.m_RewardInfo.RewardName.text);
 

@@ -347,6 +347,9 @@ public class UIBigWheelMainPanel : BaseTweenView
 
         if (bigWheelState == BigWheelState.Wheeling)
             return;
+
+        if (bigWheelState == BigWheelState.Refreshing)
+            return;
         
         if (ItemManager.instance.GetItem(ItemID.Coin).Count < RefreshCostNum)
         {
