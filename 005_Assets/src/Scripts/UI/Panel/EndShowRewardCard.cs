@@ -211,8 +211,8 @@ public class EndShowRewardCard : MonoBehaviour {
     /// <returns></returns>
     DataCardPropItem[] GetChooseItem(int roundNum)
     {
-        DataCardPropItem[] retItems = new DataCardPropItem[card.Length-1];
         DataCardPropVO list = DataCenter.GetCardPropList(roundNum);
+        DataCardPropItem[] retItems = new DataCardPropItem[Mathf.Min(card.Length-1, list.choseGetItem.Length)];
         int[] ranItem = new int[card.Length];
         int[] itemNum = new int[card.Length];
         int[] itemPolo = new int[card.Length];
