@@ -801,11 +801,11 @@ public class SelectView : BaseTweenView {
 
     public void EquipItem(int ind) {
         if (panelIndex == 1) {
-            PortMgr.portGame.MenuChangePlayer(DataCenter.dataRoleList[GetCurId(1)].id);
+            PortMgr.portGame.MenuChangePlayer(GetCurId(1));
         } else if (panelIndex == 2) {
-            PortMgr.portGame.MenuChangeSnowboard(DataCenter.dataSnowboardList[GetCurId(2)].id);
+            PortMgr.portGame.MenuChangeSnowboard(GetCurId(2));
         } else if (panelIndex == 3) {
-            PortMgr.portGame.ResetWeapon(DataCenter.dataWeaponList[GetCurId(3)].id);
+            PortMgr.portGame.ResetWeapon(GetCurId(3));
         }
     }
 
