@@ -174,6 +174,11 @@ public class UIBigWheelManager : MonoBehaviour
                 break;
             case "BigWheelChanceConfigList":
                 FileUtil.loadConfig("BigWheelChanceConfigList", ref bigWheelChanceConfigList, OnCfgUpdateResult, false);
+                bigWheelChanceConfigDict = new Dictionary<int, BigWheelChanceConfig>();
+                foreach (var item in bigWheelChanceConfigList)
+                {
+                    bigWheelChanceConfigDict.Add(item.id, item);
+                }
                 break;
             case "BigWheelDengColorsConfigList":
                 FileUtil.loadConfig("BigWheelDengColorsConfigList", ref bwdColorsConfigList, OnCfgUpdateResult, false);
