@@ -386,7 +386,7 @@ public class LogSender:MonoBehaviour {
 				&&lastPayInfo.itemId==curPayLog.itemId
 				&&lastPayInfo.level==curPayLog.level
 				&&lastPayInfo.pos==curPayLog.pos
-				&&lastPayInfo.extra.Equals(curPayLog.extra)
+				&&string.Equals(lastPayInfo.extra, curPayLog.extra)
 				&&lastPayInfo.time==curPayLog.time
 				&&lastPayInfo.path==curPayLog.path){
 				Debug.LogError("Current log-info equal with last , Are you sure have call SaveIntentPayInfo for this SendLog , please check your code ! ");
