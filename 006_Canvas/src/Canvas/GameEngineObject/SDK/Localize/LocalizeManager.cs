@@ -54,7 +54,7 @@ public class LocalizeManager
 		}
 		FileStream fileStream = new FileStream(filepath, FileMode.CreateNew);
 		StreamWriter sw = new StreamWriter(fileStream);
-                sw.WriteLine("public class Res {\\n");
+                sw.WriteLine("public class Res {\n");
 		int keyCount = keyList.Count;
 		for (int i = 0; i < keyCount; i++) {
 			string key = keyList[i];
