@@ -123,7 +123,7 @@ public class PaymentSDK : MonoBehaviour
     {
         get
         {
-            if (Application.platform == RuntimePlatform.WindowsEditor)
+            if (Application.platform != RuntimePlatform.Android)
             {
                 return true;
             }
