@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Globalization;
 
 //--------------------------------------//
 // 推送 (新手引导/推荐) 的驱动:
@@ -106,15 +107,15 @@ public class PushManager
 			return false;
 		case DataPushActionType.设置小手X坐标:
 			if(LevelView.instance == null) break;
-			LevelView.instance.SethandTouchPosX(float.Parse(action1));
+			LevelView.instance.SethandTouchPosX(float.Parse(action1, CultureInfo.InvariantCulture));
 			return false;
 		case DataPushActionType.设置小手Y坐标:
 			if(LevelView.instance == null) break;
-			LevelView.instance.SetHandTouchPosY(float.Parse(action1));
+			LevelView.instance.SetHandTouchPosY(float.Parse(action1, CultureInfo.InvariantCulture));
 			return false;
 		case DataPushActionType.设置小手Z坐标:
 			if(LevelView.instance == null) break;
-			LevelView.instance.SetHandTouchPosZ(float.Parse(action1));
+			LevelView.instance.SetHandTouchPosZ(float.Parse(action1, CultureInfo.InvariantCulture));
 			return false;
 		case DataPushActionType.小手点奖杯:
 			if(LevelView.instance == null) break;

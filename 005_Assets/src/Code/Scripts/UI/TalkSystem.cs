@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Globalization;
 using System.Collections.Generic;
 
 public class TalkSystem
@@ -126,7 +127,7 @@ public class TalkSystem
 			SetRoleName(_dataPushVO.action1);
 			break;
 		case DataPushActionType.addBubble:
-			Vector3 bbp = new Vector3(float.Parse(_dataPushVO.action1),float.Parse(_dataPushVO.action2),0);
+			Vector3 bbp = new Vector3(float.Parse(_dataPushVO.action1, CultureInfo.InvariantCulture),float.Parse(_dataPushVO.action2, CultureInfo.InvariantCulture),0);
 			AddBuddlePos(bbp);
 			break;
 		case DataPushActionType.bubbleLength:
@@ -155,7 +156,7 @@ public class TalkSystem
 			AddPanelCommonButtonText(_dataPushVO.action1);
 			break;
 		case DataPushActionType.pcButtonPos:
-			Vector3 cbp = new Vector3(float.Parse(_dataPushVO.action1),float.Parse(_dataPushVO.action2),0);
+			Vector3 cbp = new Vector3(float.Parse(_dataPushVO.action1, CultureInfo.InvariantCulture),float.Parse(_dataPushVO.action2, CultureInfo.InvariantCulture),0);
 			AddPanelCommonButtonPos(cbp);
 			break;
 		case DataPushActionType.pcButtonHeight:
@@ -169,13 +170,13 @@ public class TalkSystem
 			break;
 
 		case DataPushActionType.twpDuation:
-			AddSpriteTwDuation(float.Parse(_dataPushVO.action1));
+			AddSpriteTwDuation(float.Parse(_dataPushVO.action1, CultureInfo.InvariantCulture));
 			break;
 		case DataPushActionType.twpStart:
-			AddSpriteTwStartPosition(float.Parse(_dataPushVO.action1),float.Parse(_dataPushVO.action2));
+			AddSpriteTwStartPosition(float.Parse(_dataPushVO.action1, CultureInfo.InvariantCulture),float.Parse(_dataPushVO.action2, CultureInfo.InvariantCulture));
 			break;
 		case DataPushActionType.twpEnd:
-			AddSpriteTwEndPosition(float.Parse(_dataPushVO.action1),float.Parse(_dataPushVO.action2));
+			AddSpriteTwEndPosition(float.Parse(_dataPushVO.action1, CultureInfo.InvariantCulture),float.Parse(_dataPushVO.action2, CultureInfo.InvariantCulture));
 			break;
 		case DataPushActionType.twpAnimationCurve:
 			AddSpriteTwAnimationCurve(int.Parse(_dataPushVO.action1));

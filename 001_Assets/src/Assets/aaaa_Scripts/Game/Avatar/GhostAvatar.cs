@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Globalization;
 
 /// <summary>
 /// 虚像（对决中的对手）：由 CharBuilder.BuildGhost 按 RoadGhostBuildVO 创建，GhostManager 管理。
@@ -83,7 +84,7 @@ public class GhostAvatar : Avatar
     public void SetRoadSpeed(int speedGroupInd, string speedStr, int speedInd)
     {
         float offset;
-        if (!float.TryParse(speedStr, out offset))
+        if (!float.TryParse(speedStr, NumberStyles.Float, CultureInfo.InvariantCulture, out offset))
             offset = 0f;
 
         roadSpeedList = LevelRoad.instance.GetGhostSpeed(speedGroupInd);
