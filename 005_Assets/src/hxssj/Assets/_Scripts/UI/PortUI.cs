@@ -70,7 +70,7 @@ public class PortUI : MonoBehaviour, IPortUI
         //开场镜头之后的推送 (新手关的教学): 正在推进的最新一关算首次
         int levelId = GameDataManager.getVali(G_DataType.LEVEL, false);
         PushManager.StartPush(levelId, DataPushGameSite.游戏相机后,
-            levelId == DataItemCenter.GetItemCount(1150) + 1 ? DataPushPlayTimesType.最新进度关卡 : DataPushPlayTimesType.历史经典关卡);
+            levelId == DataItemCenter.GetItemCount(DataItemID.level_Max) + 1 ? DataPushPlayTimesType.最新进度关卡 : DataPushPlayTimesType.历史经典关卡);
     }
 
     public void CameraVersusStartView_ShowAvatarPanel(int ind, string avatarName)
