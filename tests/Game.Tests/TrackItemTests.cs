@@ -517,12 +517,13 @@ public class TrackItemTests : IDisposable
         Assert.True(Ride(() => !impaler.Activated, 200));
         Assert.Equal(0f, impaler.spikes[1].localPosition.y);
 
-        // the eskimo aims at the skier coming and throws its spear at it
+        // the eskimo (8 m to the side) aims at the skier coming and throws its spear across at it; the skier being
+        // faster than the spear, the spear flies back or ahead by how near its random throwing distance lets it come
         Spear spear = eskimo.spearController.spear;
         Assert.True(Ride(() => spear.trans.parent == null));
         Assert.True(spear.spearTrail.trail.activeSelf);
         Assert.Equal(45f, spear.rb.velocity.magnitude, 2);
-        Assert.True(spear.rb.velocity.z < 0f && (player.trans.position - spear.trans.position).z < 0f);
+        Assert.True(spear.rb.velocity.x < 0f && (player.trans.position - spear.trans.position).z < 0f);
 
         // the saw is passed by; the wall, jaw, pendulum, spikes, wrecking ball, slide trap and penguin bomb each throw
         // the sliding skier
