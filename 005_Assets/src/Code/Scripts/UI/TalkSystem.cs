@@ -452,7 +452,7 @@ public class TalkSystem
 		}else if(payItem.priceInDiamond >0){
 			UILocalData.SetButtonAdvanceTxt(talkPanel.pushBuyLable, payItem.priceInDiamond, "购买需要{0}钻石", true);
 		}else if(payItem.priceInFragment>0){
-			UILocalData.SetButtonAdvanceTxt(talkPanel.pushBuyLable, payItem.priceInMoney, "购买需要{0}钻石", true);
+			UILocalData.SetButtonAdvanceTxt(talkPanel.pushBuyLable, payItem.priceInFragment, "购买需要{0}碎片", true);
 		}else if(payItem.priceInMoney >0){
 			UILocalData.SetButtonAdvanceTxt(talkPanel.pushBuyLable, payItem.priceInMoney, "购买需要{0}元", true);
 		}

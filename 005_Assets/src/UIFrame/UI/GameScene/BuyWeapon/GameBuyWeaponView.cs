@@ -107,7 +107,7 @@ public class GameBuyWeaponView : BaseTweenView
         }
         else if (payData.priceInFragment > 0)
         {
-            UILocalData.SetButtonAdvanceTxt(buyWeaponLable, payData.priceInMoney, "购买需要{0}钻石");
+            UILocalData.SetButtonAdvanceTxt(buyWeaponLable, payData.priceInFragment, "购买需要{0}碎片");
         }
         else if (payData.priceInMoney > 0)
         {

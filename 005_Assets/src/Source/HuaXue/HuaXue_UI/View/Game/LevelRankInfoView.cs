@@ -707,7 +707,7 @@ public class LevelInfoView : BaseTweenView
         else if (priceInMoney.priceInDiamond > 0)
             UILocalData.SetButtonAdvanceTxt(EquipBuyButton, priceInMoney.priceInDiamond, "购买需要{0}钻石", true);
         else if (priceInMoney.priceInFragment > 0)
-            UILocalData.SetButtonAdvanceTxt(EquipBuyButton, priceInMoney.priceInMoney, "购买需要{0}钻石", true);
+            UILocalData.SetButtonAdvanceTxt(EquipBuyButton, priceInMoney.priceInFragment, "购买需要{0}碎片", true);
         else if (priceInMoney.priceInMoney > 0)
             UILocalData.SetButtonAdvanceTxt(EquipBuyButton, priceInMoney.priceInMoney, "购买需要{0}元", true);
     }
