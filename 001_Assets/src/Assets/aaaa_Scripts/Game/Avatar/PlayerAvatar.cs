@@ -170,7 +170,7 @@ public class PlayerAvatar : Avatar
 
     private void CopyWeapon()
     {
-        weaponAttrApplied = false;
+        appliedWeaponLevel = null;
         int id = GameDataManager.getVali(G_DataType.EQUIP_WEAPON_DATA, false);
         if (id <= 0)
             return;
@@ -181,7 +181,6 @@ public class PlayerAvatar : Avatar
         attributes.attackWidth += dataweaponlevel.rangeW;
         attributes.attackHeight += dataweaponlevel.rangeH;
         appliedWeaponLevel = dataweaponlevel;
-        weaponAttrApplied = true;
     }
 
     #endregion
@@ -612,7 +611,6 @@ public class PlayerAvatar : Avatar
     }
 
     bool waitUpgradeWeapon = false;
-    private bool weaponAttrApplied = false;
     private DataWeaponLevelVO appliedWeaponLevel;
 
     /// <summary>
@@ -705,12 +703,11 @@ public class PlayerAvatar : Avatar
         InitAttackAction();
 
         //3 参数设置
-        if (weaponAttrApplied)
+        if (appliedWeaponLevel != null)
         {
             attributes.attackForce -= appliedWeaponLevel.attack;
             attributes.attackWidth -= appliedWeaponLevel.rangeW;
             attributes.attackHeight -= appliedWeaponLevel.rangeH;
-            weaponAttrApplied = false;
         }
         CopyWeapon();
     }
