@@ -46,10 +46,11 @@ public class SidewallMeshGeneratorCave : SidewallMeshGenerator {
 	int num = trackPoints.Length;
 
 	//floor
+	float inset = (trackPoint.right - trackPoint.left).magnitude * (1 - roofWidthPercent) * 0.5f;
 	//floor position left
-	Vector3 floorPointLeft = trackPoint.left + trackPoint.tangent * ((trackPoint.right - trackPoint.left).magnitude * (1 - roofWidthPercent) * 0.5f) + trackPoint.normal * trackPoint.height;
+	Vector3 floorPointLeft = trackPoint.left + trackPoint.tangent * inset + trackPoint.normal * trackPoint.height;
 	//floor position right
-	Vector3 floorPointRight = trackPoint.right - trackPoint.tangent * ((trackPoint.right - trackPoint.left).magnitude * (1 - roofWidthPercent) * 0.5f) + trackPoint.normal * trackPoint.height;
+	Vector3 floorPointRight = trackPoint.right - trackPoint.tangent * inset + trackPoint.normal * trackPoint.height;
 	//floor position center
 	Vector3 floorPointCenter = (floorPointRight + floorPointLeft)*0.5f + trackPoint.normal * roofHeight;
 	
