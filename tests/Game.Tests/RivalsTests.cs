@@ -424,7 +424,7 @@ public class RivalsTests : IDisposable
     {
         road.ghostBuildData = new[] { Ghost(Role, 101, 0f) };
         road.ghostSpeed = new[] { Route(1f) };
-        EngineHost.AddResource("Character/Snowmobile/", Snowmobile("Snowmobile"));
+        EngineHost.AddResource("Character/Snowmobile/Snowmobile", Snowmobile("Snowmobile"));
         sceneParts.Add(s =>
         {
             new GameObject("VehicleFactory").AddComponent<VehicleFactory>();
@@ -448,6 +448,7 @@ public class RivalsTests : IDisposable
         Assert.NotSame(lying.GetComponent<Vehicle>(), ridden);
         Assert.Same(ghost.trans, ridden.transform.parent);
         Assert.True(ridden.IsActive());
+        Assert.Equal(ghost.attributes.avatarSpeedMin, ridden.GetAvatarMinSpeed());       // its multiplier 1
 
         // while it lasts: the rider sits on it with its board put away, in the snowmobile's controller and shadow,
         // its fuel burning and the distance ridden counted

@@ -186,7 +186,7 @@ public abstract class Vehicle : MonoBehaviour
 
     public virtual float GetAvatarMinSpeed()
     {
-        return minSpeedMultiplier;
+        return avatar.attributes.avatarSpeedMin * minSpeedMultiplier;
     }
 
     public virtual float GetAvatarAcceleration()

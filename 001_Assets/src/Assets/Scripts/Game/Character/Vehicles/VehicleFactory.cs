@@ -155,10 +155,10 @@ public class VehicleFactory: MonoBehaviour
 	{
 		switch(vehicleType)
 		{
-			case VehicleType._Jetpack: return "Character/Jetpack/";
-            case VehicleType._Snowmobile: return "Character/Snowmobile/";
-            case VehicleType._Bird: return "Character/Bird/";
-			case VehicleType._Snowball: return "Character/Snowball/";
+			case VehicleType._Jetpack: return "Character/Jetpack/Jetpack";
+            case VehicleType._Snowmobile: return "Character/Snowmobile/Snowmobile";
+            case VehicleType._Bird: return "Character/Bird/Bird";
+			case VehicleType._Snowball: return "Character/Snowball/Snowball";
         }
 		
 		return "";
