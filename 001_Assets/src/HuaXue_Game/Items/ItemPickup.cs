@@ -268,13 +268,13 @@ public class ItemPickup : BaseItem
                 if (physicsEnabled)
                     RestrictMovementToTrack();
 
+                UpdateMagnet();
                 UpdateLifeTime();
             }
             else
             {
                 if(transformToFollow)
                     UpdateFollowAnimation();
-                UpdateMagnet();
             }
         }
     }
