@@ -404,6 +404,35 @@ public class CameraSoundWeatherTests : IDisposable
         Assert.Single(UIManager.instance.GetComponentsInChildren<UIPanel>());
     }
 
+    // a diamond npc the skier hits flies onto the camera along the scene's path (PlayerAvatar hands it on): here 10 m
+    // straight on, then 20 m more in an arc 5 m high (its lift leans half ahead), then it goes back to the pool
+    [Fact]
+    public void AnNpcHitOntoTheCameraFliesEachStepOfItsPathInItsOwnCurve()
+    {
+        NpcOnCamera onCamera = new GameObject("NpcOnCamera").AddComponent<NpcOnCamera>();
+        onCamera.trans = EngineHost.NewPrefab("NpcPoint");
+        onCamera.itemParfab = EngineHost.NewPrefab("NpcHitCamera");
+        onCamera.itemParfab.AddComponent<Animator>();
+        onCamera.itemParfab.AddComponent<NpcHitCamera>();
+        onCamera.paths = new[]
+        {
+            new NpcPath { pos = new Vector3(0f, 0f, 10f), timeCount = 1f, curve = PathCurve.LINE },
+            new NpcPath { pos = new Vector3(0f, 0f, 30f), timeCount = 1f, curve = PathCurve.PARABOLA },
+        };
+        NpcHitCamera npc = onCamera.GetItem(Vector3.zero);
+        float low = 0f, high = 0f;
+        Assert.True(EngineHost.RunUntil(() =>
+        {
+            low = Mathf.Min(low, npc.transform.position.y);
+            high = Mathf.Max(high, npc.transform.position.y);
+            return !npc.gameObject.activeSelf;
+        }, 300));
+        Assert.InRange(low, -0.01f, 0f);
+        Assert.Equal(5f * Mathf.Sqrt(0.5f), high, 1);
+        Assert.Same(npc, onCamera.itemPool.Peek());
+        Object.Destroy(onCamera.gameObject);
+    }
+
     [Fact]
     public void AWonRaceEndsWithTheMoviesFireworksAndTheVictoryScreen()
     {

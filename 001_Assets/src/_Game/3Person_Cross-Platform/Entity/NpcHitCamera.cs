@@ -105,23 +105,6 @@ public class NpcHitCamera : MonoBehaviour
 
         loadStepInfo();
 
-        if (curve == PathCurve.PARABOLA)
-        {
-            w = Mathf.Sqrt((destPos - oldVec).sqrMagnitude) / 2;
-            Vector3 temp = (destPos - oldVec).normalized;
-            if (temp.z > 0)
-            {
-                verDirection = new Vector3(-temp.x, 1, temp.z);
-            }
-            else
-            {
-                verDirection = new Vector3(temp.x, 1, -temp.z);
-            }
-            verDirection.Normalize();
-
-            a = -b / (w * w);
-        }
-
         PlayCamera();
     }
 
@@ -178,6 +161,23 @@ public class NpcHitCamera : MonoBehaviour
         if (direct == 1)
         {
             destPos.x *= -1;
+        }
+
+        if (curve == PathCurve.PARABOLA)
+        {
+            w = Mathf.Sqrt((destPos - oldVec).sqrMagnitude) / 2;
+            Vector3 temp = (destPos - oldVec).normalized;
+            if (temp.z > 0)
+            {
+                verDirection = new Vector3(-temp.x, 1, temp.z);
+            }
+            else
+            {
+                verDirection = new Vector3(temp.x, 1, -temp.z);
+            }
+            verDirection.Normalize();
+
+            a = -b / (w * w);
         }
 	}
 
