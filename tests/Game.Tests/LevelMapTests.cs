@@ -61,7 +61,7 @@ public class LevelMapTests : System.IDisposable
         root.SetActive(false);
         UIManager manager = root.AddComponent<UIManager>();
         manager.isInitView = false;
-        manager.viewList = new[] { LevelViewPrefab(), LevelInfoViewPrefab(), PhysicPackageViewPrefab(), CupViewPrefab() };
+        manager.viewList = new[] { LevelViewPrefab(), LevelInfoViewPrefab(), PhysicPackageViewPrefab(), CupViewPrefab(), SelectAndUpgradeTests.OneKeyViewPrefab() };
         manager.alertObj = EngineHost.NewPrefab("Alert");
         manager.alertObj.AddComponent<UILabel>();
         manager.alertObj.AddComponent<AlertItem>();
@@ -501,6 +501,19 @@ public class LevelMapTests : System.IDisposable
         Assert.Equal(4, LevelMgr.instance.currLevelVO.levelId);
         Assert.Equal(4, BackBomUIInterface.instance.LevelId);
         Assert.Equal(Loader.gameScene, Loader.GetLevel());
+        Assert.True(EngineHost.RunUntil(() => Application.loadedLevelName == Loader.gameScene, 500));
+    }
+
+    // a push at the start opens the one-key upgrade screen over the map (PushItem): closed as it is, the level starts
+    [Fact]
+    public void ClosingThePushedUpgradeScreenGoesOnToTheLevel()
+    {
+        LevelView map = OpenMap();
+        UIManager.OpenView(OneKeyView.keyView, "None");
+        OneKeyView.instance.initView(960);
+        EngineHost.Step(3);
+        OneKeyView.instance.OnClickClose();
+        Assert.Equal(LevelViewClickType.Start, map.clickType);
         Assert.True(EngineHost.RunUntil(() => Application.loadedLevelName == Loader.gameScene, 500));
     }
 

@@ -258,7 +258,7 @@ public class SelectAndUpgradeTests : IDisposable
         return prefab;
     }
 
-    static GameObject OneKeyViewPrefab()
+    internal static GameObject OneKeyViewPrefab()
     {
         GameObject prefab = Prefab("OneKeyView");
         OneKeyView view = prefab.AddComponent<OneKeyView>();

@@ -348,13 +348,13 @@ public class OneKeyView : BaseTweenView
         {
             return;
         }
-        this.isButtonCanPress = false;
         if (!this.isRoll)
         {
             OnClickContinue();
         }
         else
         {
+            this.isButtonCanPress = false;
             HideTween();
         }
     }
